@@ -1,0 +1,352 @@
+using UnityEngine;
+
+public class ConfirmDialog : MenuBase
+{	
+	
+	//--------------------------------
+	protected const int defaultFontLine = 3 ;
+	protected int		newLineNum ;
+	
+	public delegate void ConfirmDialogCallbackFunc( E_BTN btn ) ;
+	protected ConfirmDialogCallbackFunc	callbackFunc ;
+	
+	/// <summary>
+	/// OK and START share the value 0, so a callback cannot tell them apart.
+	/// </summary>
+	public enum E_BTN
+	{
+		START = 0,
+		OK = 0,
+		BATSU,
+		NUM,
+		INVALID
+	} ;
+	
+	protected GameObject        bgMsk;
+	protected int				defaultPutPosY	= 1 ;
+	
+	protected int				fontOffsetY		= 4 ;
+	
+	public	bool				isUseMinResouce = true ;
+	
+	// プロパティ
+	//----------------------------------------
+	private UIAtlas useAtlas
+	{
+		get
+		{
+			UIAtlas atlas = isUseMinResouce ? AtlasManager.Instance.GetCommonMinAtlas() :
+												UIManager.Instance.UICommonAtlas;
+			return atlas ;
+		}
+	}
+
+	private UIFont useFont
+	{
+		get
+		{
+			UIFont font = isUseMinResouce ? AtlasManager.Instance.GetFontMin() :
+												UIManager.Instance.UIMainFont;
+			return font ;
+		}
+	}
+	
+	//--------------------------------
+	
+	protected void CreateConfirmDlgLabel( UILayer lyr, string label, int fontSize, int x, int y )
+	{
+		// 文章を分割して作成.
+		UILabel[] list = UIManager.Instance.CreateMultiColumnString( lyr, label,
+																		fontSize, x, y, 28, useFont ) ;
+		for( int i = 0 ; i < list.Length ; i ++ )
+		{
+			list[i].color = Color.black ;
+			UIManager.RelateParentChild( animeRoot, list[i].gameObject );
+		}
+	}
+	
+	protected void DecidePutInformation( string label, UILayer lyr, bool isExistTitle )
+	{
+		UIManager manager = UIManager.Instance ;
+		
+		// Split always returns at least one element, so an empty label counts as one line. A
+		// trailing '\n' adds one more line to the count.
+		newLineNum = label.Split('\n').Length ;
+		
+		// y座標表示位置取得
+		int fontSize = 28 ;
+		
+		putPosX		= 15 ;
+		menuWidth	= 508  ;
+
+		int defaultMenuHeight	= isExistTitle ? 268 : 232 ;
+		
+		// Up to three lines fit the base height; each extra line adds fontSize + fontOffsetY = 32.
+		// For five lines with no title: 232 + 2*32 = 296.
+		menuHeight	= ( newLineNum <= defaultFontLine ) ?
+						 defaultMenuHeight : defaultMenuHeight + ( newLineNum-defaultFontLine )
+												* ( (fontSize) + fontOffsetY );
+		
+		defaultPutPosY = isExistTitle ? 348 : 364 ;
+		
+		// The box grows evenly up and down, so the top edge rises by half the extra height. For
+		// five lines with no title: 364 - (296-232)/2 = 332.
+		putPosY = ( newLineNum <= defaultFontLine ) ?
+					defaultPutPosY : defaultPutPosY - ( menuHeight-defaultMenuHeight )/2 ;
+		
+		UILayoutBase menuLayout = new UILayoutBase( lyr, UIType.UI_SPRITE, UILayoutBase.ScaleType.SCALE_ROOT, 
+											manager.ImageWidth/2, manager.ImageHeight/2,
+											4, 4 ) ;
+		menuLayout.uiPivot = UIWidget.Pivot.Center ;
+		menuRoot = manager.CreateUIWidget(menuLayout) ;
+		menuRoot.name = "ConfirmDialogRoot" ;
+		
+		// animeRoot is the child of menuRoot that the open and close animation drives. The mask
+		// stays under menuRoot, so it does not move or scale with the window.
+		UILayoutBase layout = new UILayoutBase( lyr, UIType.UI_SPRITE, UILayoutBase.ScaleType.SCALE_ROOT, 
+												2, 2, 4, 4) ;
+		layout.uiPivot = UIWidget.Pivot.Center ;
+		animeRoot = manager.CreateUIWidget( layout, menuRoot ) ;
+		animeRoot.name				= "MenuWindowRoot"	 ;
+		
+		// This must run after menuRoot and animeRoot exist and before any widget is parented to
+		// animeRoot.
+		SetDefaultTransform() ;
+		
+		// 背景
+		CreateConfirmWindow( lyr );
+	}
+		
+	//--------------------------------
+	
+	private void ClickedOKBtn()
+	{
+		ClickedBtn( ConfirmDialog.E_BTN.START ) ;
+	}
+	
+	private void ClickedConfirmBtn()
+	{
+		ClickedBtn( ConfirmDialog.E_BTN.BATSU ) ;
+	}
+	
+	/// <summary>
+	/// The callback runs before the mask is destroyed and the close animation starts. A null
+	/// callback still closes the dialog.
+	/// </summary>
+	private void ClickedBtn( E_BTN btn )
+	{
+		if( callbackFunc != null )
+		{
+			callbackFunc(btn);
+		}
+
+		Object.Destroy( bgMsk );
+		
+		OnClose( animeType, "CloseAnimeEnd" ) ;
+	}
+	
+	void CreateButton( UILayer lyr, int btnY )
+	{
+		int btnWidth	= 156 ;
+		int btnHeight	= 64 ;
+			
+		int btnX		= 192 ;
+		GameObject okBtnObj = null ;
+		
+		// OKを含むBOXを作成
+		UILayoutButton okBtnLayout = 
+			new UILayoutButton( lyr, "com_btn_ys_00", gameObject,
+								 "ClickedOKBtn", btnX+(btnWidth/2), btnY+(btnHeight/2),
+								 btnWidth, btnHeight,
+								 E_SE.CMN_CHOICE ) ;
+		okBtnLayout.uiAtlas = useAtlas ;
+		okBtnObj = UIManager.Instance.CreateButton( okBtnLayout ) ;
+		UIManager.RelateParentChild( animeRoot, okBtnObj ) ;
+
+		UILayoutLabel okLabelLayout = 
+			new UILayoutLabel( lyr, GameString.GetAppString( GameString.AppString.BTN_CONFIRM ),
+								28,
+								btnX+(btnWidth/2), btnY+(btnHeight/2),
+								UILabelEffect.OUTLINE, Color.black ) ;
+		okLabelLayout.uiFont	= useFont ;
+		GameObject okLabelObj	= UIManager.Instance.CreateLabel( okLabelLayout  ) ;
+		
+		UILabel	okLabel			= okLabelObj.GetComponent<UILabel>() ;
+		okLabel.color			= Color.white ;
+		
+		UIManager.RelateParentChild( okBtnObj, okLabelObj ) ;
+	}
+	
+	void CreateMask( UILayer lyr )
+	{
+		UIManager manager = UIManager.Instance ;
+		
+		// The mask is twice the screen size and centred, so it still covers the screen when the
+		// root is scaled or offset.
+		int				maskWidth	= manager.ImageWidth*2 ;
+		int				maskHeight	= manager.ImageHeight*2 ;
+		
+		int				maskX		= manager.ImageWidth/2 ;
+		int				maskY		= manager.ImageHeight/2 ;
+		
+		UILayoutActiveSprite maskLayout = new UILayoutActiveSprite( lyr, "fadeMask",
+																	maskX, maskY, maskWidth, maskHeight ) ;
+		maskLayout.uiAtlas  = useAtlas;
+		
+		bgMsk = manager.CreateActiveSprite( maskLayout );
+		UISprite sprite = bgMsk.GetComponent<UISprite>();
+		sprite.color = Color.black ;
+		sprite.alpha = manager.DisableMaskAlpha ;
+		
+		UIManager.RelateParentChild( menuRoot, bgMsk ) ;
+	}
+	
+	void CreateConfirmWindow( UILayer lyr )
+	{
+		UIManager manager = UIManager.Instance ;
+		
+		UILayoutActiveSprite layout =
+			new UILayoutActiveSprite( lyr, "com_win_hanyou",
+									  putPosX + menuWidth/2, putPosY + menuHeight/2,
+									  menuWidth, menuHeight ) ;
+		layout.uiAtlas = useAtlas;
+
+		GameObject obj = manager.CreateActiveSprite( layout, null, UISprite.Type.Sliced );
+		UIManager.RelateParentChild( animeRoot, obj ) ;
+	}
+	
+	void CreateTitle( UILayer lyr, string title )
+	{
+		UIManager manager = UIManager.Instance ;
+		
+		UILayoutSprite bgTitleLayout =
+			new UILayoutSprite( lyr, "com_win_hanyou_midasi",
+								putPosX + 21, putPosY + 25,
+								466, 44, true ) ;
+		bgTitleLayout.uiPivot = UIWidget.Pivot.TopLeft ;
+		bgTitleLayout.uiAtlas = useAtlas;
+
+		GameObject obj = manager.CreateSprite( bgTitleLayout ,null , UISprite.Type.Sliced);
+		UIManager.RelateParentChild( animeRoot, obj ) ;
+		
+		const int fontSize	= 28 ;
+		const int x = 270 ;
+		int y = (putPosY) + 33+(fontSize/2);
+		
+		UILayoutLabel boxTitleLayout =
+			new UILayoutLabel( lyr, title, fontSize, x, y ) ;
+		boxTitleLayout.uiPivot = UIWidget.Pivot.Center ;
+		boxTitleLayout.uiFont = useFont ;
+		GameObject boxTitleLabelObj = manager.CreateLabel( boxTitleLayout ) ;
+		
+		UILabel	boxTitleLabel = boxTitleLabelObj.GetComponent<UILabel>() ;
+		boxTitleLabel.color = new Color( 147.0f/255.0f, 49.0f/255.0f, 0.0f) ;
+			
+		UIManager.RelateParentChild( animeRoot, boxTitleLabelObj ) ;
+	}
+
+	//--------------------------------------------------------------
+	// OnCreate処理
+	//--------------------------------------------------------------
+	public override void OnCreate( string title, UILayer lyr = UILayer.MAX_LAYER_TYPE )
+	{
+		// This title-only overload only logs an error and builds nothing; use the overloads that
+		// take a callback.
+		Debug.LogError( "ConfirmDialog" ) ;
+	}
+
+	public bool OnCreate( string label, ConfirmDialogCallbackFunc func, UILayer lyr = UILayer.MAX_LAYER_TYPE )
+	{
+		// Only one dialog at a time: while menuRoot exists, further calls return false and keep
+		// the first dialog's callback.
+		if( menuRoot != null )
+		{
+			return false ;
+		}
+		
+		callbackFunc = func ;
+		
+		// The mask is created before DecidePutInformation assigns menuRoot, so on a first open it
+		// is parented to whatever menuRoot holds at that moment.
+		CreateMask( lyr ) ;
+		
+		DecidePutInformation( label, lyr, false);
+		
+		const int x	= 66 ;
+		int y		= putPosY + 45 ;
+		
+		CreateConfirmDlgLabel( lyr, label, defaultFontSize, x, y );
+		
+		// The button sits 83 above the window's bottom edge; it is 64 tall, so 19 is left below
+		// it. The button follows menuHeight as the box grows.
+		int btnY	= putPosY + menuHeight - 83 ;
+		
+		CreateButton( lyr, btnY ) ;
+		
+		return true ;
+	}
+
+	public bool OnCreate( string title, string label, ConfirmDialogCallbackFunc func, UILayer lyr = UILayer.MAX_LAYER_TYPE )
+	{
+		if( menuRoot != null )
+		{
+			return false ;
+		}
+		
+		callbackFunc = func ;
+		
+		CreateMask( lyr ) ;
+		
+		DecidePutInformation( label, lyr, true);
+		
+		const int x			= 66 ;
+		int y				= putPosY + 81 ;
+		
+		// タイトル
+		CreateTitle( lyr, title );
+		
+		// テキスト
+		const int fontSize = 24 ;
+		CreateConfirmDlgLabel( lyr, label, fontSize, x, y );
+		
+		int btnY	= putPosY + menuHeight - 83 ;
+		
+		CreateButton( lyr, btnY ) ;
+		
+		return true ;
+	}
+
+	public bool IsActiveConfirmDialog()
+	{
+		return ( menuRoot != null ) ;
+	}
+	
+	//--------------------------------------------------------------
+	// 削除処理
+	//--------------------------------------------------------------
+	public override void DeactiveMenu()
+	{
+		base.DeactiveMenu();
+		
+		Destroy(menuRoot);
+		menuRoot = null;
+		callbackFunc = null;
+	}
+	
+	//--------------------------------------------------------------
+	// アップデート
+	//--------------------------------------------------------------
+	public MenuBase.RETCODE OnUpdate()
+	{
+		MenuBase.RETCODE retCode = RETCODE.START;
+		
+		switch (menuState)
+		{
+		case STATE.CLOSE:
+			DeactiveMenu();
+			break;
+		}
+		
+		return retCode;
+	}
+}

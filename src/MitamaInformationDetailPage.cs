@@ -1,0 +1,17 @@
+using UnityEngine;
+using Torvorio.App;
+using Torvorio.App.GameTables;
+using Torvorio.App.Mitamas;
+using Torvorio.Player;
+using Torvorio.Mitama;
+
+/// <summary>
+/// 御霊図鑑の各ページの雛型.
+/// </summary>
+public class MitamaInformationDetailPage : MonoBehaviour
+{
+    /// <summary>
+    /// Index of this page within the dictionary's pages.
+    /// </summary>
+    public int pageIndex;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty menu subclass; all behaviour comes from MenuBase.
+/// </summary>
+public class QuizDebug : MenuBase {
+	
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using System;
+
+public class SRewardDaily
+{
+    public ushort m_competition_id;
+    public uint   m_order;
+    public DateTime m_days = DateTime.Now;
+
+    public SRewardDaily(ushort _id, string _days, uint _order)
+    {
+        m_competition_id = _id;
+        // Throws FormatException when the text does not match this exact pattern.
+        m_days = DateTime.ParseExact( _days, "yyyy-MM-dd HH:mm:ss", null );
+        m_order = _order;
+    }
+}

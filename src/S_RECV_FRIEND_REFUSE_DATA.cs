@@ -1,0 +1,10 @@
+using JsonFx.Json;
+
+/// <summary>
+/// 
+/// フレンド申請を拒否
+/// 
+/// </summary>
+public class S_RECV_FRIEND_REFUSE_DATA : S_RECV_FRIEND_DATA_BASE
+{
+}

@@ -1,0 +1,10 @@
+using JsonFx.Json;
+
+/// <summary>
+/// 
+/// フレンド申請
+/// 
+/// </summary>
+public class S_RECV_FRIEND_REQUEST_DATA : JSONPack
+{
+}

@@ -1,0 +1,10 @@
+using JsonFx.Json;
+
+/// <summary>
+/// 
+/// 回答の検証
+/// 
+/// </summary>
+public class S_RECV_QUESTION_DATA : JSONPack
+{
+}
