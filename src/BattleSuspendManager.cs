@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;						// ファイルの入出力に使う
 using UnityEngine;
 
-using DefineEnumWrapper;
 using LitJson;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using XUI;
 using UnityEngine;
 
 public class CameraTest : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Setting;
 
 /// <summary>
 /// One row per ID: column 0 is the ID, column 1 the progression value, column 2 the folder string

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Setting;
 
 /// <summary>
 /// Same three-column layout as the oni dictionary: ID, progression, then a folder string copied as

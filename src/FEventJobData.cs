@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Setting;
 
 // ライブ情報
 public class FEventJobData : FixBase

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Setting;
 
 // ジョブボーナス情報
 public class FJobBonusData : FixBase

@@ -1,7 +1,4 @@
 using UnityEngine;
-using DataTable;
-using SoundID;
-using TAPAsset;
 
 // フレンド検索
 public class FriendMenuSearch : OtherMenuUIBase

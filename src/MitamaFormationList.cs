@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Torvorio.App.GameTables;
-using Torvorio.App.Mitamas;
-using Torvorio.Player;
-using Torvorio.Mitama;
 
 /// <summary>
 /// 御霊リストを操作するコンポーネント.

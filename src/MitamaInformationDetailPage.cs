@@ -1,9 +1,4 @@
 using UnityEngine;
-using Torvorio.App;
-using Torvorio.App.GameTables;
-using Torvorio.App.Mitamas;
-using Torvorio.Player;
-using Torvorio.Mitama;
 
 /// <summary>
 /// 御霊図鑑の各ページの雛型.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using TankLibHelper;
 
 /// <summary>
 /// Strengthening screen: a base card plus up to MITAMA_STRENGTH_MATERIAL_NUM materials, a live

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using TQNetwork;
 // 秘密の質問登録
 public class OtherMenuAdvancedUserChangeQuestion : OtherMenuUIBase
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Protocol;
 
 /// <summary>
 /// 継続プレイメニュー

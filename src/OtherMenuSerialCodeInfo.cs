@@ -1,5 +1,4 @@
 using UnityEngine;
-using WebViewDefine;
 
 /// <summary>
 /// シリアルコード情報

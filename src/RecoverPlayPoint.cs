@@ -1,6 +1,4 @@
 using UnityEngine;
-using jsonPack;
-using PRI_ADJ;
 
 /// <summary>
 /// 行動促進値を回復させるポップアップ

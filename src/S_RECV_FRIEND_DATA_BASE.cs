@@ -1,4 +1,3 @@
-using JsonFx.Json;
 
 /// <summary>
 /// m_friend_num is expected to equal the length of the parallel arrays.

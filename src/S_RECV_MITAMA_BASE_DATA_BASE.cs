@@ -1,4 +1,3 @@
-using JsonFx.Json;
 
 /// <summary>
 /// Parallel arrays: entry i of every array describes the same spirit, so all arrays must have equal

@@ -1,4 +1,3 @@
-using JsonFx.Json;
 
 /// <summary>
 /// m_mitama_num is expected to equal the length of each parallel array; unique IDs are distinct

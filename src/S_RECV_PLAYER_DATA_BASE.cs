@@ -1,4 +1,3 @@
-using JsonFx.Json;
 
 /// <summary>
 /// Player arrays run parallel to the inherited spirit arrays, one entry per player.

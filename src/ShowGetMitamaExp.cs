@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DataTable;
 
 /// <summary>
 /// Battle-result panel listing each occupied deck slot with its experience gauge, next-level

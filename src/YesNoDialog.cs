@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ServerDataDefine;
 
 //YesNoダイアログ class
 public class YesNoDialog : MenuBase {

@@ -1,5 +1,3 @@
-using BTL_DEF;
-using QuizCommonData;
 
 namespace BtlSuspend
 {
