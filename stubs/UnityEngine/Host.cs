@@ -1,0 +1,188 @@
+// Stand-in for the Unity engine: the host's side of the player (scene table, paths, frames) and the typed commands
+// that stand in for the touch screen: tap NAME, type NAME TEXT, wait N, show, quit.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	// Implemented by the NGUI stand-in's widgets: `show` prints Describe(); `tap`/`type` find a widget by ShownText.
+	public interface IStandInWidget
+	{
+		string Describe();
+		string ShownText { get; }
+	}
+
+	// Implemented by the NGUI stand-in's input field: `type` sets its value and submits it.
+	public interface IStandInInput
+	{
+		void TypeText(string text);
+	}
+
+	public static class Host
+	{
+		static string resourcesPath, persistentDataPath;
+		static TextWriter output;
+
+		// Scene name -> scene class (a MonoBehaviour), what Unity's scene files would hold.
+		public static Dictionary<string, Type> Scenes { get; set; } = new Dictionary<string, Type>();
+		// Extra lines for `show`.
+		public static List<Func<string>> ShowExtras { get; set; } = new List<Func<string>>();
+		public static bool QuitRequested { get; set; }
+
+		public static string ResourcesPath
+		{
+			get
+			{
+				if (resourcesPath != null) return resourcesPath;
+				Assembly game = null;
+				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) if (a.GetName().Name == "Game") game = a;
+				game = game ?? Assembly.GetEntryAssembly() ?? typeof(Host).Assembly;
+				return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(game.Location)), "Resources");
+			}
+			set { resourcesPath = value; }
+		}
+
+		public static string PersistentDataPath
+		{
+			get { return persistentDataPath ?? Path.Combine(Path.Combine(Environment.CurrentDirectory, "run"), "persistent"); }
+			set { persistentDataPath = value; PlayerPrefs.Forget(); }
+		}
+
+		internal static string Resources() { return ResourcesPath; }
+		internal static string PersistentData()
+		{
+			string p = Path.GetFullPath(PersistentDataPath);
+			Directory.CreateDirectory(p);
+			return p;
+		}
+
+		internal static void Print(string line) { (output ?? Console.Out).WriteLine(line); }
+
+		public static void LoadFirstScene(string name) { Player.LoadLevel(name); }
+		public static void Frame() { Player.Frame(null); }
+		public static void Frames(int n) { for (int i = 0; i < n && !QuitRequested; i++) Player.Frame(null); }
+
+		// Reads commands until `quit`, the end of the input or Application.Quit.
+		public static void Run(TextReader input, TextWriter writer)
+		{
+			TextWriter before = output;
+			output = writer;
+			try
+			{
+				string line;
+				while (!QuitRequested && (line = input.ReadLine()) != null)
+				{
+					writer.Write(Execute(line));
+					writer.Flush();
+				}
+			}
+			finally { output = before; }
+		}
+
+		// Runs one command and returns what it printed.
+		public static string Execute(string commandLine)
+		{
+			StringWriter sw = new StringWriter();
+			TextWriter before = output;
+			output = sw;
+			try { Command(commandLine.Trim()); }
+			finally { output = before; }
+			return sw.ToString();
+		}
+
+		static void Command(string line)
+		{
+			if (line == "" || line.StartsWith("#")) return;
+			int sp = line.IndexOf(' ');
+			string cmd = sp < 0 ? line : line.Substring(0, sp), rest = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+			switch (cmd)
+			{
+				case "tap": Tap(rest); break;
+				case "type":
+					int sp2 = rest.IndexOf(' ');
+					Type(sp2 < 0 ? rest : rest.Substring(0, sp2), sp2 < 0 ? "" : rest.Substring(sp2 + 1));
+					break;
+				case "wait":
+					int n;
+					if (int.TryParse(rest, out n)) Frames(n); else Print("wait: not a number of frames: " + rest);
+					break;
+				case "show": Show(); break;
+				case "quit": QuitRequested = true; break;
+				default: Print("unknown command: " + cmd); break;
+			}
+		}
+
+		// The active object of that name, else the active widget showing that text; the most recent one wins.
+		static GameObject Target(string name)
+		{
+			GameObject named = null, shown = null;
+			foreach (GameObject g in Player.Objects())
+			{
+				if (!g.activeInHierarchy) continue;
+				if (g.name == name) named = g;
+				foreach (Component c in g.components)
+				{
+					IStandInWidget w = c as IStandInWidget;
+					if (w != null && (!(c is Behaviour) || ((Behaviour)c).enabled) && w.ShownText == name) shown = g;
+				}
+			}
+			return named ?? shown;
+		}
+
+		static void Tap(string name)
+		{
+			GameObject target = Target(name);
+			if (target == null) { Print("tap: nothing named or showing \"" + name + "\""); return; }
+			GameObject receiver = null;
+			for (Transform t = target.transform; t != null && receiver == null; t = t.parent)
+				foreach (Collider c in t.gameObject.GetComponents<Collider>()) if (c.enabled) receiver = t.gameObject;
+			if (receiver == null) { Print("tap: \"" + name + "\" has no collider to take the tap"); return; }
+			Camera cam = receiver.GetComponentInParent<Camera>() ?? Camera.main;
+			Input.Press(cam != null ? cam.WorldToScreenPoint(receiver.transform.position) : new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+			Player.Frame(() => receiver.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver));
+			Input.Release();
+			Player.Frame(() =>
+			{
+				receiver.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				receiver.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			});
+		}
+
+		static void Type(string name, string text)
+		{
+			GameObject target = Target(name);
+			IStandInInput field = target != null ? target.GetComponentInChildren<IStandInInput>() : null;
+			if (field == null) { Print("type: no input field named or showing \"" + name + "\""); return; }
+			field.TypeText(text);
+			Player.Frame(null);
+		}
+
+		static void Show()
+		{
+			foreach (GameObject g in Player.Objects())
+				if (g.transform.parent == null) Show(g, 0);
+			foreach (Func<string> extra in ShowExtras)
+			{
+				string s = extra();
+				if (s != null) Print(s);
+			}
+		}
+
+		static void Show(GameObject g, int depth)
+		{
+			if (!g.activeInHierarchy) return;
+			bool shown = false;
+			foreach (Component c in g.components)
+			{
+				IStandInWidget w = c as IStandInWidget;
+				string d = w != null ? w.Describe() : null;
+				if (d == null) continue;
+				Print(new string(' ', depth * 2) + d);
+				shown = true;
+			}
+			foreach (Transform child in g.transform.children.ToArray()) Show(child.gameObject, shown ? depth + 1 : depth);
+		}
+	}
+}
