@@ -14,6 +14,7 @@ public class UIScrollView : MonoBehaviour
 	public DragEffect dragEffect = DragEffect.MomentumAndSpring;
 	public bool restrictWithinPanel = true;
 	public Vector2 customMovement = new Vector2(1f, 0f);
+	public float momentumAmount = 35f;
 	public OnDragNotification onDragFinished;
 	public UIScrollBar horizontalScrollBar;
 	public UIScrollBar verticalScrollBar;
@@ -35,6 +36,11 @@ public class UIScrollView : MonoBehaviour
 	{
 		mTrans = transform;
 		mPanel = GetComponent<UIPanel>();
+	}
+
+	public bool isDragging
+	{
+		get { return mPressed && mDragStarted; }
 	}
 
 	public bool canMoveHorizontally
