@@ -8,6 +8,7 @@ public class UIFont : MonoBehaviour
 	public BMFont bmFont = new BMFont();
 }
 
+[System.Serializable]
 public class BMFont
 {
 	public Dictionary<int, BMGlyph> glyphs = new Dictionary<int, BMGlyph>();
@@ -19,6 +20,7 @@ public class BMFont
 	}
 }
 
+[System.Serializable]
 public class BMGlyph
 {
 	public int index;

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UISpriteData: a sprite's name and its rectangle in the atlas, in pixels
 // counted from the atlas's top-left corner.
+[System.Serializable]
 public class UISpriteData
 {
 	public string name = "Sprite";
