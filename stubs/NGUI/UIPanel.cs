@@ -14,6 +14,11 @@ public class UIPanel : MonoBehaviour
 	public Vector4 baseClipRegion = new Vector4(0f, 0f, 300f, 200f);
 	public Vector2 clipOffset = Vector2.zero;
 
+	// Nothing is drawn, so there are no draw calls to rebuild.
+	public void Refresh()
+	{
+	}
+
 	public float finalAlpha
 	{
 		get { return alpha * UIWidget.ParentAlpha(transform); }
