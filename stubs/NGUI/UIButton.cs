@@ -54,9 +54,12 @@ public class UIButton : MonoBehaviour, IStandInWidget
 		EventDelegate.Execute(onClick);
 	}
 
+	// Hidden with the widget on its object.
 	public string Describe()
 	{
-		return enabled ? "button " + name + (isEnabled ? "" : " (disabled)") : null;
+		UIWidget widget = GetComponent<UIWidget>();
+		if (!enabled || (widget != null && !widget.isShown)) return null;
+		return "button " + name + (isEnabled ? "" : " (disabled)");
 	}
 
 	public string ShownText

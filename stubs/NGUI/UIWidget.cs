@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIWidget: the base of the drawn widgets. It keeps what the code sets
-// (colour, alpha, depth, size, pivot) and describes itself for the engine stand-in's `show`;
-// nothing is rendered.
+// (colour, alpha, depth, size, pivot) and describes itself for the engine stand-in's `show` while
+// it would be seen: enabled, not fully transparent, not clipped away; nothing is rendered.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour, IStandInWidget
@@ -52,9 +52,32 @@ public class UIWidget : MonoBehaviour, IStandInWidget
 		}
 	}
 
-	protected bool isShown
+	// Enabled, not fully transparent, and not wholly outside the clip region of a clipping panel above it.
+	internal bool isShown
 	{
-		get { return enabled && finalAlpha > 0.001f; }
+		get { return enabled && finalAlpha > 0.001f && !IsClippedOut(); }
+	}
+
+	bool IsClippedOut()
+	{
+		Vector3[] corners = null;
+		for (Transform p = transform.parent; p != null; p = p.parent)
+		{
+			UIPanel panel = p.GetComponent<UIPanel>();
+			if (panel == null || panel.clipping != UIDrawCall.Clipping.SoftClip) continue;
+			if (corners == null) corners = worldCorners;
+			Vector3 min = p.InverseTransformPoint(corners[0]), max = min;
+			foreach (Vector3 c in corners)
+			{
+				Vector3 l = p.InverseTransformPoint(c);
+				min = Vector3.Min(min, l);
+				max = Vector3.Max(max, l);
+			}
+			Vector4 r = panel.baseClipRegion;
+			float cx = r.x + panel.clipOffset.x, cy = r.y + panel.clipOffset.y;
+			if (max.x < cx - r.z * 0.5f || min.x > cx + r.z * 0.5f || max.y < cy - r.w * 0.5f || min.y > cy + r.w * 0.5f) return true;
+		}
+		return false;
 	}
 
 	// One line for `show`, or null when nothing of this widget is visible.
