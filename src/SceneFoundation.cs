@@ -83,6 +83,9 @@ public class SceneFoundation : MonoBehaviour
 
 			FoxManager.Instance.Init();
 
+			// 課金初期化
+			PurchaseManager.Instance.Init();
+
 			// NOAH
 			NoahHandler.Instance.Init();
 
