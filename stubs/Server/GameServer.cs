@@ -195,7 +195,7 @@ namespace StandInServer
 
 		void Trace(Proto proto, Player player, ProtoResult result)
 		{
-			Log.WriteLine("server: " + proto + " player " + (player != null ? player.Id : 0) + " -> " + result);
+			Log.WriteLine("server: " + proto + " player " + (player != null ? player.Id : 0) + " -> " + (result == ProtoResult.PRORES_SUCCESS ? "ok" : (int)result + " " + result));
 		}
 
 		/// <summary>The protocols the game sends unencrypted (TQWebProtocol.Send).</summary>

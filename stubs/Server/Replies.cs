@@ -206,9 +206,9 @@ namespace StandInServer
 			case PresentType.PT_HOUGYOKU: p.HougyokuFree += x.Count; break;
 			case PresentType.PT_POINT: p.Friendship += x.Count; break;
 			case PresentType.PT_TICKET:
-				ushort have;
-				p.Tickets.TryGetValue(x.Param, out have);
-				p.Tickets[x.Param] = (ushort)(have + x.Count);
+				ushort key = (ushort)(Master.T("T_TICKET")[x.Param, 5] != 0 ? x.Param + CouponOffset : x.Param), have;
+				p.Tickets.TryGetValue(key, out have);
+				p.Tickets[key] = (ushort)(have + x.Count);
 				break;
 			case PresentType.PT_MITAMA:
 				if (p.Mitama.Count + x.Count > p.MitamaLimit) return false;
@@ -219,11 +219,11 @@ namespace StandInServer
 			return true;
 		}
 
-		/// <summary>The competition running now (T_COMPETITION), 0 when none.</summary>
+		/// <summary>The competition running: the first active T_COMPETITION row (the table has no period), 0 when none.</summary>
 		ushort CompetitionId(DateTime now)
 		{
 			Table t = Master.T("T_COMPETITION");
-			return (ushort)(t.Ids.FirstOrDefault());
+			return (ushort)t.Ids.FirstOrDefault(id => t[id, 126] != 0);
 		}
 
 		/// <summary>A new session id: 40 ASCII characters, so its last 32 make the request IV.</summary>

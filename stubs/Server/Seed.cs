@@ -14,6 +14,13 @@ namespace StandInServer
 		public const string SeedSerial = "TQSERIAL2015";
 		public const string SeedInvite = "SEED000001";
 
+		/// <summary>The last seed player asks every new player to be friends, so a new player has a request to answer.</summary>
+		void SeedRequest(Player p, DateTime now)
+		{
+			Player seed;
+			if (State.Players.TryGetValue(SeedPlayerIds[SeedPlayerIds.Length - 1], out seed)) p.RequestsIn[seed.Id] = now;
+		}
+
 		void Seed()
 		{
 			DateTime now = DateTime.Now;

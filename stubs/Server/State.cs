@@ -45,8 +45,6 @@ namespace StandInServer
 		public ushort PresentParam;
 		public uint PresentCount;
 		public DateTime End;
-		/// <summary>How many players may still use it (0 = no limit).</summary>
-		public int Left;
 		public HashSet<uint> UsedBy = new HashSet<uint>();
 	}
 

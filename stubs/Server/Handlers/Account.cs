@@ -54,6 +54,7 @@ namespace StandInServer
 			Mitama starter = Give(p, (int)Starters[q.m_init], c.Now);
 			p.Decks[0][0] = starter.Uid;
 			State.Accounts[p.Uuid] = p.Id;
+			SeedRequest(p, c.Now);
 
 			S_RECV_CREATE_PLAYER_DATA r = new S_RECV_CREATE_PLAYER_DATA();
 			r.m_session_id = NewSession(p);

@@ -1,0 +1,290 @@
+// Stand-in for the game's server: training and the competition (TRAINING, EXEC_TRAINING, START_TRAINING,
+// END_TRAINING, RESTART_TRAINING, RANKING_HISTORY, RANKING_TOTAL, RANKING_DAILY).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace StandInServer
+{
+	public partial class GameServer
+	{
+		const int TrainingSlots = 20, Questions = 10, Rivals = 3, RankingTop = 10;
+
+		/// <summary>The day the daily competition points belong to, by player.</summary>
+		readonly Dictionary<uint, DateTime> compeDay = new Dictionary<uint, DateTime>();
+
+		/// <summary>A new day starts the daily competition points again.</summary>
+		void CompeDay(Player p, DateTime now)
+		{
+			DateTime day;
+			if (compeDay.TryGetValue(p.Id, out day) && day == now.Date) return;
+			compeDay[p.Id] = now.Date;
+			p.CompePointDaily = 0;
+		}
+
+		/// <summary>A player's place (1-based) among everyone by these points; 0 without points.</summary>
+		uint Order(Player p, Func<Player, uint> points)
+		{
+			if (points(p) == 0) return 0;
+			return (uint)State.Players.Values.Count(o => points(o) > points(p)) + 1;
+		}
+
+		uint SecondsToMidnight(DateTime now)
+		{
+			return (uint)(now.Date.AddDays(1) - now).TotalSeconds;
+		}
+
+		Table Ranks { get { return Master.T("T_TRAINING_RANK"); } }
+
+		/// <summary>The training top: the ranks reached (mastered ones flagged) and the competition points and places.</summary>
+		[Handles(Proto.PROTO_TRAINING)]
+		JSONPack TrainingTop(Context c, S_SEND_TRAINING_DATA q)
+		{
+			Player p = c.Player;
+			CompeDay(p, c.Now);
+			List<int> ranks = Ranks.Ids.Where(id => id <= p.TrainingRank && Ranks[id, 21] != 0).OrderBy(id => id).ToList();
+			return new S_RECV_TRAINING_DATA {
+				m_playpoint_time = p.PlaypointTime(c.Now),
+				m_ranking_history_f = 0,
+				m_training_rank_num = (byte)ranks.Count,
+				m_training_rank_id = ranks.Select(id => (byte)id).ToArray(),
+				m_training_rank_rankup_f = ranks.Select(id => (byte)0).ToArray(),
+				m_training_rank_master_f = ranks.Select(id => (byte)(p.TrainingMastered.ContainsKey(id) ? 1 : 0)).ToArray(),
+				m_compe_point_daily = p.CompePointDaily, m_compe_order_daily = Order(p, o => o.CompePointDaily),
+				m_compe_time_daily = SecondsToMidnight(c.Now),
+				m_compe_point_total = p.CompePointTotal, m_compe_order_total = Order(p, o => o.CompePointTotal)
+			};
+		}
+
+		/// <summary>The training jobs of the player's rank (T_TRAINING_JOB column 11).</summary>
+		[Handles(Proto.PROTO_EXEC_TRAINING)]
+		JSONPack ExecTraining(Context c, S_SEND_EXEC_TRAINING_DATA q)
+		{
+			Table jobs = Master.T("T_TRAINING_JOB");
+			byte[] ids = jobs.Ids.Where(id => jobs[id, 11] == c.Player.TrainingRank && jobs[id, 123] != 0).Select(id => (byte)id).ToArray();
+			return new S_RECV_EXEC_TRAINING_DATA { m_training_job_num = (byte)ids.Length, m_training_job_id = ids };
+		}
+
+		/// <summary>
+		/// A training battle: its play points (after a refill when asked), the deck, and rival players' runs to race against
+		/// (their answer times in hundredths of a second, right answers and defeats, question by question).
+		/// </summary>
+		[Handles(Proto.PROTO_START_TRAINING)]
+		JSONPack StartTraining(Context c, S_SEND_START_TRAINING_DATA q)
+		{
+			Player p = c.Player;
+			Table jobs = Master.T("T_TRAINING_JOB");
+			if (q.m_job_type != (byte)JobType.JT_TRAINING || !jobs.Has(q.m_job_id) || jobs[q.m_job_id, 11] > p.TrainingRank || q.m_deck_id >= p.Decks.Length)
+				return Fail(ProtoResult.PRORES_INVALID_DATA);
+			if (p.FindMitama(p.Decks[q.m_deck_id][0]) == null) return Fail(ProtoResult.PRORES_INVALID_DATA);
+			if (q.m_recovery_f != 0) {
+				JSONPack refill = Refill(p, c.Now);
+				if (refill != null) return refill;
+			}
+			int cost = (int)jobs[q.m_job_id, 1];
+			if (Playpoint(p, c.Now) < cost) return Fail(ProtoResult.PRORES_PLAYPOINT_SHORT);
+			SpendPlaypoint(p, cost, c.Now);
+
+			S_RECV_START_TRAINING_DATA r = new S_RECV_START_TRAINING_DATA { m_job_type = q.m_job_type, m_job_id = q.m_job_id };
+			List<Player> rivals = State.Players.Values.Where(o => o != p && o.Leader != null).OrderByDescending(o => o.TrainingRank).ThenBy(o => o.Id).Take(Rivals).ToList();
+			PutPlayers(r, rivals, "m_player_num", c.Now);
+			for (int n = 1; n <= Questions; n++) {
+				Put(r, "m_question_" + n + "_time", rivals.Select(o => (ushort)Roll(200, 1200)).ToArray());
+				Put(r, "m_question_correct_" + n + "_f", rivals.Select(o => (byte)(Roll(1, 100) <= 70 ? 1 : 0)).ToArray());
+				Put(r, "m_question_defeat_count_" + n, rivals.Select(o => (byte)Roll(0, 2)).ToArray());
+			}
+			int none = Master.EnumValue("DropType", "DRT_START", 0);
+			Put(r, "m_drop_type1", Enumerable.Repeat((byte)none, TrainingSlots).ToArray());
+			Put(r, "m_drop_type2", Enumerable.Repeat((byte)none, TrainingSlots).ToArray());
+			Put(r, "m_drop_param1", new ushort[TrainingSlots]);
+			Put(r, "m_drop_param2", new ushort[TrainingSlots]);
+			Put(r, "m_drop_target1", new byte[TrainingSlots]);
+			Put(r, "m_drop_target2", new byte[TrainingSlots]);
+			ushort[] uids = p.Decks[q.m_deck_id];
+			List<Mitama> members = uids.Select(u => p.FindMitama(u) ?? new Mitama { Level = 0 }).ToList();
+			r.m_member_mitama_id = members.Select(m => m.Id).ToArray();
+			r.m_member_level = members.Select(m => m.Level).ToArray();
+			r.m_member_awake_count = members.Select(m => m.AwakeCount).ToArray();
+			r.m_member_stamina = members.Select(m => m.Stamina).ToArray();
+			r.m_member_attack = members.Select(m => m.Attack).ToArray();
+			r.m_member_stamina_plus = members.Select(m => m.StaminaPlus).ToArray();
+			r.m_member_attack_plus = members.Select(m => m.AttackPlus).ToArray();
+			r.m_member_cost_minus = members.Select(m => m.CostMinus).ToArray();
+			r.m_playpoint_time = p.PlaypointTime(c.Now);
+			r.m_hougyoku = p.Hougyoku;
+			p.LastUsedDeckId = q.m_deck_id;
+			p.Training = new Training { Start = r, DeckId = q.m_deck_id, MemberUids = (ushort[])uids.Clone() };
+			return r;
+		}
+
+		/// <summary>
+		/// The end of a training battle: the job's haku and experience; training points by the finishing order (T_TRAINING_RANK
+		/// columns 3..10, retire 11) with a rank up (and the old rank mastered) when the next rank's need is reached; competition
+		/// points by order (T_COMPE_POINT of the running competition) and the point rewards they pass.
+		/// </summary>
+		[Handles(Proto.PROTO_END_TRAINING)]
+		JSONPack EndTraining(Context c, S_SEND_END_TRAINING_DATA q)
+		{
+			Player p = c.Player;
+			Training t = p.Training;
+			if (t == null || t.Start.m_job_id != q.m_job_id) return Fail(ProtoResult.PRORES_INVALID_DATA);
+			p.Training = null;
+			DateTime now = c.Now;
+			CompeDay(p, now);
+			CountQuiz(p, q.m_4sel_quiz_num, q.m_4sel_category, q.m_4sel_correct_f);
+			Table jobs = Master.T("T_TRAINING_JOB");
+			S_RECV_END_TRAINING_DATA r = new S_RECV_END_TRAINING_DATA { m_job_type = q.m_job_type, m_job_id = q.m_job_id };
+			r.m_haku_before = p.Haku; r.m_level_before = p.Level; r.m_experience_before = p.Experience;
+			r.m_training_rank_before = p.TrainingRank; r.m_training_point_before = p.TrainingPoint;
+			r.m_playpoint_limit_before = p.PlaypointLimit; r.m_cost_limit_before = p.CostLimit; r.m_friend_limit_before = p.FriendLimit;
+			r.m_compe_point_daily_before = p.CompePointDaily; r.m_compe_order_daily_before = Order(p, o => o.CompePointDaily);
+			r.m_compe_point_total_before = p.CompePointTotal; r.m_compe_order_total_before = Order(p, o => o.CompePointTotal);
+			List<Mitama> members = t.MemberUids.Select(u => p.FindMitama(u)).ToList();
+			r.m_before_level = members.Select(m => m == null ? (byte)0 : m.Level).ToArray();
+			r.m_before_experience = members.Select(m => m == null ? 0 : m.Experience).ToArray();
+			r.m_before_stamina = members.Select(m => m == null ? 0 : m.Stamina).ToArray();
+			r.m_before_attack = members.Select(m => m == null ? 0 : m.Attack).ToArray();
+
+			bool retired = q.m_order == 0;
+			r.m_get_haku = retired ? 0 : (uint)jobs[q.m_job_id, 2];
+			r.m_get_experience = retired ? 0 : (uint)jobs[q.m_job_id, 3];
+			r.m_get_experience_mitama = retired ? 0 : (uint)jobs[q.m_job_id, 4];
+			p.Haku += r.m_get_haku;
+			GainExperience(p, r.m_get_experience, now);
+			foreach (Mitama m in members.Where(m => m != null)) {
+				m.Experience = Math.Min(m.Experience + r.m_get_experience_mitama, Master.MitamaExpCap(m.Id));
+				m.Level = Master.MitamaLevelFor(m.Id, m.Experience);
+				Master.SetStats(m);
+			}
+			int rank = p.TrainingRank;
+			p.TrainingPoint += (uint)Math.Max(0, Ranks[rank, retired ? 11 : 2 + Math.Min((int)q.m_order, 8)]);
+			if (Ranks.Has(rank + 1) && Ranks[rank + 1, 21] != 0 && p.TrainingPoint >= Ranks[rank + 1, 2]) {
+				p.TrainingMastered[rank] = true;
+				p.TrainingRank = (byte)(rank + 1);
+				if (Ranks[rank + 1, 17] != 0) {
+					Present up = GivePresent(p, (int)Ranks[rank + 1, 17], (int)Ranks[rank + 1, 18], (uint)Math.Max(1, Ranks[rank + 1, 22]), ReasonType.RT_TRAINING_RANKUP, rank + 1, now);
+					r.m_reward_rankup_type = up.Type; r.m_reward_rankup_param = up.Param; r.m_reward_rankup_count = up.Count;
+				}
+				if (Ranks[rank, 19] != 0) {
+					Present master = GivePresent(p, (int)Ranks[rank, 19], (int)Ranks[rank, 20], (uint)Math.Max(1, Ranks[rank, 23]), ReasonType.RT_TRAINING_MASTER, rank, now);
+					r.m_reward_master_type = master.Type; r.m_reward_master_param = master.Param; r.m_reward_master_count = master.Count;
+				}
+			}
+
+			ushort competition = CompetitionId(now);
+			List<Present> pointRewards = new List<Present>();
+			List<uint> pointNeeds = new List<uint>();
+			if (competition != 0) {
+				Table comp = Master.T("T_COMPETITION");
+				int pointId = (int)comp[competition, 3 + Math.Min(rank - 1, 19)];
+				uint gain = (uint)Master.T("T_COMPE_POINT")[pointId, retired ? 10 : 1 + Math.Min((int)q.m_order, 8)];
+				uint before = p.CompePointTotal;
+				p.CompePointDaily += gain;
+				p.CompePointTotal += gain;
+				foreach (string[] row in Master.T("T_REWARD_POINT").Rows.Where(row => Table.Num(row, 1) == competition)) {
+					uint need = (uint)Table.Num(row, 2);
+					if (before >= need || p.CompePointTotal < need) continue;
+					pointNeeds.Add(need);
+					pointRewards.Add(GivePresent(p, (int)Table.Num(row, 3), (int)Table.Num(row, 4), (uint)Math.Max(1, Table.Num(row, 5)), ReasonType.RT_REWARD_POINT, (int)Table.Num(row, 0), now));
+				}
+			}
+			r.m_reward_point_num = (byte)pointRewards.Count;
+			r.m_reward_point = pointNeeds.ToArray();
+			r.m_reward_point_type = pointRewards.Select(x => x.Type).ToArray();
+			r.m_reward_point_param = pointRewards.Select(x => (uint)x.Param).ToArray();
+			r.m_reward_point_count = pointRewards.Select(x => x.Count).ToArray();
+			r.m_training_competition_id = competition;
+			r.m_competition_id = competition;
+
+			PutMitama(r, new List<Mitama>(), now);
+			r.m_mitama_get_f = new byte[0];
+			r.m_after_level = members.Select(m => m == null ? (byte)0 : m.Level).ToArray();
+			r.m_after_experience = members.Select(m => m == null ? 0 : m.Experience).ToArray();
+			r.m_after_stamina = members.Select(m => m == null ? 0 : m.Stamina).ToArray();
+			r.m_after_attack = members.Select(m => m == null ? 0 : m.Attack).ToArray();
+			r.m_after_mitama_id = members.Select(m => m == null ? (ushort)0 : m.Id).ToArray();
+			r.m_after_mitama_uid = members.Select(m => m == null ? (ushort)0 : m.Uid).ToArray();
+			r.m_haku_after = p.Haku; r.m_level_after = p.Level; r.m_experience_after = p.Experience;
+			r.m_training_rank_after = p.TrainingRank; r.m_training_point_after = p.TrainingPoint;
+			r.m_playpoint_limit_after = p.PlaypointLimit; r.m_cost_limit_after = p.CostLimit; r.m_friend_limit_after = p.FriendLimit;
+			r.m_compe_point_daily_after = p.CompePointDaily; r.m_compe_order_daily_after = Order(p, o => o.CompePointDaily);
+			r.m_compe_point_total_after = p.CompePointTotal; r.m_compe_order_total_after = Order(p, o => o.CompePointTotal);
+			r.m_compe_time_daily = SecondsToMidnight(now);
+			r.m_last_used_deck_id = p.LastUsedDeckId;
+			r.m_playpoint_time = p.PlaypointTime(now);
+			r.m_hougyoku = p.Hougyoku;
+			r.m_presents_num = (ushort)p.Presents.Count;
+			return r;
+		}
+
+		/// <summary>The training battle in progress again, as START_TRAINING gave it.</summary>
+		[Handles(Proto.PROTO_RESTART_TRAINING)]
+		JSONPack RestartTraining(Context c, S_SEND_RESTART_TRAINING_DATA q)
+		{
+			Player p = c.Player;
+			if (p.Training == null) return Fail(ProtoResult.PRORES_INVALID_DATA);
+			S_RECV_RESTART_TRAINING_DATA r = new S_RECV_RESTART_TRAINING_DATA();
+			foreach (System.Reflection.FieldInfo f in typeof(S_RECV_START_TRAINING_DATA).GetFields()) f.SetValue(r, f.GetValue(p.Training.Start));
+			return r;
+		}
+
+		/// <summary>Past competitions' results: none is kept, competitions here do not end.</summary>
+		[Handles(Proto.PROTO_RANKING_HISTORY)]
+		JSONPack RankingHistory(Context c, S_SEND_RANKING_HISTORY_DATA q)
+		{
+			return new S_RECV_RANKING_HISTORY_DATA {
+				m_history_num = 0, m_competition_id = new ushort[0], m_compe_point = new uint[0], m_order = new uint[0], m_date = new string[0], m_total_f = new byte[0]
+			};
+		}
+
+		[Handles(Proto.PROTO_RANKING_TOTAL)]
+		JSONPack RankingTotal(Context c, S_SEND_RANKING_TOTAL_DATA q)
+		{
+			S_RECV_RANKING_TOTAL_DATA r = new S_RECV_RANKING_TOTAL_DATA();
+			PutRanking(r, c.Player, o => o.CompePointTotal, c.Now);
+			return r;
+		}
+
+		[Handles(Proto.PROTO_RANKING_DAILY)]
+		JSONPack RankingDaily(Context c, S_SEND_RANKING_DAILY_DATA q)
+		{
+			CompeDay(c.Player, c.Now);
+			S_RECV_RANKING_DAILY_DATA r = new S_RECV_RANKING_DAILY_DATA();
+			PutRanking(r, c.Player, o => o.CompePointDaily, c.Now);
+			return r;
+		}
+
+		/// <summary>A ranking: the top RankingTop players, and the players around this one (two above, two below).</summary>
+		void PutRanking(S_RECV_RANKING_TOTAL_DATA r, Player p, Func<Player, uint> points, DateTime now)
+		{
+			List<Player> ranked = State.Players.Values.Where(o => points(o) > 0 && o.Leader != null).OrderByDescending(points).ThenBy(o => o.Id).ToList();
+			r.m_target_order = Order(p, points);
+			r.m_target_compe_point = points(p);
+			List<Player> top = ranked.Take(RankingTop).ToList();
+			int at = ranked.IndexOf(p);
+			List<Player> near = at < 0 ? new List<Player>() : ranked.Skip(Math.Max(0, at - 2)).Take(5).ToList();
+			PutRankRows(r, "m_top_", top, p, points);
+			PutRankRows(r, "m_", near, p, points);
+			r.m_top_num = (byte)top.Count;
+			r.m_num = (byte)near.Count;
+		}
+
+		void PutRankRows(object r, string prefix, List<Player> list, Player me, Func<Player, uint> points)
+		{
+			List<Mitama> leaders = list.Select(o => o.Leader).ToList();
+			Put(r, prefix + "order", list.Select(o => Order(o, points)));
+			Put(r, prefix + "compe_point", list.Select(points));
+			Put(r, prefix + "player_name", list.Select(o => o.Name));
+			Put(r, prefix + "player_level", list.Select(o => o.Level));
+			Put(r, prefix + "mitama_id", leaders.Select(m => m.Id));
+			Put(r, prefix + "level", leaders.Select(m => m.Level));
+			Put(r, prefix + "awake_count", leaders.Select(m => m.AwakeCount));
+			Put(r, prefix + "stamina", leaders.Select(m => m.Stamina));
+			Put(r, prefix + "attack", leaders.Select(m => m.Attack));
+			Put(r, prefix + "stamina_plus", leaders.Select(m => m.StaminaPlus));
+			Put(r, prefix + "attack_plus", leaders.Select(m => m.AttackPlus));
+			Put(r, prefix + "cost_minus", leaders.Select(m => m.CostMinus));
+			Put(r, prefix + "user_f", list.Select(o => o == me));
+		}
+	}
+}
