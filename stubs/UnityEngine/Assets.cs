@@ -56,6 +56,24 @@ namespace UnityEngine
 		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		public bool Resize(int w, int h) { width = w; height = h; pixels = new Color32[w * h]; return true; }
+		// Shelf packing, in the given order: each texture is placed right of the last, a new row when the row is full.
+		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize, bool makeNoLongerReadable)
+		{
+			Rect[] px = new Rect[textures.Length];
+			int x = 0, y = 0, row = 0, w = 1, h = 1;
+			for (int i = 0; i < textures.Length; i++)
+			{
+				Texture2D t = textures[i];
+				if (x > 0 && x + t.width > maximumAtlasSize) { x = 0; y += row + padding; row = 0; }
+				px[i] = new Rect(x, y, t.width, t.height);
+				x += t.width + padding;
+				row = Mathf.Max(row, t.height);
+				w = Mathf.Max(w, (int)px[i].xMax);
+				h = Mathf.Max(h, (int)px[i].yMax);
+			}
+			Resize(w, h);
+			return Array.ConvertAll(px, r => new Rect(r.x / w, r.y / h, r.width / w, r.height / h));
+		}
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		// Reads the size from a PNG header; the pixels stay blank.
@@ -79,6 +97,8 @@ namespace UnityEngine
 		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; properties = new Dictionary<string, object>(source.properties); }
 		public Shader shader { get; set; }
 		public Texture mainTexture { get; set; }
+		public Vector2 mainTextureOffset { get; set; }
+		public Vector2 mainTextureScale { get; set; } = Vector2.one;
 		public Color color { get; set; }
 		public int renderQueue { get; set; }
 		public void SetColor(string property, Color c) { properties[property] = c; if (property == "_Color") color = c; }
@@ -100,11 +120,13 @@ namespace UnityEngine
 		public void Clear() { vertices = null; uv = null; triangles = null; colors = null; normals = null; }
 		public void RecalculateNormals() { }
 		public void RecalculateBounds() { }
+		public void Optimize() { }
 	}
 
 	public class AudioClip : Object
 	{
 		public float length { get { return 0f; } }
+		public bool isReadyToPlay { get { return true; } }
 	}
 
 	public class AsyncOperation : YieldInstruction
@@ -220,10 +242,7 @@ namespace UnityEngine
 			string entry = Entry(name);
 			if (entry == null) return null;
 			if (entry.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase))
-			{
-				if (!type.IsAssignableFrom(typeof(GameObject))) return null;
-				return Cloner.LoadPrefab(Encoding.UTF8.GetString(entries[entry]), name);
-			}
+				return type.IsAssignableFrom(typeof(GameObject)) ? Cloner.LoadPrefab(Encoding.UTF8.GetString(entries[entry]), name) : Resources.Blank(type, name);
 			if (type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(name, entries[entry]);
 			return Resources.Blank(type, name);
 		}

@@ -110,11 +110,16 @@ namespace UnityEngine
 		{
 			Type found;
 			if (types.TryGetValue(name, out found)) return found;
-			foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+			List<Assembly> all = new List<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+			for (int i = 0; i < all.Count; i++)
+				foreach (AssemblyName r in all[i].GetReferencedAssemblies())
+					if (!all.Exists(a => a.GetName().Name == r.Name))
+						try { all.Add(Assembly.Load(r)); } catch (Exception) { }
+			foreach (Assembly asm in all)
 			{
-				Type[] all;
-				try { all = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types; }
-				foreach (Type t in all)
+				Type[] ts;
+				try { ts = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { ts = e.Types; }
+				foreach (Type t in ts)
 				{
 					if (t == null || (t.FullName != name && t.Name != name) || !typeof(Component).IsAssignableFrom(t)) continue;
 					if (found == null || t.FullName == name) found = t;

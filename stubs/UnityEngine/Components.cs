@@ -77,6 +77,7 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
+		public float pan { get; set; }
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
@@ -107,6 +108,7 @@ namespace UnityEngine
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		int state;
 		public float speed { get; set; } = 1f;
+		public bool applyRootMotion { get; set; }
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
@@ -156,6 +158,19 @@ namespace UnityEngine
 		public void Stop(bool withChildren) { mPlaying = false; if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) p.mPlaying = false; }
 		public void Pause() { mPlaying = false; }
 		public void Clear() { }
+		public void Clear(bool withChildren) { }
+		public struct Particle
+		{
+			public Vector3 position { get; set; }
+			public Vector3 velocity { get; set; }
+			public float lifetime { get; set; }
+			public float startLifetime { get; set; }
+			public float size { get; set; }
+			public Color32 color { get; set; }
+		}
+		// No particles are simulated.
+		public int GetParticles(Particle[] particles) { return 0; }
+		public void SetParticles(Particle[] particles, int size) { }
 		public bool IsAlive() { return mPlaying; }
 		public bool IsAlive(bool withChildren) { return mPlaying; }
 		public void Emit(int count) { }

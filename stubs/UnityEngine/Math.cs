@@ -348,6 +348,20 @@ namespace UnityEngine
 		{
 			return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
 		}
+		public bool IntersectRay(Ray ray)
+		{
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			Vector3 mn = min, mx = max;
+			for (int i = 0; i < 3; i++)
+			{
+				float o = ray.origin[i], d = ray.direction[i];
+				if (Mathf.Abs(d) < 1E-08f) { if (o < mn[i] || o > mx[i]) return false; continue; }
+				float t1 = (mn[i] - o) / d, t2 = (mx[i] - o) / d;
+				near = Mathf.Max(near, Mathf.Min(t1, t2));
+				far = Mathf.Min(far, Mathf.Max(t1, t2));
+			}
+			return near <= far && far >= 0f;
+		}
 		public override string ToString() { return string.Format("Center: {0}, Extents: {1}", mCenter, mExtents); }
 	}
 

@@ -33,6 +33,7 @@ namespace UnityEngine
 		byte[] result;
 		string mError;
 		bool done;
+		int pollFrame = -1, polls;
 		AssetBundle bundle;
 
 		public WWW(string url) : this(url, (byte[])null, null) { }
@@ -104,7 +105,19 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return done; } }
+		// Done at the frame after the request was sent; a caller that polls it a third time in one frame
+		// (a loop that waits for it) waits for the answer instead.
+		public bool isDone
+		{
+			get
+			{
+				if (done) return true;
+				if (pollFrame != Time.frameCount) { pollFrame = Time.frameCount; polls = 0; }
+				if (++polls < 3) return false;
+				if (task.Wait(30000)) { done = true; lock (inFlight) inFlight.Remove(this); }
+				return done;
+			}
+		}
 		public float progress { get { return done ? 1f : 0f; } }
 		public float uploadProgress { get { return done ? 1f : 0f; } }
 		public string error { get { return done ? mError : null; } }

@@ -140,7 +140,7 @@ namespace UnityEngine
 		static bool Ready(Coroutine co)
 		{
 			object w = co.waitFor;
-			if (w is WaitForSeconds) return Time.time >= co.resumeAt;
+			if (w is WaitForSeconds) return Time.Reached(co.resumeAt);
 			if (w is WaitForEndOfFrame) return false;
 			if (w is Coroutine) return ((Coroutine)w).done;
 			if (w is WWW) return ((WWW)w).isDone;
@@ -240,7 +240,7 @@ namespace UnityEngine
 			Time.Advance();
 			RunStarts();
 			if (input != null) input();
-			while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1E-05f)
+			while (Time.FixedDue())
 			{
 				Time.BeginFixed();
 				CallAll("FixedUpdate");
@@ -251,7 +251,7 @@ namespace UnityEngine
 			{
 				foreach (Invocation inv in mb.invocations.ToArray())
 				{
-					if (inv.time > Time.time || mb.destroyed) continue;
+					if (!Time.Reached(inv.time) || mb.destroyed) continue;
 					if (inv.rate < 0f) mb.invocations.Remove(inv);
 					else inv.time += Mathf.Max(inv.rate, Time.deltaTime);
 					if (mb.go.activeInHierarchy) Call(mb, inv.method);
@@ -271,7 +271,7 @@ namespace UnityEngine
 				any = false;
 				foreach (KeyValuePair<Object, float> e in destroyQueue.ToArray())
 				{
-					if (e.Value > Time.time) continue;
+					if (!Time.Reached(e.Value)) continue;
 					destroyQueue.Remove(e);
 					DestroyNow(e.Key);
 					any = true;

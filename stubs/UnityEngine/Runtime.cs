@@ -9,23 +9,26 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal const float Step = 1f / 30f;
-		static float mTime, mRealtime, mFixedTime;
+		static double mTime, mRealtime, mFixedTime;
 		static int mFrameCount;
 		static bool inFixed;
-		internal static float levelLoadTime;
+		internal static double levelLoadTime;
 
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float time { get { return mTime; } }
-		public static float fixedTime { get { return mFixedTime; } }
+		public static float time { get { return (float)mTime; } }
+		public static float fixedTime { get { return (float)mFixedTime; } }
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : Step * timeScale; } }
 		public static float smoothDeltaTime { get { return Step * timeScale; } }
 		public static float unscaledDeltaTime { get { return Step; } }
-		public static float realtimeSinceStartup { get { return mRealtime; } }
-		public static float timeSinceLevelLoad { get { return mTime - levelLoadTime; } }
+		public static float realtimeSinceStartup { get { return (float)mRealtime; } }
+		public static float timeSinceLevelLoad { get { return (float)(mTime - levelLoadTime); } }
+		// Whether the clock has reached t, allowing for float rounding.
+		internal static bool Reached(float t) { return mTime + 1E-05 >= t; }
 		public static int frameCount { get { return mFrameCount; } }
 
-		internal static void Advance() { mFrameCount++; mTime += Step * timeScale; mRealtime += Step; }
+		internal static void Advance() { mFrameCount++; mTime += (double)Step * timeScale; mRealtime += Step; }
+		internal static bool FixedDue() { return mFixedTime + fixedDeltaTime <= mTime + 1E-05; }
 		internal static void BeginFixed() { mFixedTime += fixedDeltaTime; inFixed = true; }
 		internal static void EndFixed() { inFixed = false; }
 	}

@@ -34,7 +34,7 @@ namespace UnityEngine
 				position = pos;
 				rotation = rot;
 				Vector3 ps = p != null ? p.lossyScale : Vector3.one;
-				mLocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			}
 		}
 		static float Div(float a, float b) { return b == 0f ? a : a / b; }
@@ -68,20 +68,21 @@ namespace UnityEngine
 		}
 		public Transform FindChild(string path) { return Find(path); }
 
-		public Vector3 localPosition { get { return mLocalPosition; } set { mLocalPosition = value; } }
-		public Quaternion localRotation { get { return mLocalRotation; } set { mLocalRotation = value; } }
-		public Vector3 localScale { get { return mLocalScale; } set { mLocalScale = value; } }
-		public Vector3 localEulerAngles { get { return mLocalRotation.eulerAngles; } set { mLocalRotation = Quaternion.Euler(value); } }
+		public bool hasChanged { get; set; } = true;
+		public Vector3 localPosition { get { return mLocalPosition; } set { mLocalPosition = value; hasChanged = true; } }
+		public Quaternion localRotation { get { return mLocalRotation; } set { mLocalRotation = value; hasChanged = true; } }
+		public Vector3 localScale { get { return mLocalScale; } set { mLocalScale = value; hasChanged = true; } }
+		public Vector3 localEulerAngles { get { return mLocalRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
 			get { return mParent != null ? mParent.TransformPoint(mLocalPosition) : mLocalPosition; }
-			set { mLocalPosition = mParent != null ? mParent.InverseTransformPoint(value) : value; }
+			set { localPosition = mParent != null ? mParent.InverseTransformPoint(value) : value; }
 		}
 		public Quaternion rotation
 		{
 			get { return mParent != null ? mParent.rotation * mLocalRotation : mLocalRotation; }
-			set { mLocalRotation = mParent != null ? Quaternion.Inverse(mParent.rotation) * value : value; }
+			set { localRotation = mParent != null ? Quaternion.Inverse(mParent.rotation) * value : value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return mParent != null ? Vector3.Scale(mParent.lossyScale, mLocalScale) : mLocalScale; } }
@@ -114,7 +115,7 @@ namespace UnityEngine
 		public void Rotate(Vector3 euler, Space space)
 		{
 			Quaternion q = Quaternion.Euler(euler);
-			if (space == Space.Self) mLocalRotation = mLocalRotation * q;
+			if (space == Space.Self) localRotation = mLocalRotation * q;
 			else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
@@ -123,7 +124,7 @@ namespace UnityEngine
 		public void Rotate(Vector3 axis, float angle, Space space)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (space == Space.Self) mLocalRotation = mLocalRotation * q;
+			if (space == Space.Self) localRotation = mLocalRotation * q;
 			else rotation = q * rotation;
 		}
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
