@@ -19,9 +19,10 @@ public class UIScrollList : MonoBehaviour
 
 	private const float SlideDuration = 0.25f;		// スライド時間
 
-	private UILayoutScrollList		listLayout = null;						// 配置情報
 	private List<GameObject>		listItem = new List<GameObject>();		// リスト要素
 	private UIScrollView			scrollView = null;
+	private Transform				content = null;							// 要素の親
+	private UIScrollBar				scrollBar = null;
 	private Vector3					defaultPos = Vector3.zero;				// 表示位置
 	private bool					isBuild = false;
 	private bool					isAnimating = false;
@@ -29,11 +30,17 @@ public class UIScrollList : MonoBehaviour
 	private SlideAnimeFinishCallback finishCallback = null;
 
 	/// <summary>
-	/// 初期化 (UIManager): the scroll direction and whether the scroll bar shows.
+	/// 初期化 (UIManager, once the part is laid out): finds the scroll view and its grid, and keeps
+	/// the scroll bar that the layout shows.
 	/// </summary>
 	public void Init(UILayoutScrollList lyt)
 	{
-		listLayout = lyt;
+		scrollView = transform.FindChild("ListView").FindChild("ScrollView").GetComponent<UIScrollView>();
+		content = scrollView.transform.FindChild("UIGrid");
+		if (lyt.IsDispScrollBar)
+		{
+			scrollBar = transform.FindChild("scrollbar").GetComponent<UIScrollBar>();
+		}
 	}
 
 	/// <summary>
@@ -84,11 +91,7 @@ public class UIScrollList : MonoBehaviour
 	/// </summary>
 	public void SetDragEnabled(bool isEnable)
 	{
-		UIScrollView view = GetScrollView();
-		if (view != null)
-		{
-			view.enabled = isEnable;
-		}
+		scrollView.enabled = isEnable;
 	}
 
 	/// <summary>
@@ -122,23 +125,6 @@ public class UIScrollList : MonoBehaviour
 			defaultPos = transform.localPosition;
 		}
 
-		UIScrollView view = GetScrollView();
-		if (view == null)
-		{
-			Debug.LogError("UIScrollList : ListView/ScrollView not found");
-			return;
-		}
-
-		if (listLayout != null)
-		{
-			view.movement = (listLayout.listDirection == UIDirection.HORIZONTAL) ? UIScrollView.Movement.Horizontal : UIScrollView.Movement.Vertical;
-		}
-
-		Transform content = view.transform.FindChild("UIGrid");
-		if (content == null)
-		{
-			content = view.transform;
-		}
 		foreach (GameObject item in listItem)
 		{
 			if (item == null)
@@ -153,42 +139,22 @@ public class UIScrollList : MonoBehaviour
 				{
 					drag = col.gameObject.AddComponent<UIDragScrollView>();
 				}
-				drag.scrollView = view;
+				drag.scrollView = scrollView;
 			}
 		}
 
-		Transform bar = transform.FindChild("scrollbar");
-		if (bar != null && listLayout != null && !listLayout.IsDispScrollBar)
+		if (scrollBar != null)
 		{
-			bar.gameObject.SetActive(false);
-		}
-		else if (bar != null)
-		{
-			UIScrollBar scrollBar = bar.GetComponent<UIScrollBar>();
-			if (view.movement == UIScrollView.Movement.Horizontal)
+			if (scrollView.movement == UIScrollView.Movement.Horizontal)
 			{
-				view.horizontalScrollBar = scrollBar;
+				scrollView.horizontalScrollBar = scrollBar;
 			}
 			else
 			{
-				view.verticalScrollBar = scrollBar;
+				scrollView.verticalScrollBar = scrollBar;
 			}
 		}
-		view.ResetPosition();
-	}
-
-	private UIScrollView GetScrollView()
-	{
-		if (scrollView == null)
-		{
-			Transform listView = transform.FindChild("ListView");
-			Transform view = (listView != null) ? listView.FindChild("ScrollView") : null;
-			if (view != null)
-			{
-				scrollView = view.GetComponent<UIScrollView>();
-			}
-		}
-		return scrollView;
+		scrollView.ResetPosition();
 	}
 
 	// Two image widths to the right, as MitamaList slides its list.

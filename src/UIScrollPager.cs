@@ -11,18 +11,20 @@ using System.Collections.Generic;
 /// </summary>
 public class UIScrollPager : MonoBehaviour
 {
-	private UILayoutScrollList	listLayout = null;						// 配置情報
 	private List<GameObject>	listItem = new List<GameObject>();		// ページ
 	private List<GameObject>	listHolder = new List<GameObject>();	// ページの親(センタリング対象)
 	private UIScrollPagerView	pagerView = null;
 	private UICenterOnChild		centerOnChild = null;
 
 	/// <summary>
-	/// 初期化 (UIManager): the direction the pages run.
+	/// 初期化 (UIManager, once the part is laid out): finds the pager's scroll view and the
+	/// centring on its grid.
 	/// </summary>
 	public void Init(UILayoutScrollList lyt)
 	{
-		listLayout = lyt;
+		Transform view = transform.FindChild("ListView").FindChild("ScrollView");
+		pagerView = view.GetComponent<UIScrollPagerView>();
+		centerOnChild = view.FindChild("UIGrid").GetComponent<UICenterOnChild>();
 	}
 
 	/// <summary>
@@ -39,11 +41,6 @@ public class UIScrollPager : MonoBehaviour
 	/// </summary>
 	public void DispStart()
 	{
-		if (!SetupView())
-		{
-			return;
-		}
-
 		for (int i = listHolder.Count; i < listItem.Count; ++i)
 		{
 			GameObject item = listItem[i];
@@ -77,7 +74,7 @@ public class UIScrollPager : MonoBehaviour
 	/// </summary>
 	public void Recenter(int index)
 	{
-		if (centerOnChild != null && 0 <= index && index < listHolder.Count)
+		if (0 <= index && index < listHolder.Count)
 		{
 			centerOnChild.CenterOn(listHolder[index].transform);
 		}
@@ -88,7 +85,7 @@ public class UIScrollPager : MonoBehaviour
 	/// </summary>
 	public GameObject GetCenterObject()
 	{
-		return (centerOnChild != null) ? centerOnChild.centeredObject : null;
+		return centerOnChild.centeredObject;
 	}
 
 	/// <summary>
@@ -96,15 +93,12 @@ public class UIScrollPager : MonoBehaviour
 	/// </summary>
 	public void SetMomentumAmount(float amount)
 	{
-		if (SetupView())
-		{
-			pagerView.momentumAmount = amount;
-		}
+		pagerView.momentumAmount = amount;
 	}
 
 	public bool isDragging()
 	{
-		return pagerView != null && pagerView.isDragging;
+		return pagerView.isDragging;
 	}
 
 	/// <summary>
@@ -112,61 +106,6 @@ public class UIScrollPager : MonoBehaviour
 	/// </summary>
 	public void SetDragEnabled(bool isEnable)
 	{
-		if (SetupView())
-		{
-			pagerView.enabled = isEnable;
-		}
-	}
-
-	/// <summary>
-	/// Finds the part's scroll view and grid, adding the UIScrollPagerView (a plain UIScrollView
-	/// there is switched off for it), the grid and its UICenterOnChild where the part lacks them.
-	/// </summary>
-	private bool SetupView()
-	{
-		if (pagerView != null)
-		{
-			return true;
-		}
-
-		Transform listView = transform.FindChild("ListView");
-		Transform view = (listView != null) ? listView.FindChild("ScrollView") : null;
-		if (view == null)
-		{
-			Debug.LogError("UIScrollPager : ListView/ScrollView not found");
-			return false;
-		}
-
-		UIScrollView scrollView = view.GetComponent<UIScrollView>();
-		pagerView = scrollView as UIScrollPagerView;
-		if (pagerView == null)
-		{
-			pagerView = view.gameObject.AddComponent<UIScrollPagerView>();
-			if (scrollView != null)
-			{
-				pagerView.movement = scrollView.movement;
-				scrollView.enabled = false;
-			}
-		}
-
-		if (listLayout != null)
-		{
-			pagerView.movement = (listLayout.listDirection == UIDirection.VERTICAL) ? UIScrollView.Movement.Vertical : UIScrollView.Movement.Horizontal;
-		}
-
-		Transform grid = view.FindChild("UIGrid");
-		if (grid == null)
-		{
-			grid = new GameObject("UIGrid").transform;
-			grid.parent = view;
-			grid.localPosition = Vector3.zero;
-			grid.localScale = Vector3.one;
-		}
-		centerOnChild = grid.GetComponent<UICenterOnChild>();
-		if (centerOnChild == null)
-		{
-			centerOnChild = grid.gameObject.AddComponent<UICenterOnChild>();
-		}
-		return true;
+		pagerView.enabled = isEnable;
 	}
 }
