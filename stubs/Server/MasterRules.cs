@@ -156,19 +156,21 @@ namespace StandInServer
 
 		// ---- players ----
 
-		/// <summary>The player level for a total experience (T_LEVEL_USER: level, total to reach it).</summary>
+		/// <summary>The (zero-based) player level for a total experience (T_LEVEL_USER: level, total to reach it).</summary>
 		public ushort UserLevelFor(uint experience)
 		{
 			Table t = T("T_LEVEL_USER");
-			int level = 1;
+			int level = 0;
 			while (t.Has(level + 1) && experience >= (uint)t[level + 1, 1]) level++;
 			return (ushort)level;
 		}
 
-		/// <summary>Play point, cost and friend limits at a level: the T_LEVEL_USER_PARAM rises of levels 1..level summed (level 1 holds the start).</summary>
+		/// <summary>Play point, cost and friend limits at a (zero-based) level: the starting limits and the T_LEVEL_USER_PARAM rises of levels 1..level.</summary>
 		public void LevelLimits(int level, out int playpoint, out int cost, out int friend)
 		{
-			playpoint = cost = friend = 0;
+			playpoint = GameServer.StartPlaypointLimit;
+			cost = GameServer.StartCostLimit;
+			friend = GameServer.StartFriendLimit;
 			Table t = T("T_LEVEL_USER_PARAM");
 			for (int l = 1; l <= level; l++) {
 				playpoint += (int)t[l, 1];

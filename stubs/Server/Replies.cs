@@ -206,9 +206,9 @@ namespace StandInServer
 			case PresentType.PT_HOUGYOKU: p.HougyokuFree += x.Count; break;
 			case PresentType.PT_POINT: p.Friendship += x.Count; break;
 			case PresentType.PT_TICKET:
-				ushort key = (ushort)(Master.T("T_TICKET")[x.Param, 5] != 0 ? x.Param + CouponOffset : x.Param), have;
-				p.Tickets.TryGetValue(key, out have);
-				p.Tickets[key] = (ushort)(have + x.Count);
+				ushort have;
+				p.Tickets.TryGetValue(x.Param, out have);
+				p.Tickets[x.Param] = (ushort)(have + x.Count);
 				break;
 			case PresentType.PT_MITAMA:
 				if (p.Mitama.Count + x.Count > p.MitamaLimit) return false;

@@ -24,7 +24,7 @@ namespace StandInServer
 		void Seed()
 		{
 			DateTime now = DateTime.Now;
-			int[] leaders = Master.MitamaTable.Ids.Where(id => Master.MitamaActive(id)).Take(SeedPlayerIds.Length).ToArray();
+			int[] leaders = Master.MitamaTable.Ids.Where(id => Master.MitamaActive(id)).OrderByDescending(id => Master.Rarity(id) == 2).ThenBy(id => id).Take(SeedPlayerIds.Length).ToArray();
 			for (int i = 0; i < SeedPlayerIds.Length; i++) {
 				Player p = new Player { Id = SeedPlayerIds[i], Name = SeedNames[i], BirthDate = new DateTime(1990, 1, 1), Created = now };
 				p.Level = (ushort)(5 + 10 * i);

@@ -52,7 +52,7 @@ namespace StandInServer
 	{
 		public ushort Uid;
 		public ushort Id;
-		public byte Level = 1;
+		public byte Level;
 		public byte AwakeCount;
 		public uint Experience;
 		public uint Stamina;
@@ -119,7 +119,7 @@ namespace StandInServer
 		public string Uuid;
 		public string Name;
 		public DateTime BirthDate;
-		public ushort Level = 1;
+		public ushort Level;
 		public uint Experience;
 		public uint Haku;
 		public uint HougyokuFree;
@@ -190,7 +190,7 @@ namespace StandInServer
 		public readonly Dictionary<int, bool> TrainingMastered = new Dictionary<int, bool>();
 		public uint CompePointDaily, CompePointTotal;
 
-		/// <summary>Ticket id -> count; coupons (ticket count of coupon tickets).</summary>
+		/// <summary>Ticket id -> count (coupon tickets too).</summary>
 		public readonly Dictionary<ushort, ushort> Tickets = new Dictionary<ushort, ushort>();
 
 		/// <summary>Quiz answers by category: totals and corrects (PLAYER_DETAIL).</summary>

@@ -14,6 +14,7 @@ namespace StandInServer
 		public const uint StartHaku = 3000;
 		public const uint StartHougyoku = 10;
 		public const ushort StartMitamaLimit = 50;
+		public const int StartPlaypointLimit = 10, StartCostLimit = 20, StartFriendLimit = 10;
 
 		/// <summary>A known device gets a new session; an unknown one succeeds with no session, so the game offers to create a player.</summary>
 		[Handles(Proto.PROTO_LOGIN)]

@@ -99,16 +99,33 @@ namespace StandInServer
 			return r;
 		}
 
-		/// <summary>Tickets and coupons of one ticket id (T_TICKET's coupon flag names which a present of it gives).</summary>
+		/// <summary>
+		/// A ticket gacha's tickets (those of its ticket id) or coupons (those of the coupon tickets, T_TICKET column 5, of the
+		/// same lot, column 3).
+		/// </summary>
 		ushort TicketCount(Player p, int ticketId, bool coupon)
 		{
-			ushort n;
-			p.Tickets.TryGetValue((ushort)(coupon ? ticketId + CouponOffset : ticketId), out n);
-			return n;
+			return (ushort)TicketIds(ticketId, coupon).Sum(id => { ushort n; p.Tickets.TryGetValue((ushort)id, out n); return n; });
 		}
 
-		/// <summary>Coupons are kept beside the tickets, under the ticket id plus this.</summary>
-		const int CouponOffset = 0x8000;
+		List<int> TicketIds(int ticketId, bool coupon)
+		{
+			Table t = Master.T("T_TICKET");
+			if (!coupon) return new List<int> { ticketId };
+			return t.Ids.Where(id => t[id, 5] != 0 && t[id, 3] == t[ticketId, 3]).ToList();
+		}
+
+		/// <summary>Takes n tickets of these ids, in id order.</summary>
+		void TakeTickets(Player p, List<int> ids, int n)
+		{
+			foreach (int id in ids) {
+				ushort have;
+				p.Tickets.TryGetValue((ushort)id, out have);
+				int take = Math.Min(have, n);
+				p.Tickets[(ushort)id] = (ushort)(have - take);
+				n -= take;
+			}
+		}
 
 		/// <summary>The ticket gacha: ten draws for GTY_SUB_TICKET_ONE_TIME coupons, else GTY_TICKET_ONE_TIME tickets, while the ticket runs.</summary>
 		[Handles(Proto.PROTO_TICKET_LOT)]
@@ -120,8 +137,8 @@ namespace StandInServer
 			if (Table.Date(row, 4) < c.Now) return Fail(ProtoResult.PRORES_EXPIRATION_TERM);
 			int couponCost = Master.Param("GTY_SUB_TICKET_ONE_TIME"), ticketCost = Master.Param("GTY_TICKET_ONE_TIME");
 			ushort coupons = TicketCount(p, q.m_ticket_id, true), tickets = TicketCount(p, q.m_ticket_id, false);
-			if (couponCost > 0 && coupons >= couponCost) p.Tickets[(ushort)(q.m_ticket_id + CouponOffset)] = (ushort)(coupons - couponCost);
-			else if (ticketCost > 0 && tickets >= ticketCost) p.Tickets[q.m_ticket_id] = (ushort)(tickets - ticketCost);
+			if (couponCost > 0 && coupons >= couponCost) TakeTickets(p, TicketIds(q.m_ticket_id, true), couponCost);
+			else if (ticketCost > 0 && tickets >= ticketCost) TakeTickets(p, TicketIds(q.m_ticket_id, false), ticketCost);
 			else return Fail(ProtoResult.PRORES_TICKET_SHORT);
 			TakeCommand(p, q.m_command_uid);
 			S_RECV_TICKET_LOT_DATA r = new S_RECV_TICKET_LOT_DATA();
@@ -136,7 +153,7 @@ namespace StandInServer
 		JSONPack BannerUrl(Context c, S_SEND_BANNER_URL_DATA q)
 		{
 			Player p = c.Player;
-			ushort[] ids = Master.T("T_TICKET").Rows.Where(row => Table.Date(row, 4) >= c.Now).Select(row => (ushort)Table.Num(row, 0))
+			ushort[] ids = Master.T("T_TICKET").Rows.Where(row => Table.Date(row, 4) >= c.Now && Table.Num(row, 5) == 0).Select(row => (ushort)Table.Num(row, 0))
 				.Where(id => TicketCount(p, id, false) + TicketCount(p, id, true) > 0).ToArray();
 			return new S_RECV_BANNER_URL_DATA { m_banner_url = "3_gatya/banner.png", m_lot_addition_f = 0, m_ticket_num = (ushort)ids.Length, m_ticket_id = ids };
 		}

@@ -176,7 +176,7 @@ namespace StandInServer
 			List<uint> pointNeeds = new List<uint>();
 			if (competition != 0) {
 				Table comp = Master.T("T_COMPETITION");
-				int pointId = (int)comp[competition, 3 + Math.Min(rank - 1, 19)];
+				int pointId = (int)comp[competition, 3 + Math.Max(1, Math.Min(rank, 20))];
 				uint gain = (uint)Master.T("T_COMPE_POINT")[pointId, retired ? 10 : 1 + Math.Min((int)q.m_order, 8)];
 				uint before = p.CompePointTotal;
 				p.CompePointDaily += gain;
