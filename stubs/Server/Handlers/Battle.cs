@@ -13,7 +13,7 @@ namespace StandInServer
 
 		/// <summary>
 		/// A sortie: the deck's four mitama, the helper as the server knows it, and the drops of each battle (decided here, so
-		/// the end of the battle can pay them). The battle stays in progress (m_battle_f) until END_BATTLE.
+		/// the end of the battle can pay them; a slot without one holds DropType.ITEM, which no battle drops). The battle stays in progress (m_battle_f) until END_BATTLE.
 		/// </summary>
 		[Handles(Proto.PROTO_START_BATTLE)]
 		JSONPack StartBattle(Context c, S_SEND_START_BATTLE_DATA q)
@@ -81,9 +81,9 @@ namespace StandInServer
 		/// </summary>
 		void Drops(object r, int battles, List<int>[] enemies)
 		{
-			int none = Master.EnumValue("DropType", "DRT_START", 0);
-			int haku = Master.EnumValue("DropType", "DRT_HAKU", 1);
-			int mitama = Master.EnumValue("DropType", "DRT_MITAMA", 2);
+			int none = Master.EnumValue("DropType", "ITEM", 2);
+			int haku = Master.EnumValue("DropType", "DRT_HAKU", 0);
+			int mitama = Master.EnumValue("DropType", "DRT_MITAMA", 1);
 			int[] pool = Master.MitamaTable.Ids.Where(id => Master.MitamaActive(id) && Master.Rarity(id) <= 1).ToArray();
 			byte[] type1 = new byte[BattleSlots], type2 = new byte[BattleSlots], target1 = new byte[BattleSlots], target2 = new byte[BattleSlots];
 			ushort[] param1 = new ushort[BattleSlots], param2 = new ushort[BattleSlots];
@@ -265,7 +265,7 @@ namespace StandInServer
 		/// </summary>
 		uint PayDrops(Player p, S_RECV_START_BATTLE_DATA s, byte[] destroyed, List<Mitama> got, List<byte> gotNew, DateTime now)
 		{
-			int haku = Master.EnumValue("DropType", "DRT_HAKU", 1), mitama = Master.EnumValue("DropType", "DRT_MITAMA", 2);
+			int haku = Master.EnumValue("DropType", "DRT_HAKU", 0), mitama = Master.EnumValue("DropType", "DRT_MITAMA", 1);
 			uint total = 0;
 			for (int b = 0; b < BattleSlots; b++) {
 				for (int slot = 0; slot < 2; slot++) {
