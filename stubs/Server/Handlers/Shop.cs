@@ -33,17 +33,17 @@ namespace StandInServer
 			return true;
 		}
 
-		/// <summary>More friend slots: USE_HOUGYOKU_FRIEND_UP Hougyoku for FRIEND_UP_BY_HOUGYOKU slots, up to FRIEND_KAKIN_MAX.</summary>
+		/// <summary>More friend slots: USE_HOUGYOKU_FRIEND_UP Hougyoku for FRIEND_UP_BY_HOUGYOKU slots, while below FRIEND_KAKIN_MAX (and up to it).</summary>
 		[Handles(Proto.PROTO_FRIEND_LIMIT)]
 		JSONPack FriendLimit(Context c, S_SEND_FRIEND_LIMIT_DATA q)
 		{
 			Player p = c.Player;
 			if (q.m_command_uid != p.CommandUid) return Fail(ProtoResult.PRORES_INVALID_DATA);
-			int step = Master.Param("FRIEND_UP_BY_HOUGYOKU");
-			if (p.FriendLimit + step > Master.Param("FRIEND_KAKIN_MAX")) return Fail(ProtoResult.PRORES_FRIEND_LIMIT_OVER);
+			int max = Master.Param("FRIEND_KAKIN_MAX");
+			if (p.FriendLimit >= max) return Fail(ProtoResult.PRORES_FRIEND_LIMIT_OVER);
 			if (!p.SpendHougyoku((uint)Master.Param("USE_HOUGYOKU_FRIEND_UP"))) return Fail(ProtoResult.PRORES_HOUGYOKU_SHORT);
 			TakeCommand(p, q.m_command_uid);
-			p.FriendLimit = (byte)(p.FriendLimit + step);
+			p.FriendLimit = (byte)Math.Min(max, p.FriendLimit + Master.Param("FRIEND_UP_BY_HOUGYOKU"));
 			return new S_RECV_FRIEND_LIMIT_DATA { m_hougyoku = p.Hougyoku, m_friend_limit = p.FriendLimit, m_command_uid = p.CommandUid };
 		}
 
