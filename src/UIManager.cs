@@ -99,7 +99,7 @@ public class UIManager : MonoBehaviour
 	private Dictionary<UILayer, GameObject>	layerObject	= new Dictionary<UILayer, GameObject>();
 	private Dictionary<UILayer, int>		layerDepth	= new Dictionary<UILayer, int>();
 
-	// シーンを跨いで残すオブジェクト（フェード、ナウローディング、御魂リスト）
+	// シーンを跨いで残すオブジェクト（フェード、ナウローディング）
 	private List<GameObject>	persistentObjects	= new List<GameObject>();
 
 	private FadeManager			fadeManager			= null;
@@ -330,6 +330,11 @@ public class UIManager : MonoBehaviour
 
 		foreach( KeyValuePair<UILayer, GameObject> pair in layerObject )
 		{
+			// リストのレイヤーは共有の御魂リストが自分で管理する
+			if( pair.Key == UILayer.LAYER_LIST || pair.Key == UILayer.LAYER_LIST_PARTS )
+			{
+				continue;
+			}
 			foreach( Transform child in pair.Value.transform )
 			{
 				if( !persistentObjects.Contains( child.gameObject ) )
@@ -337,11 +342,6 @@ public class UIManager : MonoBehaviour
 					Destroy( child.gameObject );
 				}
 			}
-		}
-
-		if( _mitamaList != null )
-		{
-			_mitamaList.SetInvalidList();
 		}
 
 		uiSceneAtlas = null;
@@ -475,21 +475,14 @@ public class UIManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The list is built on the list layer; the objects it makes there stay across scenes.
+	/// The list builds its parts on the two list layers, which ChangeScene leaves to it; the
+	/// mitama menus show it and point it at their own rectangle and callbacks.
 	/// </summary>
 	private void CreateMitamaList()
 	{
-		GameObject listLayer = GetLayerObject( UILayer.LAYER_LIST );
-		int childCount = listLayer.transform.childCount;
-
 		GameObject obj = CreateChild( gameObject, "MitamaList" );
 		_mitamaList = obj.AddComponent<MitamaList>();
 		_mitamaList.OnCreate( new RECTS16( 6, 382, 520, 416 ), null, string.Empty, string.Empty );
-
-		for( int i = childCount; i < listLayer.transform.childCount; i++ )
-		{
-			persistentObjects.Add( listLayer.transform.GetChild( i ).gameObject );
-		}
 	}
 	#endregion
 
