@@ -25,15 +25,11 @@ namespace UnityEngine
 	}
 
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
 	}
 
 	// Keeps its pixels; nothing is drawn.
@@ -51,10 +47,6 @@ namespace UnityEngine
 		public TextureFormat format { get; private set; }
 		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
 		public void SetPixels32(Color32[] colors) { pixels = (Color32[])colors.Clone(); }
-		public Color[] GetPixels() { return Array.ConvertAll(pixels, c => (Color)c); }
-		public void SetPixels(Color[] colors) { pixels = Array.ConvertAll(colors, c => (Color32)c); }
-		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		public bool Resize(int w, int h) { width = w; height = h; pixels = new Color32[w * h]; return true; }
 		// Shelf packing, in the given order: each texture is placed right of the last, a new row when the row is full.
 		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize, bool makeNoLongerReadable)
@@ -98,16 +90,12 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 		public Texture mainTexture { get; set; }
 		public Vector2 mainTextureOffset { get; set; }
-		public Vector2 mainTextureScale { get; set; } = Vector2.one;
 		public Color color { get; set; }
 		public int renderQueue { get; set; }
 		public void SetColor(string property, Color c) { properties[property] = c; if (property == "_Color") color = c; }
 		public Color GetColor(string property) { object v; return properties.TryGetValue(property, out v) ? (Color)v : Color.white; }
 		public void SetFloat(string property, float v) { properties[property] = v; }
 		public float GetFloat(string property) { object v; return properties.TryGetValue(property, out v) ? (float)v : 0f; }
-		public void SetTexture(string property, Texture t) { properties[property] = t; if (property == "_MainTex") mainTexture = t; }
-		public Texture GetTexture(string property) { object v; return properties.TryGetValue(property, out v) ? (Texture)v : null; }
-		public bool HasProperty(string property) { return properties.ContainsKey(property); }
 	}
 
 	public class Mesh : Object
@@ -116,8 +104,7 @@ namespace UnityEngine
 		public Vector2[] uv { get; set; }
 		public int[] triangles { get; set; }
 		public Color[] colors { get; set; }
-		public Vector3[] normals { get; set; }
-		public void Clear() { vertices = null; uv = null; triangles = null; colors = null; normals = null; }
+		public void Clear() { vertices = null; uv = null; triangles = null; colors = null; }
 		public void RecalculateNormals() { }
 		public void RecalculateBounds() { }
 		public void Optimize() { }
@@ -134,7 +121,6 @@ namespace UnityEngine
 		bool done;
 		public bool isDone { get { return done; } }
 		public float progress { get { return done ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
 		public int priority { get; set; }
 		internal void Finish() { done = true; }
 	}

@@ -20,7 +20,6 @@ namespace UnityEngine
 			}
 		}
 		public static Camera current { get { return main; } }
-		public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>(); } }
 
 		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 1f;
@@ -38,9 +37,7 @@ namespace UnityEngine
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
-		public float aspect { get { return pixelWidth / pixelHeight; } }
+		public float aspect { get { return pixelRect.width / pixelRect.height; } }
 
 		public Vector3 WorldToViewportPoint(Vector3 p)
 		{
@@ -56,8 +53,6 @@ namespace UnityEngine
 		public Vector3 ViewportToScreenPoint(Vector3 v) { Rect r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
 		public Vector3 ScreenToViewportPoint(Vector3 s) { Rect r = pixelRect; return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z); }
 		public Ray ScreenPointToRay(Vector3 s) { return new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane)), transform.forward); }
-		public Ray ViewportPointToRay(Vector3 v) { return new Ray(ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane)), transform.forward); }
-		public void Render() { }
 	}
 
 	public enum LightType { Spot = 0, Directional = 1, Point = 2 }
@@ -79,7 +74,6 @@ namespace UnityEngine
 		public float pitch { get; set; } = 1f;
 		public float pan { get; set; }
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float time { get; set; }
 		public bool isPlaying { get { return mPlaying && (loop || clip.length > 0f); } }
@@ -87,17 +81,12 @@ namespace UnityEngine
 		public void Play(ulong delay) { Play(); }
 		public void Stop() { mPlaying = false; }
 		public void Pause() { mPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 	}
 
 	public struct AnimatorStateInfo
 	{
 		internal int hash;
 		internal float time;
-		public float normalizedTime { get { return time; } }
-		public float length { get { return 0f; } }
-		public bool IsName(string name) { return Animator.StringToHash(name) == hash; }
 		public int nameHash { get { return hash; } }
 		public bool loop { get { return false; } }
 	}
@@ -109,26 +98,16 @@ namespace UnityEngine
 		int state;
 		public float speed { get; set; } = 1f;
 		public bool applyRootMotion { get; set; }
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 		public void Play(string stateName, int layer, float normalizedTime) { state = StringToHash(stateName); }
 		public void Play(int stateNameHash) { state = stateNameHash; }
-		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { hash = state, time = 1f }; }
-		public bool IsInTransition(int layerIndex) { return false; }
 		public void SetTrigger(string name) { parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters.Remove(name); }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0f; }
 	}
-
-	public class RuntimeAnimatorController : Object { }
 
 	public enum ParticleSystemSimulationSpace { Local = 0, World = 1 }
 
@@ -136,19 +115,11 @@ namespace UnityEngine
 	{
 		bool mPlaying;
 		public bool isPlaying { get { return mPlaying; } }
-		public bool isStopped { get { return !mPlaying; } }
-		public bool isPaused { get { return false; } }
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float duration { get; set; } = 1f;
-		public float startDelay { get; set; }
 		public float startLifetime { get; set; } = 1f;
 		public float startSpeed { get; set; } = 1f;
-		public float startSize { get; set; } = 1f;
-		public Color startColor { get; set; } = Color.white;
-		public float playbackSpeed { get; set; } = 1f;
-		public float emissionRate { get; set; }
-		public bool enableEmission { get; set; } = true;
 		public int particleCount { get { return 0; } }
 		public float time { get; set; }
 		public ParticleSystemSimulationSpace simulationSpace { get; set; }
@@ -173,7 +144,6 @@ namespace UnityEngine
 		public void SetParticles(Particle[] particles, int size) { }
 		public bool IsAlive() { return mPlaying; }
 		public bool IsAlive(bool withChildren) { return mPlaying; }
-		public void Emit(int count) { }
 	}
 
 	public class Renderer : Component
@@ -186,25 +156,18 @@ namespace UnityEngine
 			get { return mMaterials.Length > 0 ? mMaterials[0] : null; }
 			set { mMaterials = new[] { value }; }
 		}
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return mMaterials; } set { mMaterials = value ?? new Material[0]; } }
-		public Material[] sharedMaterials { get { return mMaterials; } set { materials = value; } }
-		public int sortingOrder { get; set; }
-		public bool castShadows { get; set; }
-		public bool receiveShadows { get; set; }
 	}
 
 	public class MeshRenderer : Renderer { }
 	public class MeshFilter : Component
 	{
 		public Mesh mesh { get; set; }
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
@@ -217,9 +180,6 @@ namespace UnityEngine
 	// Nothing is simulated: rays hit nothing.
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hit) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) { hit = new RaycastHit(); return false; }
 		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
 		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return new RaycastHit[0]; }
 		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return new RaycastHit[0]; }

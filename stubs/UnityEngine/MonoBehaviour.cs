@@ -35,8 +35,6 @@ namespace UnityEngine
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal readonly List<Player.Invocation> invocations = new List<Player.Invocation>();
 
-		public bool useGUILayout { get; set; }
-
 		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine, null); }

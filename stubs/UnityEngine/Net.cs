@@ -119,7 +119,6 @@ namespace UnityEngine
 			}
 		}
 		public float progress { get { return done ? 1f : 0f; } }
-		public float uploadProgress { get { return done ? 1f : 0f; } }
 		public string error { get { return done ? mError : null; } }
 		public byte[] bytes { get { return done && result != null ? result : new byte[0]; } }
 		public string text
@@ -168,6 +167,5 @@ namespace UnityEngine
 			}
 			return b.ToString();
 		}
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
 	}
 }

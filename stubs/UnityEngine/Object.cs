@@ -14,7 +14,6 @@ namespace UnityEngine
 		string mName = "";
 
 		public virtual string name { get { return mName; } set { mName = value; } }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object o) { return ReferenceEquals(this, o); }
 		public override int GetHashCode() { return id; }
@@ -113,7 +112,6 @@ namespace UnityEngine
 			}
 		}
 		internal void SetEnabledQuietly(bool value) { mEnabled = value; }
-		public bool isActiveAndEnabled { get { return mEnabled && go != null && go.activeInHierarchy; } }
 	}
 
 	public sealed class GameObject : Object
@@ -159,15 +157,6 @@ namespace UnityEngine
 			Player.ChangeHierarchy(this, () => mActiveSelf = value);
 		}
 		internal void SetActiveQuietly(bool value) { mActiveSelf = value; }
-		public void SetActiveRecursively(bool value)
-		{
-			Player.ChangeHierarchy(this, () => SetSelfRecursively(this, value));
-		}
-		static void SetSelfRecursively(GameObject g, bool value)
-		{
-			g.mActiveSelf = value;
-			foreach (Transform c in g.transform.children) SetSelfRecursively(c.gameObject, value);
-		}
 
 		public static GameObject Find(string name)
 		{
@@ -180,14 +169,6 @@ namespace UnityEngine
 				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { GameObject[] all = FindGameObjectsWithTag(tag); return all.Length > 0 ? all[0] : null; }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject g in Player.Objects()) if (g.tag == tag && g.activeInHierarchy) found.Add(g);
-			return found.ToArray();
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -308,11 +289,11 @@ namespace UnityEngine
 	static class Messages
 	{
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-		static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> cache = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 
 		internal static MethodInfo Find(Type type, string name, object value)
 		{
-			string key = type.FullName + ":" + name + ":" + (value == null ? "" : value.GetType().FullName);
+			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, value == null ? name : name + ":" + value.GetType().FullName);
 			MethodInfo found;
 			if (cache.TryGetValue(key, out found)) return found;
 			for (Type t = type; t != null && found == null && t != typeof(MonoBehaviour); t = t.BaseType)

@@ -17,12 +17,9 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get { return (float)mTime; } }
-		public static float fixedTime { get { return (float)mFixedTime; } }
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : Step * timeScale; } }
 		public static float smoothDeltaTime { get { return Step * timeScale; } }
-		public static float unscaledDeltaTime { get { return Step; } }
 		public static float realtimeSinceStartup { get { return (float)mRealtime; } }
-		public static float timeSinceLevelLoad { get { return (float)(mTime - levelLoadTime); } }
 		// Whether the clock has reached t, allowing for float rounding.
 		internal static bool Reached(float t) { return mTime + 1E-05 >= t; }
 		public static int frameCount { get { return mFrameCount; } }
@@ -58,7 +55,6 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogError(object message, Object context) { Write("Error: ", message); }
-		public static void LogException(Exception e) { Write("Exception: ", e); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
@@ -71,11 +67,9 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static string persistentDataPath { get { return Host.PersistentData(); } }
 		public static string loadedLevelName { get; internal set; } = "";
 		public static string bundleIdentifier { get { return "com.standin.game"; } }
-		public static int targetFrameRate { get; set; }
 		public static void LoadLevel(string name) { Player.RequestLevel(name); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Player.RequestLevel(name); }
 		public static void OpenURL(string url) { Host.Print("OpenURL " + url); }
@@ -86,8 +80,6 @@ namespace UnityEngine
 	{
 		public static int width { get { return 640; } }
 		public static int height { get { return 960; } }
-		public static float dpi { get { return 320f; } }
-		public static int sleepTimeout { get; set; }
 	}
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
@@ -95,11 +87,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
 		public TouchPhase phase { get; internal set; }
-		public int tapCount { get; internal set; }
 	}
 
 	// Mouse button 0 and one touch, driven by the typed `tap`.
@@ -113,10 +102,8 @@ namespace UnityEngine
 		internal static void Release() { up = true; held = false; }
 		internal static void EndFrame() { down = up = false; keysDown.Clear(); }
 
-		public static bool multiTouchEnabled { get; set; }
 		public static Vector3 mousePosition { get { return pos; } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
@@ -124,7 +111,7 @@ namespace UnityEngine
 		public static Touch GetTouch(int index)
 		{
 			if (touchCount == 0) throw new ArgumentException("Index out of bounds.");
-			return new Touch { position = pos, tapCount = 1, phase = down ? TouchPhase.Began : (up ? TouchPhase.Ended : TouchPhase.Stationary) };
+			return new Touch { position = pos, phase = down ? TouchPhase.Began : (up ? TouchPhase.Ended : TouchPhase.Stationary) };
 		}
 		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
 	}
@@ -182,7 +169,6 @@ namespace UnityEngine
 			float v;
 			return float.TryParse(Get(key), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : defaultValue;
 		}
-		public static void DeleteKey(string key) { if (Values().Remove(key)) Write(); }
 		public static void DeleteAll() { Values().Clear(); Write(); }
 		public static void Save() { Write(); }
 		internal static void Forget() { values = null; }
@@ -192,7 +178,6 @@ namespace UnityEngine
 	{
 		public static string deviceModel { get { return "StandIn Device"; } }
 		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
-		public static string deviceUniqueIdentifier { get { return "standin-device"; } }
 	}
 
 	public static class QualitySettings { public static int vSyncCount { get; set; } }
@@ -203,6 +188,4 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 }
