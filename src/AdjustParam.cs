@@ -68,7 +68,7 @@ public class AdjustParam : MonoBehaviour {
 	/// <summary>
 	/// 取得処理
 	/// </summary>
-	public int GetValue(E_PARAM param)
+	public int GetValue(global::E_PARAM param)
 	{
 		if (param_data == null)
 		{

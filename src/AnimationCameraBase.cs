@@ -288,7 +288,7 @@ public class AnimationCameraBase : MonoBehaviour {
 
 
 		EffectRequestParam param = new EffectRequestParam(
-			isLastMitama ? EffectID.EFF_GTY_MTM_FRAME_LAST_STAR : EffectID.EFF_GTY_MTM_FRAME_STAR,
+			isLastMitama ? EffectID.EFF_GTY_APPEAR_LAST_MITAMA : EffectID.EFF_GTY_APPEAR_MITAMA,
 			Vector3.zero, 0.0f,
 			EffectRequestParam.TYPE.NORMAL,
 			EffectRequestParam.LAYER.FG_EFFECT,
@@ -495,7 +495,7 @@ public class AnimationCameraBase : MonoBehaviour {
 		MitamaUtil.RarityIcon	icon = MitamaUtil.GetRarityIcon(rare);
 		switch(icon) {
 		case MitamaUtil.RarityIcon.START:
-			effId = isLong ? EffectID.EFF_GTY_APPEAR_BRONZE_LONG : EffectID.EFF_GTY_APPEAR_BRONZE_SHORT;
+			effId = isLong ? EffectID.EFF_MTM_CHANGE_SUCCESS_TYPE_BRONZE_L : EffectID.EFF_MTM_CHANGE_SUCCESS_TYPE_BRONZE_S;
 			break;
 		case MitamaUtil.RarityIcon.SILVER:
 			effId = isLong ? EffectID.EFF_GTY_APPEAR_SILVER_LONG : EffectID.EFF_GTY_APPEAR_SILVER_SHORT;

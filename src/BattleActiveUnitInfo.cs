@@ -667,18 +667,18 @@ public class BattleActiveUnitInfo : MonoBehaviour
 					switch( p.skillType )
 				   	{
 					//進化ステータスアップ
-					case (int)eSkillType.A_STATUS_PLUS:
+					case (int)PassiveSkillType.PST_TYPE_03:
 						skillDisable = true;
 						// param1 of 0 selects the first icon and any other value the second.
 						iconName = (p.param1 == 0) ? "com_mrk_bltskill_00" : "com_mrk_bltskill_01";
 						break;
 					//弱体無効
-					case (int)eSkillType.A_WEAKEN_INVALID:
+					case (int)PassiveSkillType.PST_TYPE_04:
 						skillDisable = true;
 						iconName = "com_mrk_bltskill_03";
 						break;
 					//比翼効果UP
-					case (int)eSkillType.A_BACKUP_ALLIANCE_UP:
+					case (int)PassiveSkillType.PST_TYPE_08:
 						skillDisable = true;
 						iconName = "com_mrk_bltskill_02";
 						break;

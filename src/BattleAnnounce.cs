@@ -280,7 +280,7 @@ public class BattleAnnounce : MonoBehaviour {
 		UIManager.RelateParentChild (tipsAdviceRoot, tipsMidasiLablObj, false);
 
 		// TIPSメッセージ
-		E_SYS_MSG randomTipsIdx = (E_SYS_MSG)Random.Range( (int)E_SYS_MSG.INDEX_BATTLE_TIPS_1_1, (int)E_SYS_MSG.INDEX_BATTLE_TIPS_3_7 );
+		E_SYS_MSG randomTipsIdx = (E_SYS_MSG)Random.Range( (int)E_SYS_MSG.BTL_TIPS_WIN_0, (int)E_SYS_MSG.BTL_TIPS_WIN_ED );
 		string randomTipsMessage = SysMsgManager.GetMsg( randomTipsIdx );
 
 		int tipsCommentX = 54;
@@ -339,7 +339,7 @@ public class BattleAnnounce : MonoBehaviour {
 			tipsMitamaRoot.SetActive (true);
 		} else {
 			// TIPS情報のメッセージを持ってきて設定.
-			E_SYS_MSG randomTipsIdx = (E_SYS_MSG)Random.Range( (int)E_SYS_MSG.INDEX_BATTLE_TIPS_3_7, (int)E_SYS_MSG.INDEX_BATTLE_TIPS + 1 );
+			E_SYS_MSG randomTipsIdx = (E_SYS_MSG)Random.Range( (int)E_SYS_MSG.BTL_TIPS_LOSE_0, (int)E_SYS_MSG.BTL_TIPS_LOSE_ED );
 			string randomTipsMessage = SysMsgManager.GetMsg( randomTipsIdx );
 			adviceTipsLabel.text = randomTipsMessage;
 		}

@@ -157,7 +157,7 @@ public class BattleConfirmDialog : MenuBase
 		
 		// A disabled Yes button still takes taps, but it only plays the error sound and never
 		// invokes the callback.
-		UILayoutButton	layout		= new UILayoutButton( lyr, "com_btn_ys_00", this.gameObject, isDisableYes ?  "PlayErrorSE" : "PushYesButton", yesPosX + width/2, yesPosY + height/2, width, height, isNoSE ? E_SE.CMN_NO : E_SE.CMN_OK );
+		UILayoutButton	layout		= new UILayoutButton( lyr, "com_btn_ys_00", this.gameObject, isDisableYes ?  "PlayErrorSE" : "PushYesButton", yesPosX + width/2, yesPosY + height/2, width, height, isNoSE ? E_SE.CMN_NO : E_SE.CMN_YES );
 		layout.uiAtlas				= manager.UICommonAtlas;
 		GameObject buttonObj		= manager.CreateButton( layout, null, UISprite.Type.Sliced );
 		

@@ -2240,7 +2240,7 @@ public class BattleController : MonoBehaviour {
 
             switch (ret)
             {
-            case SpecialSkillManager.CheckRetCode.OK:
+            case SpecialSkillManager.CheckRetCode.ENABLE:
                 isEnable = true;
                 break;
             default:
@@ -2737,7 +2737,7 @@ public class BattleController : MonoBehaviour {
         bool ret = false;
         for (int i = 0; i < quizKindNum; ++i)
         {
-            if (quizData[i].skillEffect == QuizData.SkillEffect.EASY || quizData[i].skillEffect == QuizData.SkillEffect.REMOVE_MISS || quizData[i].skillEffect == QuizData.SkillEffect.PANEL_ENFORCE
+            if (quizData[i].skillEffect == QuizData.SkillEffect.ENFORCE || quizData[i].skillEffect == QuizData.SkillEffect.REMOVE_MISS || quizData[i].skillEffect == QuizData.SkillEffect.PANEL_ENFORCE
                 || quizData[ i ].skillEffect == QuizData.SkillEffect.WHOLY_ATK) {
                 ret = true;
                 break;
@@ -4169,11 +4169,11 @@ public class BattleController : MonoBehaviour {
         {
             if(EventUtil.IsOccurringJobEndEvent(deckMgr.JobType, deckMgr.questID))
             {
-                nextScene = SceneType.ST_JOB_END;
+                nextScene = SceneType.ST_EVENT;
             }
             else
             {
-                nextScene = SceneType.ST_REWARD;	
+                nextScene = SceneType.ST_RESULT;	
             }
         }
         else

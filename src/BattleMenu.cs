@@ -73,7 +73,7 @@ public class BattleMenu : MenuBase
 		
 		string str = string.Empty;
 		if(this.isTraining)
-			str = SysMsgManager.GetMsg(E_SYS_MSG.COLOSSEUMM_LABEL0+now-1);
+			str = SysMsgManager.GetMsg(E_SYS_MSG.SYUREN_BATTLE_1+now-1);
 		else
 		{
 			

@@ -106,7 +106,7 @@ public class BattleResultUIManager : MonoBehaviour {
 		}
 
 		// 地方初クリア報酬が出るか判定
-		if (DataManager.GetVBattle ().AreaRewardType != PresentType.PT_NO) {
+		if (DataManager.GetVBattle ().AreaRewardType != PresentType.PT_NONE) {
 			isExistAreaReward = true;
 			// An area reward always shows as a single item.
 			areaRewardNum = 1;
@@ -539,7 +539,7 @@ public class BattleResultUIManager : MonoBehaviour {
 
 	private void InitFriendShipPt(){ 
 		UnitPlayer player = 
-			DeckManager.Instance.GetUnitPlayer ((int)DeckInfo.Index.HELP_UNIT);
+			DeckManager.Instance.GetUnitPlayer ((int)DeckManager.MemberType.FRIEND);
 
 		// Friendship points are shown only for a valid helper that has not already been counted
 		// this time. Otherwise the flow goes straight to the overflow check.

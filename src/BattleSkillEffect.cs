@@ -790,17 +790,17 @@ public class BattleSkillEffect : MonoBehaviour
         int skillID = player.leaderSkillID;
         
         int effectType = (int)DataManager.GetArrayAnswerSkill().GetEffectType(skillID);
-        // A SET_BUFFDEBUFF skill names another skill in its first parameter. That skill's type is
+        // A compound (AST_TYPE_FUKUGOU_SKILL) skill names another skill in its first parameter. That skill's type is
         // used instead, and only one level is followed.
-        if( effectType == (int)SkillEffectType.SET_BUFFDEBUFF ){
+        if( effectType == (int)AnswerSkillType.AST_TYPE_FUKUGOU_SKILL ){
 
             skillID = DataManager.GetArrayAnswerSkill().GetEffectParam(skillID, 0);
             effectType = (int)DataManager.GetArrayAnswerSkill().GetEffectType(skillID);
         }
 
-        // The message id is HAYAFURI plus (effectType - CONDITIONS), so the message ids must
-        // follow the effect type order one to one.
-        string strHayafuri = SysMsgManager.GetMsg((E_SYS_MSG)((int)E_SYS_MSG.HAYAFURI + (int)effectType - (int)SkillEffectType.CONDITIONS));
+        // The message id is BTL_HAYAHURI_1 plus (effectType - 1), so the message ids must
+        // follow the effect type order one to one from the first skill type.
+        string strHayafuri = SysMsgManager.GetMsg((E_SYS_MSG)((int)E_SYS_MSG.BTL_HAYAHURI_1 + (int)effectType - 1));
        
         uiLabel.text = strHayafuri;
 

@@ -106,14 +106,14 @@ public class BattleStage : MonoBehaviour {
 		{
 			isTrainingStage = true;
 			// Training stage IDs start at 1000; subtracting 999 maps 1000 to offset 1, so the
-			// training effect is EFF_STG_EFFECT_8 + 1 for the first training stage, not
-			// EFF_STG_EFFECT_8 itself.
+			// training effect is EFF_TRAINING_STG_EFFECT_ST + 1 for the first training stage, not
+			// the start marker itself.
 			id -= 999;
 		}
 
-		// Regular stages offset from EFF_BTL_EFF_01_KUMO by the raw id. Either branch can land on
+		// Regular stages offset from EFF_STG_EFFECT_ST by the raw id, so 0 is no effect. Either branch can land on
 		// an END marker, which Init checks before requesting the effect.
-		EffectID effId = ( EffectID )( (isTrainingStage == false) ? EffectID.EFF_BTL_EFF_01_KUMO + id : EffectID.EFF_STG_EFFECT_8 + id );
+		EffectID effId = ( EffectID )( (isTrainingStage == false) ? EffectID.EFF_STG_EFFECT_ST + id : EffectID.EFF_TRAINING_STG_EFFECT_ST + id );
 		return effId;
 	}
 	

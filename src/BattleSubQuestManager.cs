@@ -52,10 +52,10 @@ public class BattleSubQuestManager : MonoBehaviour {
             int subID = JobSelectUtil.GetJobBonusID(job, jobID, i);
             int type = (int)jobBonusData.GetJobBonusType(subID);
             if(IsValidSubQuestType(type)) {
-                int param1 = jobBonusData.GetJobBonusParam(subID, (int)(FJobBonusDataTable.eParam.param1));
-                int param2 = jobBonusData.GetJobBonusParam(subID, (int)(FJobBonusDataTable.eParam.param2));
-                int param3 = jobBonusData.GetJobBonusParam(subID, (int)(FJobBonusDataTable.eParam.param3));
-                int param4 = jobBonusData.GetJobBonusParam(subID, (int)(FJobBonusDataTable.eParam.param4));
+                int param1 = jobBonusData.GetJobBonusParam(subID, 0);
+                int param2 = jobBonusData.GetJobBonusParam(subID, 1);
+                int param3 = jobBonusData.GetJobBonusParam(subID, 2);
+                int param4 = jobBonusData.GetJobBonusParam(subID, 3);
                 flags[i] = subQuestClearCheckFunc[type].checkFunc(subID, param1, param2, param3, param4);
             }
         }

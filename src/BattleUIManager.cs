@@ -726,10 +726,10 @@ public class BattleUIManager : MonoBehaviour
                     kindButton[slot].spriteSkillBase.gameObject.SetActive( true );
                     kindButton[slot].spriteSkillBase.color = UIManager.Instance.defaultWhite;
 
-                    // The count picks consecutive messages starting at BATTLE_UI_BUFF1, e.g. 1
-                    // gives BUFF1 and 2 gives the next id. 0 or less shows nothing.
+                    // The count picks consecutive messages starting at BATTLE_UI_3ANSWER, e.g. 1
+                    // gives 3ANSWER and 2 gives 2ANSWER. 0 or less shows nothing.
                     int count = (int)quizData.SkillFactor;
-                    kindButton[slot].labelKind.text = (count <= 0) ? string.Empty : SysMsgManager.GetMsg( E_SYS_MSG.BATTLE_UI_BUFF1 + (count - 1) );
+                    kindButton[slot].labelKind.text = (count <= 0) ? string.Empty : SysMsgManager.GetMsg( E_SYS_MSG.BATTLE_UI_3ANSWER + (count - 1) );
                     break;
 
                 case QuizData.SkillEffect.WHOLY_ATK:
@@ -1157,7 +1157,7 @@ public class BattleUIManager : MonoBehaviour
             if (esm != null)
             {
                 EnemyStillManager.EnemyDeadState ret = esm.UpdateHpGauge( ref additionalDropData, battleCount, questData);
-                if (ret != EnemyStillManager.EnemyDeadState.NONE)
+                if (ret != EnemyStillManager.EnemyDeadState.ALIVE)
                 {
                     // ボス本体が死んだ場合.
 					if( enemy[ e ].unitType == UnitBase.UnitType.UT_BOSS )

@@ -104,7 +104,7 @@ public class ChargeGacha : MenuBase
         SetDefaultTransform();
     }
 
-    public override void OnCreate(string title, UILayer lyr = MenuBase.UILayer.LAYER_FRONT)
+    public override void OnCreate(string title, UILayer lyr = UILayer.LAYER_FRONT)
     {
         //frontは通常使わない
         Debug.LogError("FreeGacha");
@@ -218,8 +218,8 @@ public class ChargeGacha : MenuBase
         CreatePurchaseBtn(lyr, purBtnRect);
 
         //ガチャ引く
-        CreateGachaTitle(SysMsgManager.GetMsg(E_SYS_MSG.CMD_GATYA_HOUGYOKU), MenuBase.UILayer.LAYER_MIDDLE);
-        CreateGachaBackBtn(MenuBase.UILayer.LAYER_MIDDLE);
+        CreateGachaTitle(SysMsgManager.GetMsg(E_SYS_MSG.CMD_GATYA_HOUGYOKU), UILayer.LAYER_MIDDLE);
+        CreateGachaBackBtn(UILayer.LAYER_MIDDLE);
 
         UpdateUIParts();
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BtlSuspend = BattleSuspendData;
 
 public class DeckManager : MonoBehaviour
 {
@@ -33,6 +32,7 @@ public class DeckManager : MonoBehaviour
         }
     }
     public const int MAX_DECK_MEMBER_NUM = 5;
+    public enum MemberType { LEADER = 0, FRIEND = MAX_DECK_MEMBER_NUM - 1 }	// リーダーと助っ人の枠
 
     private const float FEVER_BONUS_RATE = 0.15f;
     private const int   DEFAULT_FEVER_GAUGE = 0;
@@ -933,7 +933,7 @@ public class DeckManager : MonoBehaviour
 
         Debug.Log( string.Format( "***** 元ダメージ::{0:f2}", power) );
 
-        var ses = killed ? E_SE.BTL_SP_NO_MISS : E_SE.BTL_DMG_PL1;
+        var ses = killed ? E_SE.BTL_SP_REFLECT : E_SE.BTL_ENM_HIT;
         SoundManager.Instance.PlaySE(ses, 0.5f);
 
         // Order matters: passive guards, then defense buffs, then stand, then the ailment
@@ -1875,7 +1875,7 @@ public class DeckManager : MonoBehaviour
         for (int i = 0; i < validStatus.Count; ++i)
         {
             BattleStatus stts = validStatus[i];
-            if (BattleStatus.GetStatusClassify(stts) == BattleStatus.Classify.ATTACK_UP)
+            if (BattleStatus.GetStatusClassify(stts) == BattleStatus.Classify.ATK_UP)
             {
                 switch(stts.attribute)
                 {
@@ -2057,7 +2057,7 @@ public class DeckManager : MonoBehaviour
     public bool IsEnableAction(UnitBase unit)
     {
         bool result = true;
-        if (unit.unitType == UnitBase.TYPE.PLAYER)
+        if (unit.unitType == UnitBase.UnitType.UT_PLAYER)
         {
             foreach (BattleStatus stts in validStatus)
             {

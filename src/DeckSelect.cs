@@ -370,8 +370,8 @@ public class DeckSelect : JobSelectUIBase
 	protected void CreateDeckSelectScene(){
 		
 		// Scrolling between decks, the index buttons and the arrows are only enabled once the
-		// tutorial has reached BATTLE_END. Before that, deck 0 is always used.
-		isScroll = TutorialManager.TutorialProgress >= E_TUTORIAL_FLAG.BATTLE_END;
+		// tutorial has passed its battles (GACHA_EV_INTRO). Before that, deck 0 is always used.
+		isScroll = TutorialManager.TutorialProgress >= eTutorial.GACHA_EV_INTRO;
 		
 		//最後に使用したデッキを取得
 		firstDeckIdx = DataManager.GetVPlayer().LastUsedDeckID;

@@ -1205,9 +1205,13 @@ SHOP_PURCHASE_LIMITED,//宝玉ショップでアカウントの購入が制限�
 
 CMD_LABEL_SONOTA_SERIAL,//配布旧御霊
 /// <summary>
-/// This last member has no trailing comma. That is legal in C#, and a comma is needed only once a
-/// new member is appended after it. Appending at the end is the only change that leaves every
-/// existing number unchanged.
+/// The keys from here on were appended at the end, the only change that leaves every existing
+/// number unchanged.
 /// </summary>
-SERIAL_RENDO_LABEL //配布旧御霊
+SERIAL_RENDO_LABEL, //配布旧御霊
+CMD_NONE,   //てんこのひとこと未選択
+MITAMA_KYOUKA_BONUS_DIV_AND_ATTR_1, //御霊強化合成同時代同属性御霊投入ボーナス（表示1）
+MITAMA_KYOUKA_BONUS_DIV_AND_ATTR_2, //御霊強化合成同時代同属性御霊投入ボーナス（表示2）
+RANKING_DAILY_TITLE,    //日替わりランキングのタイトル
+RANKING_TOTAL_TITLE     //総合ランキングのタイトル
 };

@@ -360,9 +360,9 @@ public class EffectManager : MonoBehaviour
 				UILayer renderLayer;
 				// Every layer except FG_EFFECT falls back to the background 3D layer.
 				if (param.layer == EffectRequestParam.LAYER.FG_EFFECT) {
-					renderLayer = UILayer.FG_EFFECT; 
+					renderLayer = UILayer.LAYER_FG_EFFECT; 
 				} else {
-					renderLayer = UILayer.BG_EFFECT; 
+					renderLayer = UILayer.LAYER_BG_EFFECT; 
 				}
 
 				GameObject eo3 = Instantiate(o) as GameObject;

@@ -587,7 +587,7 @@ public class EventCommand : MonoBehaviour
         int nBgm    = EventManager.m_ScriptData.GetArgument(nIndex, (int)eInitArgument.BGM_ID); 
 
         // BGM初期設定
-        if (nBgm != -1 && 0 <= nBgm && nBgm < (int)E_BGM.MAX_COUNT)
+        if (nBgm != -1 && 0 <= nBgm && nBgm < (int)E_BGM.MAX_BGM_NUM)
         {
             SoundManager.Instance.PlayBGM((E_BGM)nBgm);
         }
@@ -657,7 +657,7 @@ public class EventCommand : MonoBehaviour
         int nBgm = EventManager.m_ScriptData.GetArgument(nIndex, (int)ePlayBgmArgument.BGM_ID);
 
         // BGM再生
-        if (nBgm != -1 && 0 <= nBgm && nBgm < (int)E_BGM.MAX_COUNT)
+        if (nBgm != -1 && 0 <= nBgm && nBgm < (int)E_BGM.MAX_BGM_NUM)
         {
             SoundManager.Instance.PlayBGM((E_BGM)nBgm);
         }
@@ -691,14 +691,14 @@ public class EventCommand : MonoBehaviour
     {
         EffectID eEffect = (EffectID)EventManager.m_ScriptData.GetArgument(nIndex, (int)ePlayEffectArgument.EFFECT_ID);
         // Script IDs are relative to the UI effect block. For example, a script value of 2 becomes
-        // UI_ID_OFFSET + 2.
-        eEffect += (int)EffectID.UI_ID_OFFSET;
+        // EFF_CMN_EFF_START + 2.
+        eEffect += (int)EffectID.EFF_CMN_EFF_START;
         int a_posX  = EventManager.m_ScriptData.GetArgument(nIndex, (int)ePlayEffectArgument.POS_X);
         int a_posY  = EventManager.m_ScriptData.GetArgument(nIndex, (int)ePlayEffectArgument.POS_Y);
 
-        // Only IDs from UI_ID_OFFSET up to UI_TUTOI are requested. Other values are dropped
+        // Only IDs of the UI effect block (EFF_CMN_EFF_START to EFF_CMN_MITAMA_RARE_RAINBOW_SP) are requested. Other values are dropped
         // without a request.
-        if (eEffect >= EffectID.UI_ID_OFFSET && eEffect <= EffectID.UI_TUTOI)
+        if (eEffect >= EffectID.EFF_CMN_EFF_START && eEffect <= EffectID.EFF_CMN_MITAMA_RARE_RAINBOW_SP)
         {
             // The script positions are passed on as whole numbers, with a fixed 0 for the fourth
             // value.
@@ -734,8 +734,8 @@ public class EventCommand : MonoBehaviour
     public void ExecutePlaySE(int nIndex)
     { 
         int nSE = EventManager.m_ScriptData.GetArgument(nIndex, (int)ePlaySeArgument.SE_ID);
-        // SE IDs outside 0 to END-1 are skipped. The sound always plays at half volume.
-        if (nSE != -1 && 0 <= nSE && nSE < (int)E_SE.END)
+        // SE IDs outside 0 to COMMON_END-1 are skipped. The sound always plays at half volume.
+        if (nSE != -1 && 0 <= nSE && nSE < (int)E_SE.COMMON_END)
         {
             SoundManager.Instance.PlaySE((E_SE)nSE, 0.5f);
         }
@@ -770,9 +770,9 @@ public class EventCommand : MonoBehaviour
         EffectID eEffect = (EffectID)EventManager.m_ScriptData.GetArgument(nIndex, (int)eRemoveEffectArgument.EFFECT_ID);
         // The same relative-ID offset is applied as in ExecutePlayEffect, so one script ID refers
         // to the same effect in both commands.
-        eEffect += (int)EffectID.UI_ID_OFFSET;
+        eEffect += (int)EffectID.EFF_CMN_EFF_START;
 
-        if (eEffect >= EffectID.UI_ID_OFFSET && eEffect <= EffectID.UI_TUTOI)
+        if (eEffect >= EffectID.EFF_CMN_EFF_START && eEffect <= EffectID.EFF_CMN_MITAMA_RARE_RAINBOW_SP)
         {
             EffectManager.Instance.RemoveEffectObject(eEffect);
         }

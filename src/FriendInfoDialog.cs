@@ -707,7 +707,7 @@ public class FriendInfoDialog : MenuBase
 		// anyway.
 		UILayoutLabel uiLabel	= new UILayoutLabel( lyr,
 													 SysMsgManager.GetMsg( m_friend.GetFavoriteF() 
-													                       ? E_SYS_MSG.OTHER_FRIEND_BTN_FAVORITE_DELETE 
+													                       ? E_SYS_MSG.CMD_FRIEND_LIST_FAVORITE_RESET 
 													                       : E_SYS_MSG.CMD_FRIEND_LIST_FAVORITE ),
 													24,
 													0,

@@ -355,7 +355,7 @@ public class FriendMenuApproval : JobSelectUIBase
 		// Entry and division sorts, and no sort at all, are not used on this screen. A saved value
 		// of any of these is replaced with play-time sort and saved, before any sorting or label
 		// lookup reads it.
-		if(IsSort==FriendSort.FS_NONE||IsSort==FriendSort.FS_ENTRY||IsSort==FriendSort.FS_DIVISION)
+		if(IsSort==FriendSort.INVALID_FRIEND_SORT||IsSort==FriendSort.FS_ENTRY||IsSort==FriendSort.FS_DIVISION)
 		{
 			VConfigData.SetFriendSort(FriendSort.FS_PLAYTIME);
 			VConfigData.Save();	
@@ -1390,7 +1390,7 @@ public class FriendMenuApproval : JobSelectUIBase
 		 			if(isDispLv == false)
 					{
 						int mitamaID = approvalFriendList[vFriendIndex].GetFriendMitamaID();
-						ARRAY_MITAMA aryMitama = DataManager.GetArrayMitama();
+						FArrayMitamaData aryMitama = DataManager.GetArrayMitama();
 						mitamaLvUILabel[i].text = aryMitama.GetCost(mitamaID).ToString();
 					}
 					else

@@ -624,7 +624,7 @@ public class FriendMenuList : JobSelectUIBase
         UIManager.RelateParentChild(menuRoot, objSortButton, false);
 
         //並べ変えに関するものは全て表示範囲内にある(COM_ORDER_00 〜 COM_ORDER_11)
-        if ((FriendSort)order >= FriendSort.FS_EXP && (FriendSort)order < FriendSort.INVALID_FRIEND_SORT)
+        if ((FriendSort)order >= FriendSort.FS_START && (FriendSort)order < FriendSort.MAX_FRIEND_SORT)
         {
             UILayoutLabel sortTitleLabel = new UILayoutLabel(
                 UILayer.LAYER_FOREFRONT, SysMsgManager.GetMsg(E_SYS_MSG.BTN_SORT),

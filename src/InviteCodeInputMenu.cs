@@ -254,11 +254,11 @@ public class InviteCodeInputMenu : OtherMenuUIBase
 			string strmsg = string.Empty;
 			// Only the two invite-specific results get their own text. Any other result shows a
 			// dialog with an empty message.
-			if(jpack.m_result == (int)Defines.E_NETERROR_RESULT.INVITE_INPUT_ERROR_0)
+			if(jpack.m_result == (int)ProtoResult.PRORES_USER_NOT_FOUND)
 			{
                 strmsg = SysMsgManager.GetMsg(E_SYS_MSG.SONOTA_INVITE_INPUT_ERROR_0);
 			}
-			else if(jpack.m_result == (int)Defines.E_NETERROR_RESULT.INVITE_INPUT_ERROR_1)
+			else if(jpack.m_result == (int)ProtoResult.PRORES_INVITE_OVER)
 			{
                 strmsg = SysMsgManager.GetMsg(E_SYS_MSG.SONOTA_INVITE_ERROR_MAX);
 			}

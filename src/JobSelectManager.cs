@@ -510,7 +510,7 @@ public class JobSelectManager : MonoBehaviour
 		this.deck.DestroyObject();
 		// Goes to the adventure scene when a start event occurs for this job type and quest;
 		// otherwise to battle.
-		SceneType sceneType = (!EventUtil.IsOccurringJobStartEvent(DeckManager.Instance.JobType, DeckManager.Instance.questID)) ? SceneType.ST_BATTLE : SceneType.ST_ADVENTURE;
+		SceneType sceneType = (!EventUtil.IsOccurringJobStartEvent(DeckManager.Instance.JobType, DeckManager.Instance.questID)) ? SceneType.ST_BATTLE : SceneType.ST_EVENT;
 		SceneManager.Instance.RequestChangeScene(sceneType, false);
 		UIManager.SetEventNotification(true);
 	}

@@ -95,7 +95,7 @@ public class LeaderSkillManager : MonoBehaviour {
 		// Valid range is 0 up to but not including MAX_LS_EFFECT_TYPE, matching the table length.
 		bool ret = false;
 		if ( 0 <= id
-			&& id < (int)LSEffType.MAX_LS_EFFECT_TYPE ) {
+			&& id < (int)AnswerSkillType.MAX_ANSWER_SKILL_TYPE ) {
 			ret = true;
 		}
 		return ret;
@@ -109,11 +109,11 @@ public class LeaderSkillManager : MonoBehaviour {
 		this.btlCtrl   = ctrl;
 		this.uiMgr     = ui;
 
-		// Entries must stay in the same order as the LSEffType values, because the effect type
+		// Entries must stay in the same order as the AnswerSkillType values, because the effect type
 		// read from skill data is used directly as the index into this table. The array is sized
-		// by MAX_LS_EFFECT_TYPE, so adding a type without adding an entry here fails at this
+		// by MAX_ANSWER_SKILL_TYPE, so adding a type without adding an entry here fails at this
 		// initializer.
-		this.leaderSkillFunc = new LeaderSkillFunc[(int)LSEffType.MAX_LS_EFFECT_TYPE] {	// スキル発動条件のチェックと、効果処理
+		this.leaderSkillFunc = new LeaderSkillFunc[(int)AnswerSkillType.MAX_ANSWER_SKILL_TYPE] {	// スキル発動条件のチェックと、効果処理
 			// スキル無し
 			new LeaderSkillFunc( this.checkLSNone
 				 , this.execLSNone
@@ -1087,7 +1087,7 @@ public class LeaderSkillManager : MonoBehaviour {
 	// 2重リーダースキル発動
 	private bool IsNotMultipleSkillType( int skillType ) {
 		// Valid and not itself a multi-skill, which keeps chains one level deep.
-		return this.IsValidSkillID(skillType) && skillType!=(int)LSEffType.LSE_ANS_SKL_MORE;
+		return this.IsValidSkillID(skillType) && skillType!=(int)AnswerSkillType.AST_TYPE_FUKUGOU_SKILL;
 	}
 	private bool checkMultiAnswerSkill( int skillID, LSTiming tim ) {
 		// スキル参照

@@ -44,13 +44,13 @@ public class MitamaAttackEffect : MonoBehaviour {
 
 		switch (attr) {
 		case Attribute.ATT_START:
-			effID = (isSmall) ? EffectID.EFF_ATK_ZAN : EffectID.EFF_ATK_ZAN_ALL;
+			effID = (isSmall) ? EffectID.EFF_EMBODY_ZAN_S : EffectID.EFF_EMBODY_ZAN;
 			break;
 		case Attribute.ATT_TOTSU:
-			effID = (isSmall) ? EffectID.EFF_ATK_TOTSU : EffectID.EFF_ATK_TOTSU_ALL;
+			effID = (isSmall) ? EffectID.EFF_EMBODY_TOTSU_S : EffectID.EFF_EMBODY_TOTSU;
 			break;
 		case Attribute.ATT_SAI:
-			effID = (isSmall) ? EffectID.EFF_ATK_SAI : EffectID.EFF_ATK_SAI_ALL;
+			effID = (isSmall) ? EffectID.EFF_EMBODY_SAI_S : EffectID.EFF_EMBODY_SAI;
 			break;
 		}
 		return effID;

@@ -68,7 +68,7 @@ public class MitamaEvolutionAnimation : MitamaAnimationBase
 	public void Init (int[] _materialMitama, VMitama _baseMitama)
 	{
 		// Hides every UI layer for the animation. FinishEvolutionAnimation turns them all back on.
-		for (int i = 0; i < (int)UILayer.NUM; ++i)
+		for (int i = 0; i < (int)UILayer.MAX_LAYER_TYPE; ++i)
 		{
 			UIManager.Instance.SetEnablePanel(false , (UILayer)i);
 		}
@@ -131,7 +131,7 @@ public class MitamaEvolutionAnimation : MitamaAnimationBase
 		AtlasManager.Instance.RequestResourceLoadAsync(url, AtlasManager.ResourceType.TEXTURE);
 		
 		// 文字用
-		for(MitamaUtil.RarityIcon icon = MitamaUtil.RarityIcon.START; icon < MitamaUtil.RarityIcon.NUM; icon++)
+		for(MitamaUtil.RarityIcon icon = MitamaUtil.RarityIcon.START; icon < MitamaUtil.RarityIcon.MAX_RARITY_ICON; icon++)
 		{
 			var textureName = string.Format(evoTextTextureNameFormat, (int) icon);
 			AtlasManager.Instance.RequestResourceLoadAsync(textureName, AtlasManager.ResourceType.TEXTURE);
@@ -397,7 +397,7 @@ public class MitamaEvolutionAnimation : MitamaAnimationBase
 	{
 		SoundManager.Instance.PlayBGM(E_BGM.MAIN);
 		
-		for (int i = 0; i < (int)UILayer.NUM; ++i)
+		for (int i = 0; i < (int)UILayer.MAX_LAYER_TYPE; ++i)
 		{
 			UIManager.Instance.SetEnablePanel(true , (UILayer)i);
 		}

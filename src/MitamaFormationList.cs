@@ -66,7 +66,7 @@ public class MitamaFormationList : MitamaList
         MitamaButton mitamaButton = gameObj.AddComponent<MitamaButton>();
         // The formation list sets up a button by unique ID. Every other list type sets it up by
         // mitama ID and level.
-        if (mitamaListType == E_MITAMA_LIST_TYPE.MITAMA_FORMATION)
+        if (mitamaListType == Type.POSSESS)
         {
             // 御霊アイコン描画(御霊配置リスト専用処理)
             mitamaButton.SetupButton(mtm.MitamaUniqID,
@@ -492,7 +492,7 @@ public class MitamaFormationList : MitamaList
             //--------------------------------------------------
             // 御霊育成:御霊配置リスト専用処理
             //--------------------------------------------------
-            if (mitamaListType == E_MITAMA_LIST_TYPE.MITAMA_FORMATION)
+            if (mitamaListType == Type.POSSESS)
             {
                 // 御霊ボタンを更新(御霊配置リスト専用処理)
                 mitamaButtonTmp.UpdateStill(mtmTmp.MitamaUniqID, MitamaButton.ListType.FORMATION);

@@ -221,7 +221,7 @@ public class MitamaInformation : MonoBehaviour
         cardStillName = MitamaUtil.GetMitamaCardFileName(mitamaID);
         AtlasManager.Instance.RequestResourceLoadAsync(cardStillName, AtlasManager.ResourceType.TEXTURE, ChangeCardStill);
         UIManager.SetEventNotification(_enable: false);
-        ResourceManager.Instance.StartLoad(_isSerial: false, _isFileName: false);
+        ResourceManager.Instance.StartLoad(false, false);
         isFinishStillLoad = false;
     }
 
@@ -1386,7 +1386,7 @@ public class MitamaInformation : MonoBehaviour
     /// </summary>
     private void ChangeCardStill()
     {
-        Texture2D texture2D = ResourceManager.Instance.GetLoadedContentsObject(cardStillName, _isFileName: false, ResourceManager.E_TYPE.TEXTURE) as Texture2D;
+        Texture2D texture2D = ResourceManager.Instance.GetLoadedContentsObject(cardStillName, false, ResourceManager.E_TYPE.TEXTURE) as Texture2D;
         UITexture component = mitamaInfoCard.AnimeObject.GetComponent<UITexture>();
         component.mainTexture = texture2D;
         component.uvRect = new Rect(0f, 0f, 1f, 1f);

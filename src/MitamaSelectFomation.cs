@@ -478,7 +478,7 @@ public class MitamaSelectFomation : MitamaUIBase
 
             UIManager.RelateParentChild(m_objRoot, deckButton[cnt], false);
 
-            MitamaSelectFormationIndex component = deckButton[cnt].AddComponent<MitamaSelectFormationIndex>();
+            DeckSelectIndex component = deckButton[cnt].AddComponent<DeckSelectIndex>();
             component.deckIndex = cnt;
 
             deckIndexSprite[cnt] = deckButton[cnt].GetComponentInChildren<UISprite>();
@@ -529,7 +529,7 @@ public class MitamaSelectFomation : MitamaUIBase
         // The deck to edit comes from the centred page, not from selectedMitamaDeckIndex, so a
         // press during a scroll uses the page on screen.
         GameObject centerObject = scrollList.GetCenterObject();
-        MitamaSelectFormationIndex component = centerObject.GetComponentInChildren<MitamaSelectFormationIndex>();
+        DeckSelectIndex component = centerObject.GetComponentInChildren<DeckSelectIndex>();
 
         selectedMitamaDeckIndex = component.deckIndex;
         mitamaCommand.EditFormationIndex = component.deckIndex;
@@ -598,7 +598,7 @@ public class MitamaSelectFomation : MitamaUIBase
             deckIndexRoot[finCnt] = manager.CreateCollisionBox(layoutBox, null);
             deckIndexRoot[finCnt].name = "DeckIndexRoot" + finCnt;
 
-            MitamaSelectFormationIndex component = deckIndexRoot[finCnt].AddComponent<MitamaSelectFormationIndex>();
+            DeckSelectIndex component = deckIndexRoot[finCnt].AddComponent<DeckSelectIndex>();
             component.deckIndex = finCnt;
 
             UILayoutActiveSprite layoutWinFrame = new UILayoutActiveSprite(
@@ -996,7 +996,7 @@ public class MitamaSelectFomation : MitamaUIBase
         mitamaCommand.CommandRoot.SetActive(false);
 
         GameObject centerObject = scrollList.GetCenterObject();
-        MitamaSelectFormationIndex component = centerObject.GetComponentInChildren<MitamaSelectFormationIndex>();
+        DeckSelectIndex component = centerObject.GetComponentInChildren<DeckSelectIndex>();
         mitamaCommand.EditFormationIndex = component.deckIndex;
 
         MitamaSetFormation setFormation = base.gameObject.AddComponent<MitamaSetFormation>();
@@ -1100,7 +1100,7 @@ public class MitamaSelectFomation : MitamaUIBase
         GameObject centerObject = scrollList.GetCenterObject();
         if (centerObject != null)
         {
-            MitamaSelectFormationIndex component = centerObject.GetComponentInChildren<MitamaSelectFormationIndex>();
+            DeckSelectIndex component = centerObject.GetComponentInChildren<DeckSelectIndex>();
             if (component != null)
             {
                 selectedMitamaDeckIndex = component.deckIndex;
@@ -1170,7 +1170,7 @@ public class MitamaSelectFomation : MitamaUIBase
 
     private void PushFormationIndexButton(GameObject obj)
     {
-        MitamaSelectFormationIndex component = obj.GetComponent<MitamaSelectFormationIndex>();
+        DeckSelectIndex component = obj.GetComponent<DeckSelectIndex>();
         selectedMitamaDeckIndex = component.deckIndex;
 
         scrollList.Recenter(component.deckIndex);

@@ -859,7 +859,7 @@ public class MitamaStrength : MitamaUIBase
 	}
 
 	/// <summary>
-	/// Cost after strengthening, only for base cards of RARE rarity or higher. Each material with
+	/// Cost after strengthening, only for base cards of RARITY_3 (silver) or higher. Each material with
 	/// the same MitamaID as the base, except the base itself, adds its own reduction plus 1. The
 	/// total reduction can never be larger than the rarity value plus 1. Example: base cost 10,
 	/// base reduction 1, two matching materials with reduction 0, rarity value 2: reduction 1+1+1 =
@@ -872,7 +872,7 @@ public class MitamaStrength : MitamaUIBase
 		{
 			cost = m_dataBaseMitama.GetCostBase();
 
-			if ((int)m_dataBaseMitama.GetRarity() >= (int)MitamaRarity.RARE)
+			if ((int)m_dataBaseMitama.GetRarity() >= (int)Rarity.RARITY_3)
 			{
 				// 特別コスト軽減
 				int minus = m_dataBaseMitama.GetCostMinus();
@@ -2212,7 +2212,7 @@ public class MitamaStrength : MitamaUIBase
 	}
 
 	/// <summary>
-	/// True when any material is SUPER_RARE or higher. Empty slots fail IsValidMitamaID and are
+	/// True when any material is RARITY_4 (gold) or higher. Empty slots fail IsValidMitamaID and are
 	/// skipped.
 	/// </summary>
 	private bool IsSetHighRareMaterial()
@@ -2225,7 +2225,7 @@ public class MitamaStrength : MitamaUIBase
 			if(MitamaUtil.IsValidMitamaID(id))
 			{
 				Rarity rare = fixMitamaData.GetRarity(id);
-				if (rare >= Rarity.SUPER_RARE)
+				if (rare >= Rarity.RARITY_4)
 				{
 					result = true;
 					break;

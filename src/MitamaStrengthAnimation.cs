@@ -125,11 +125,11 @@ public class MitamaStrengthAnimation : MitamaAnimationBase
     )
     {
         // 非表示に
-        for (int i = 0; (int)i < (int)(UILayer.UI_MAX); i++)
+        for (int i = 0; (int)i < (int)(UILayer.MAX_LAYER_TYPE); i++)
         {
-            // BASE_UI stays enabled during the sequence. FinishStrengthAnimation re-enables every
+            // LAYER_FOREFRONT (the status window) stays enabled during the sequence. FinishStrengthAnimation re-enables every
             // layer, including this one.
-            if (i != (int)UILayer.BASE_UI)
+            if (i != (int)UILayer.LAYER_FOREFRONT)
             {
                 UIManager.Instance.SetEnablePanel(false, (UILayer)i);
             }
@@ -193,9 +193,9 @@ public class MitamaStrengthAnimation : MitamaAnimationBase
         );
 
         // 強化成功テキスト　テクスチャ
-        for(int i = 0; i < (int)SuccessType.SCT_NUM; ++i)
+        for(int i = 0; i < (int)SuccessType.MAX_SUCCESS_TYPE; ++i)
         {
-            // Indices 0 .. SCT_NUM-1 are formatted as two digits, so all grade texts are loaded up
+            // Indices 0 .. MAX_SUCCESS_TYPE-1 are formatted as two digits, so all grade texts are loaded up
             // front. SetTextTexture can then pick any grade without another load.
             string path = string.Format(mitamaStrengthSuccessTexNameFormat, i);
             AtlasManager.Instance.RequestResourceLoadAsync(
@@ -731,7 +731,7 @@ public class MitamaStrengthAnimation : MitamaAnimationBase
         SoundManager.Instance.PlayBGM(E_BGM.MAIN);
 
         // UIを再表示
-		for (int i = 0; (int)i < (int)(UILayer.UI_MAX); i++)
+		for (int i = 0; (int)i < (int)(UILayer.MAX_LAYER_TYPE); i++)
 		{
 			UIManager.Instance.SetEnablePanel(true, (UILayer)i);
 		}

@@ -1162,10 +1162,10 @@ public class MitamaUIBase : MonoBehaviour
 			sortType = (int)MitamaListSort.GetDictionarySortType( VConfigData.GetDictionarySort() );
 		}
 
-		// The sort label is found by offset from MITAMA_SORTED_BY_RARE, so the message IDs must
-		// stay in the same order as the sort type values, with the rare entry first. Both the
+		// The sort label is found by offset from MITAMA_SORT_OKINI, so the message IDs must
+		// stay in the same order as the sort type values, with the favourite entry first. Both the
 		// possess and dictionary sort types share this one run of messages.
-		string sortBtnLabel = SysMsgManager.GetMsg( (E_SYS_MSG)(int)(E_SYS_MSG.MITAMA_SORTED_BY_RARE + sortType) );
+		string sortBtnLabel = SysMsgManager.GetMsg( (E_SYS_MSG)(int)(E_SYS_MSG.MITAMA_SORT_OKINI + sortType) );
 
 		UILayoutLabel typeLblLayout = new UILayoutLabel(	UILayer.LAYER_MIDDLE,
 														sortBtnLabel,
@@ -1192,7 +1192,7 @@ public class MitamaUIBase : MonoBehaviour
 		{
 			// Same offset rule as the label built in CreateSortButton; does nothing if the sort
 			// button has not been created yet.
-			sortButtonLabel.text = SysMsgManager.GetMsg( (E_SYS_MSG)(int)(E_SYS_MSG.MITAMA_SORTED_BY_RARE + (int)sortType) );
+			sortButtonLabel.text = SysMsgManager.GetMsg( (E_SYS_MSG)(int)(E_SYS_MSG.MITAMA_SORT_OKINI + (int)sortType) );
 		}
 	}
 

@@ -1224,7 +1224,7 @@ public class MitamaUtil
 		int nSpeed = data.GetSpeed( mitamaID );
 		int nLabelNum = 0;
 		// Higher speed values map to lower label indexes. Example: 450 falls into index 1. The
-		// message IDs must be consecutive starting at COMMON_HOUKEI.
+		// message IDs must be consecutive starting at MITAMA_SPEED_MAXIMUM.
 		if( nSpeed >= 500 ){
 			nLabelNum = 0;//【みたまインフォ】スピードが１
 		}else if( nSpeed >= 400 ){
@@ -1235,7 +1235,7 @@ public class MitamaUtil
 			nLabelNum = 3;//【みたまインフォ】スピードが４
 		}
 
-		string strSpeedLabel = SysMsgManager.GetMsg((E_SYS_MSG)(E_SYS_MSG.COMMON_HOUKEI+nLabelNum));
+		string strSpeedLabel = SysMsgManager.GetMsg((E_SYS_MSG)(E_SYS_MSG.MITAMA_SPEED_MAXIMUM+nLabelNum));
 		return strSpeedLabel;
 	}//GetMitamaSpeedLabel()
 
@@ -1382,10 +1382,10 @@ public class MitamaUtil
 	public static string GetAttributeName(Attribute attr)
 	{
 		string ret = string.Empty;
-		if( ( 0 <= (int)attr )&&( (int)attr < (int)Attribute.ATTR_MAX ) ){
-			// The attribute messages must follow COMMON_AFFINITY_GINNU in the same order as
+		if( ( 0 <= (int)attr )&&( (int)attr < (int)Attribute.MAX_ATTRIBUTE ) ){
+			// The attribute messages must follow BATTLE_UI_CARD_ZAN in the same order as
 			// Attribute. Out-of-range values give an empty string.
-			ret = SysMsgManager.GetMsg( (E_SYS_MSG)(E_SYS_MSG.COMMON_AFFINITY_GINNU + (int)attr) );
+			ret = SysMsgManager.GetMsg( (E_SYS_MSG)(E_SYS_MSG.BATTLE_UI_CARD_ZAN + (int)attr) );
 		}
 		return ret;
 	}

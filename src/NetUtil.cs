@@ -132,8 +132,8 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.CreatePlayer birth day invalid! [birthday="+_year+"/"+_month+"/"+_day+"]");
 			return false;
 		}
-		// OSK_MAX is exclusive; any value from OSK_MIN up to but not including OSK_MAX is sent.
-		if( _os < OSKind.OSK_MIN || OSKind.OSK_MAX <= _os )
+		// MAX_OS_KIND is exclusive; any value from OSK_START up to but not including MAX_OS_KIND is sent.
+		if( _os < OSKind.OSK_START || OSKind.MAX_OS_KIND <= _os )
 		{
 			UnityEngine.Debug.Log("NetUtil.CreatePlayer os kind invalid! [os="+_os+"]");
 			return false;
@@ -190,7 +190,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.Player not login execute! : "+TQNetManager.SID);
 			return false;
 		}
-		if( _os < OSKind.OSK_MIN || OSKind.OSK_MAX <= _os )
+		if( _os < OSKind.OSK_START || OSKind.MAX_OS_KIND <= _os )
 		{
 			UnityEngine.Debug.Log("NetUtil.Player os kind invalid! [os="+_os+"]");
 			return false;
@@ -253,7 +253,7 @@ public class NetUtil
 	/// <summary>
 	/// Registers the account-transfer credentials: secret code, password and security question. All
 	/// three strings must be non-empty in code page 932 bytes, and the question type must lie in
-	/// [0, QT_MAX).
+	/// [0, MAX_QUESTION_TYPE).
 	/// </summary>
 	public static bool Account( string _sec , string _passwd , QuestionType _type , string _answer , TQProtocolManager.CallBackProtocol _callback , TQProtocolManager.CallBackProtocol _error )
 	{
@@ -276,7 +276,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.Account _passwd is null or empty!");
 			return false;
 		}
-		if( _type < 0 || QuestionType.QT_MAX <= _type )
+		if( _type < 0 || QuestionType.MAX_QUESTION_TYPE <= _type )
 		{
 			UnityEngine.Debug.Log("NetUtil.Account _type invalid! _type:"+_type);
 			return false;
@@ -343,7 +343,7 @@ public class NetUtil
 		return true;
 	}
 	/// <summary>
-	/// Changes the security question. _type is bounded by QT_MAX, and the answer must be non-empty
+	/// Changes the security question. _type is bounded by MAX_QUESTION_TYPE, and the answer must be non-empty
 	/// in code page 932 bytes.
 	/// </summary>
 	public static bool Question( QuestionType _type , string _answer , TQProtocolManager.CallBackProtocol _callback , TQProtocolManager.CallBackProtocol _error )
@@ -353,7 +353,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.Question not login execute!");
 			return false;
 		}
-		if( _type < 0 || QuestionType.QT_MAX <= _type )
+		if( _type < 0 || QuestionType.MAX_QUESTION_TYPE <= _type )
 		{
 			UnityEngine.Debug.Log("NetUtil.Question _type invalid! _type:"+_type);
 			return false;
@@ -650,7 +650,7 @@ public class NetUtil
 		return true;
 	}
 	/// <summary>
-	/// _cmd must lie in [0, LC_MAX). _flag rides along as the tutorial-counter increment.
+	/// _cmd must lie in [0, MAX_LOT_COMMAND). _flag rides along as the tutorial-counter increment.
 	/// </summary>
 	public static bool ChargeLot( LotCommand _cmd , bool _flag , TQProtocolManager.CallBackProtocol _callback , TQProtocolManager.CallBackProtocol _error )
 	{
@@ -659,7 +659,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.ChargeLot not login execute!");
 			return false;
 		}
-		if( _cmd < 0 || LotCommand.LC_MAX <= _cmd )
+		if( _cmd < 0 || LotCommand.MAX_LOT_COMMAND <= _cmd )
 		{
 			UnityEngine.Debug.Log("NetUtil.ChargeLot lot command invalid! [_cmd="+_cmd+"]");
 			return false;
@@ -691,7 +691,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.UniteLot not login execute!");
 			return false;
 		}
-		if( _cmd < 0 || LotCommand.LC_MAX <= _cmd )
+		if( _cmd < 0 || LotCommand.MAX_LOT_COMMAND <= _cmd )
 		{
 			UnityEngine.Debug.Log("NetUtil.UniteLot lot command invalid! [_cmd="+_cmd+"]");
 			return false;
@@ -727,7 +727,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.EventLot not login execute!");
 			return false;
 		}
-		if( _cmd < 0 || LotCommand.LC_MAX <= _cmd )
+		if( _cmd < 0 || LotCommand.MAX_LOT_COMMAND <= _cmd )
 		{
 			UnityEngine.Debug.Log("NetUtil.EventLot lot command invalid! [_cmd="+_cmd+"]");
 			return false;
@@ -779,7 +779,7 @@ public class NetUtil
 	}
 	/// <summary>
 	/// Charge id 0 is refused. Unlike the other senders, the OS kind is bounded below by 0 rather
-	/// than OSK_MIN.
+	/// than OSK_START.
 	/// </summary>
 	public static bool Charge( byte _cid , OSKind _kind , string _receipt , string _sig , TQProtocolManager.CallBackProtocol _callback , TQProtocolManager.CallBackProtocol _error )
 	{
@@ -793,7 +793,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.Charge charge id invalid! [_cid="+_cid+"]");
 			return false;
 		}
-		if( _kind < 0 || OSKind.OSK_MAX <= _kind )
+		if( _kind < 0 || OSKind.MAX_OS_KIND <= _kind )
 		{
 			UnityEngine.Debug.Log("NetUtil.Charge os kind invalid! [_kind="+_kind+"]");
 			return false;
@@ -1605,7 +1605,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.Event not login execute!");
 			return false;
 		}
-		if( _type < 0 || JobType.JT_MAX <= _type )
+		if( _type < 0 || JobType.MAX_JOB_TYPE <= _type )
 		{
 			UnityEngine.Debug.Log("NetUtil.Event job type invalid! [_type="+_type+"]");
 			return false;
@@ -1642,7 +1642,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.StartBattle not login execute!");
 			return false;
 		}
-		if( _type < 0 || JobType.JT_MAX <= _type )
+		if( _type < 0 || JobType.MAX_JOB_TYPE <= _type )
 		{
 			UnityEngine.Debug.Log("NetUtil.StartBattle job type invalid! [_type="+_type+"]");
 			return false;
@@ -1766,7 +1766,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.EndBattle not login execute!");
 			return false;
 		}
-		if( _type < 0 || JobType.JT_MAX <= _type )
+		if( _type < 0 || JobType.MAX_JOB_TYPE <= _type )
 		{
 			UnityEngine.Debug.Log("NetUtil.EndBattle job type invalid! [_type="+_type+"]");
 			return false;
@@ -1978,7 +1978,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.Change _passwd is null or empty!");
 			return false;
 		}
-		if( _os < 0 || OSKind.OSK_MAX <= _os )
+		if( _os < 0 || OSKind.MAX_OS_KIND <= _os )
 		{
 			UnityEngine.Debug.Log("NetUtil.Change _os invalid! _os:"+_os);
 			return false;
@@ -2169,7 +2169,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.EndTraining not login execute!");
 			return false;
 		}
-		if( _type < 0 || JobType.JT_MAX <= _type )
+		if( _type < 0 || JobType.MAX_JOB_TYPE <= _type )
 		{
 			UnityEngine.Debug.Log("NetUtil.EndTraining job type invalid! [_type="+_type+"]");
 			return false;
@@ -2412,7 +2412,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.TitleBanner title banner id invalid! [_tbid="+_tbid+"]");
 			return false;
 		}
-		if( _os < 0 || OSKind.OSK_MAX <= _os )
+		if( _os < 0 || OSKind.MAX_OS_KIND <= _os )
 		{
 			// The log text names PushNotice even though this is TitleBanner.
 			UnityEngine.Debug.Log("NetUtil.PushNotice _os invalid! _os:"+_os);
@@ -2493,7 +2493,7 @@ public class NetUtil
 			UnityEngine.Debug.Log("NetUtil.PushNotice not login execute!");
 			return false;
 		}
-		if( _os < 0 || OSKind.OSK_MAX <= _os )
+		if( _os < 0 || OSKind.MAX_OS_KIND <= _os )
 		{
 			UnityEngine.Debug.Log("NetUtil.PushNotice _os invalid! _os:"+_os);
 			return false;

@@ -381,9 +381,9 @@ public class OtherMenuAdvancedUserChangeQuestion : OtherMenuUIBase
 			// One unit higher than the button center. The note (1) below explains the offset.
 			int LIST_LABEL_TOP = LIST_CLOSE_LEFT + LIST_CLOSE_HEIGHT / 2 + ( LIST_CLOSE_HEIGHT + LIST_CLOSE_SPACE ) * ( iIdx + 1 ) - 1;// (1)
 			// This relies on the four question messages being consecutive enum values starting at
-			// SONOTA_SUPPORT_REGISTRATION_SECRET_Q_0, so that iIdx 0 to 3 reaches each one. The
+			// SONOTA_SUPPORT_REGISTRATION_SECRET_1, so that iIdx 0 to 3 reaches each one. The
 			// same offset is used in CloseList and PushList_0 to PushList_3.
-			string strQuestionListLabel = SysMsgManager.GetMsg( (E_SYS_MSG)( (int)E_SYS_MSG.SONOTA_SUPPORT_REGISTRATION_SECRET_Q_0 + iIdx ));
+			string strQuestionListLabel = SysMsgManager.GetMsg( (E_SYS_MSG)( (int)E_SYS_MSG.SONOTA_SUPPORT_REGISTRATION_SECRET_1 + iIdx ));
 			UILayoutLabel layListLabel = new UILayoutLabel(
 				UILayer.LAYER_FOREFRONT ,
 				strQuestionListLabel ,
@@ -481,7 +481,7 @@ public class OtherMenuAdvancedUserChangeQuestion : OtherMenuUIBase
 			// replaced the label with the prompt text.
 			if( nQuestionID >= 0 )
 			{
-				uiQuestionLabel.text = SysMsgManager.GetMsg( (E_SYS_MSG)( (int)E_SYS_MSG.SONOTA_SUPPORT_REGISTRATION_SECRET_Q_0 + nQuestionID ));
+				uiQuestionLabel.text = SysMsgManager.GetMsg( (E_SYS_MSG)( (int)E_SYS_MSG.SONOTA_SUPPORT_REGISTRATION_SECRET_1 + nQuestionID ));
 			}
 			else
 			{
@@ -498,7 +498,7 @@ public class OtherMenuAdvancedUserChangeQuestion : OtherMenuUIBase
 			nQuestionID = 0;
 			// Selecting a question also closes the list. This duplicates what CloseList does,
 			// without its check on nQuestionID.
-			uiQuestionLabel.text = SysMsgManager.GetMsg( (E_SYS_MSG)( (int)E_SYS_MSG.SONOTA_SUPPORT_REGISTRATION_SECRET_Q_0 + nQuestionID ));
+			uiQuestionLabel.text = SysMsgManager.GetMsg( (E_SYS_MSG)( (int)E_SYS_MSG.SONOTA_SUPPORT_REGISTRATION_SECRET_1 + nQuestionID ));
 			uiTriangle.text = "▼";
 			SetListBtnColor();
 			
@@ -513,7 +513,7 @@ public class OtherMenuAdvancedUserChangeQuestion : OtherMenuUIBase
 		if( menuState == STATE.NORMAL )
 		{
 			nQuestionID = 1;
-			uiQuestionLabel.text = SysMsgManager.GetMsg( (E_SYS_MSG)( (int)E_SYS_MSG.SONOTA_SUPPORT_REGISTRATION_SECRET_Q_0 + nQuestionID ));
+			uiQuestionLabel.text = SysMsgManager.GetMsg( (E_SYS_MSG)( (int)E_SYS_MSG.SONOTA_SUPPORT_REGISTRATION_SECRET_1 + nQuestionID ));
 			uiTriangle.text = "▼";
 			SetListBtnColor();
 			
@@ -528,7 +528,7 @@ public class OtherMenuAdvancedUserChangeQuestion : OtherMenuUIBase
 		if( menuState == STATE.NORMAL )
 		{
 			nQuestionID = 2;
-			uiQuestionLabel.text = SysMsgManager.GetMsg( (E_SYS_MSG)( (int)E_SYS_MSG.SONOTA_SUPPORT_REGISTRATION_SECRET_Q_0 + nQuestionID ));
+			uiQuestionLabel.text = SysMsgManager.GetMsg( (E_SYS_MSG)( (int)E_SYS_MSG.SONOTA_SUPPORT_REGISTRATION_SECRET_1 + nQuestionID ));
 			uiTriangle.text = "▼";
 			SetListBtnColor();
 			
@@ -543,7 +543,7 @@ public class OtherMenuAdvancedUserChangeQuestion : OtherMenuUIBase
 		if( menuState == STATE.NORMAL )
 		{
 			nQuestionID = 3;
-			uiQuestionLabel.text = SysMsgManager.GetMsg( (E_SYS_MSG)( (int)E_SYS_MSG.SONOTA_SUPPORT_REGISTRATION_SECRET_Q_0 + nQuestionID ));
+			uiQuestionLabel.text = SysMsgManager.GetMsg( (E_SYS_MSG)( (int)E_SYS_MSG.SONOTA_SUPPORT_REGISTRATION_SECRET_1 + nQuestionID ));
 			uiTriangle.text = "▼";
 			SetListBtnColor();
 			

@@ -45,7 +45,7 @@ public class PassiveSkillManager : MonoBehaviour
         List<PassiveSkill> lsPlyrPassive = plyr.PassiveSkillList;
         foreach (PassiveSkill skillTemp in lsPlyrPassive)
         {
-            if (skillTemp.target != (int)PSRange.Personal) continue;
+            if (skillTemp.target != (int)PassiveTarget.PAT_MITAMA) continue;
             PassiveSkill lsPassive = null;
             if (!skillTemp.isRepetationF)
             {
@@ -110,7 +110,7 @@ public class PassiveSkillManager : MonoBehaviour
             List<PassiveSkill> lsPlyrPassive = plyr.PassiveSkillList;       // 尾玉の持つ尾玉スキル
             foreach (PassiveSkill skillTemp in lsPlyrPassive)               // 尾玉スキル毎に
             {
-                if (skillTemp.target != (int)PSRange.Deck) continue;        // 尾玉用以外は無視
+                if (skillTemp.target != (int)PassiveTarget.PAT_PARTY) continue;        // 尾玉用以外は無視
                 PassiveSkill lsPassive = null;                              // 有効化された尾玉スキルリストから同じタイプのスキルを検索
                 if (!skillTemp.isRepetationF)
                 {
@@ -392,7 +392,7 @@ public class PassiveSkillManager : MonoBehaviour
         int skillParam = 0;
         for (int i = 0; i < lsDeckPassive.Count; i++)
         {
-            if (lsDeckPassive[i].skillType != (int)PSType.InvalidateDamage)                                 // ダメージ無効のみ
+            if (lsDeckPassive[i].skillType != (int)PassiveSkillType.PST_TYPE_20)                                 // ダメージ無効のみ
             {
                 continue;
             }
@@ -425,37 +425,37 @@ public class PassiveSkillManager : MonoBehaviour
         {
             switch (lsDeckPassive[i].skillType)
             {
-                case (int)PSType.InvalidateBurn:
+                case (int)PassiveSkillType.PST_TYPE_13:
                     if (type == BattleStatus.Type.BURN)     // 火傷無効
                     {
                         skillParam += lsDeckPassive[i].param3;
                     }
                     break;
-                case (int)PSType.InvalidatePoison:
+                case (int)PassiveSkillType.PST_TYPE_14:
                     if (type == BattleStatus.Type.POISON)   // 毒無効
                     {
                         skillParam += lsDeckPassive[i].param3;
                     }
                     break;
-                case (int)PSType.InvalidateBreakArmor:
+                case (int)PassiveSkillType.PST_TYPE_15:
                     if (type == BattleStatus.Type.BROKEN_ARMOR) // 潰鎧無効
                     {
                         skillParam += lsDeckPassive[i].param3;
                     }
                     break;
-                case (int)PSType.InvalidateSleep:
+                case (int)PassiveSkillType.PST_TYPE_16:
                     if (type == BattleStatus.Type.SLEEP)    // 睡眠無効
                     {
                         skillParam += lsDeckPassive[i].param3;
                     }
                     break;
-                case (int)PSType.InvalidateFreeze:
+                case (int)PassiveSkillType.PST_TYPE_17:
                     if (type == BattleStatus.Type.FREEZE)   // 凍結無効
                     {
                         skillParam += lsDeckPassive[i].param3;
                     }
                     break;
-                case (int)PSType.InvalidateSel:
+                case (int)PassiveSkillType.PST_TYPE_18:
                     if (type == BattleStatus.Type.SEAL_SKILL)   // 封印無効
                     {
                         skillParam += lsDeckPassive[i].param3;
@@ -514,7 +514,7 @@ public class PassiveSkillManager : MonoBehaviour
         int skillParam = 0;
         for (int i = 0; i < lsDeckPassive.Count; i++)
         {
-            if (lsDeckPassive[i].skillType != (int)PSType.MusuhiBuff)   // 撃ち込みダメージ術
+            if (lsDeckPassive[i].skillType != (int)PassiveSkillType.PST_TYPE_12)   // 撃ち込みダメージ術
             {
                 continue;
             }
@@ -543,7 +543,7 @@ public class PassiveSkillManager : MonoBehaviour
             List<PassiveSkill> lsDeckPassive = DeckManager.Instance.GetPassiveSkill;
             for (int i = 0; i < lsDeckPassive.Count; i++)
             {
-                if (lsDeckPassive[i].skillType != (int)PSType.AttackUpOnShootable)      // 通常攻撃ダメ増幅(撃ち込み可能時)
+                if (lsDeckPassive[i].skillType != (int)PassiveSkillType.PST_TYPE_07)      // 通常攻撃ダメ増幅(撃ち込み可能時)
                 {
                     continue;
                 }
@@ -571,7 +571,7 @@ public class PassiveSkillManager : MonoBehaviour
         List<PassiveSkill> lsDeckPassive = DeckManager.Instance.GetPassiveSkill;
         for (int i = 0; i < lsDeckPassive.Count; i++)
         {
-            if (lsDeckPassive[i].skillType != (int)PSType.AttrReduction)                    // 属性軽減
+            if (lsDeckPassive[i].skillType != (int)PassiveSkillType.PST_TYPE_11)                    // 属性軽減
             {
                 continue;
             }

@@ -97,9 +97,9 @@ public class QuizDataManager : MonoBehaviour {
     public bool IsBuildQuizData()
     {
         bool flag = true;
-        // Relies on the FixDataType values from FDT_QUIZ_4SEL_SPORTS to FDT_QUIZ_2SEL_GEN being
+        // Relies on the FixDataType values from FDT_QUIZ_4SEL_SPORTS to FDT_QUIZ_2SEL_EVENT being
         // contiguous.
-        for (FixDataType type = FixDataType.FDT_QUIZ_4SEL_SPORTS; (int)type <= (int)FixDataType.FDT_QUIZ_2SEL_GEN; type++)
+        for (FixDataType type = FixDataType.FDT_QUIZ_4SEL_SPORTS; (int)type <= (int)FixDataType.FDT_QUIZ_2SEL_EVENT; type++)
         {
             if (!DataManager.Instance.IsBuild(type))
             {
@@ -124,7 +124,7 @@ public class QuizDataManager : MonoBehaviour {
         SetDataOption setDataOption = new SetDataOption();
 
         byte weight = arrayTraining.GetQuestionWeight(id);
-        setDataOption.m_quiz_4sel_difficulty = new int[(int)QuizDifficulty.QD_NUM];
+        setDataOption.m_quiz_4sel_difficulty = new int[(int)QuizDifficulty.MAX_QUIZ_DIFFICULTY];
         // 難易度ごとの取得可能数
         int start = arrayTraining.GetQuestionBegginerRate(id) * weight;
         setDataOption.m_quiz_4sel_difficulty[(int)QuizDifficulty.QD_START] = start;
@@ -217,7 +217,7 @@ public class QuizDataManager : MonoBehaviour {
             AdjustParam ap = DataManager.Instance.adjust_param;
             setDataOption = new SetDataOption();
             setDataOption.m_quiz_4sel_pickup = ap.GetValue(E_PARAM.BTL_FOUR_QUIZ_PICKUP);   // 取得数
-            setDataOption.m_quiz_4sel_difficulty = new int[(int)QuizDifficulty.QD_NUM];
+            setDataOption.m_quiz_4sel_difficulty = new int[(int)QuizDifficulty.MAX_QUIZ_DIFFICULTY];
             setDataOption.m_quiz_4sel_difficulty[(int)QuizDifficulty.QD_START] = setDataOption.m_quiz_4sel_pickup; // 初級詰め込む
             setDataOption.m_quiz_4sel_difficulty[(int)QuizDifficulty.QD_MEDIUM] = 0;    // 中級 ゼロ
             setDataOption.m_quiz_4sel_difficulty[(int)QuizDifficulty.QD_HIGH] = 0;      // 高級 ゼロ
@@ -231,7 +231,7 @@ public class QuizDataManager : MonoBehaviour {
             // Each difficulty uses four consecutive E_PARAM entries beginning at the BEGINNER
             // ones; for example, a difficulty value of 3 gives an offset of 8.
             int offset = 4 * ((int)difficultyType - 1);
-            setDataOption.m_quiz_4sel_difficulty = new int[(int)QuizDifficulty.QD_NUM];
+            setDataOption.m_quiz_4sel_difficulty = new int[(int)QuizDifficulty.MAX_QUIZ_DIFFICULTY];
             int start = ap.GetValue((E_PARAM)(E_PARAM.BEGINNER_START_QUIZ_RATIO + offset));
             int middle = ap.GetValue((E_PARAM)(E_PARAM.BEGINNER_MIDDLE_QUIZ_RATIO + offset));
             int high = ap.GetValue((E_PARAM)(E_PARAM.BEGINNER_HIGH_QUIZ_RATIO + offset));
@@ -392,7 +392,7 @@ public class QuizDataManager : MonoBehaviour {
 
         // Index j, not the stored ID, is what is kept in the list; the stored ID is used only to
         // skip recently asked questions.
-        for (int i = 0; i < (int)QuizCategory.NUM; ++i)
+        for (int i = 0; i < (int)QuizCategory.MAX_QUIZ_CATEGORY; ++i)
         {
             int quizNum = FArrayQuiz4SelData.QUESTION_NUM;
             QuizCategory category = (QuizCategory)i;
@@ -419,7 +419,7 @@ public class QuizDataManager : MonoBehaviour {
 			// Only difficulty values 0 and 1 are filled, assumed to be QD_START and a medium
 			// level; each category adds 8 question indices.
 			quiz2SelIDList((QuizDifficulty)seek_level).Clear();
-			for(int j = 0; j < (int)QuizCategory.NUM; ++j)
+			for(int j = 0; j < (int)QuizCategory.MAX_QUIZ_CATEGORY; ++j)
 			{
 				int quizNum = 8;
 				for(int i = 0; i < quizNum; ++i)
@@ -442,7 +442,7 @@ public class QuizDataManager : MonoBehaviour {
     private bool Check2SelQuizData() {
         bool isReserved = false;
         // Checks every difficulty except the last.
-        for (int q = 0; q < (int)QuizDifficulty.QD_NUM - 1; q++) {
+        for (int q = 0; q < (int)QuizDifficulty.MAX_QUIZ_DIFFICULTY - 1; q++) {
             // 取得できるデータが無くなったか確認
             if (quiz2SelIDList((QuizDifficulty)q).Count == 0) {
                 isReserved = true;

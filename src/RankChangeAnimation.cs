@@ -469,7 +469,7 @@ public class RankChangeAnimation : MonoBehaviour {
 		for (int i = 0; i < 2; i++)
         {
             PrivilegeType terrainType = DataManager.GetArrayTrainingRank().GetPrivilegeType(level, i);
-            if (terrainType == PrivilegeType.PRT_NON)
+            if (terrainType == PrivilegeType.PRT_NONE)
             {
                 continue;
             }

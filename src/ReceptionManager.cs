@@ -254,7 +254,7 @@ public class ReceptionManager : MonoBehaviour {
 			// The cast through object yields null when errorParam holds something other than a
 			// JSONPack only if JSONPack is a reference type with a compatible value; otherwise the
 			// cast throws, so errorParam must come from CB_NET_FAILED.
-			if( pack != null && pack.m_result == (int)E_NET_RETURN_CODE.HOUGYOKU_NOT_REDUCE ) {
+			if( pack != null && pack.m_result == (int)ProtoResult.PRORES_HOUGYOKU_SHORT ) {
 				// 宝玉が足りない
 				UIManager.Instance.FadeIn();
 				int recoverHougyoku = DataManager.Instance.adjust_param.GetValue( E_PARAM.USE_HOUGYOKU_KOUDOURYOKU_MAX );
@@ -265,7 +265,7 @@ public class ReceptionManager : MonoBehaviour {
 				// is open.
 				isCheckPlayPoint = true;
 				return;
-			} else if( pack != null && pack.m_result == (int)E_NET_RETURN_CODE.KOUDOURYOKU_OVER ) {
+			} else if( pack != null && pack.m_result == (int)ProtoResult.PRORES_PLAYPOINT_FULL ) {
 				// 上限回数を超えてる
 				UIManager.Instance.FadeIn();
 				string msg = SysMsgManager.GetMsg( E_SYS_MSG.SHOP_KOUDOURYOKU_KAIFUKU_ERR_MAX );

@@ -732,7 +732,7 @@ public class ReceptionTop : ReceptionUIBase {
 			// type are skipped and leave their row empty.
 			for( int i = 0; i < 2; i++ ) {
 				PrivilegeType type	= DataManager.GetArrayTrainingRank().GetPrivilegeType( currenRank, i );
-				if( type == PrivilegeType.INVALID ) {
+				if( type == PrivilegeType.INVALID_PRIVILEGE_TYPE ) {
 					continue;
 				}
 

@@ -377,7 +377,7 @@ public class ReleaseFlagCheck : MonoBehaviour
 		int curJob = DataManager.GetVPlayer().ClearedJobID;
 		// Fixed job threshold for the special job release; it has no table lookup.
 		int reqJob = 3;
-		if(curJob >= reqJob && !VConfigData.GetTutorialFlag((int)TutorialManager.TutorialSp01ReleaseSpecificIndex.SP_JOB))
+		if(curJob >= reqJob && !VConfigData.GetTutorialFlag((int)TutorialFlagID.OPEN_SPECIAL_JOB))
 		{
 			return true;
 		}
@@ -388,7 +388,7 @@ public class ReleaseFlagCheck : MonoBehaviour
 	//フラグ記録
 	public void SetSpecialJobOpenFlag()
 	{
-		VConfigData.SetTutorialFlag((int)TutorialManager.TutorialSp01ReleaseSpecificIndex.SP_JOB, true);
+		VConfigData.SetTutorialFlag((int)TutorialFlagID.OPEN_SPECIAL_JOB, true);
 	}
 
 
@@ -401,7 +401,7 @@ public class ReleaseFlagCheck : MonoBehaviour
 	public bool IsChangeMachineInTrainingOpen ()
 	{
 		//初回は無条件
-		if(DataManager.GetVPlayer().TrainingPoint > 0 && !VConfigData.GetTutorialFlag((int)TutorialManager.TutorialSp01ReleaseSpecificIndex.TRAINING))
+		if(DataManager.GetVPlayer().TrainingPoint > 0 && !VConfigData.GetTutorialFlag((int)TutorialFlagID.OPEN_TRAINING))
 		{
 			return true;
 		}
@@ -411,7 +411,7 @@ public class ReleaseFlagCheck : MonoBehaviour
 		// The training threshold is the entry job of the first area in territory 2.
 		int reqArea = DataManager.GetArrayTerritory().GetEntryAreaID(2, 0);
 		int reqJob = DataManager.GetArrayArea().GetEntryJobID (reqArea, 0);
-		if(curJob >= reqJob && !VConfigData.GetTutorialFlag((int)TutorialManager.TutorialSp01ReleaseSpecificIndex.TRAINING))
+		if(curJob >= reqJob && !VConfigData.GetTutorialFlag((int)TutorialFlagID.OPEN_TRAINING))
 		{
 			return true;
 		}
@@ -422,7 +422,7 @@ public class ReleaseFlagCheck : MonoBehaviour
 	//フラグをたてる
 	public void SetTrainingOpenFlag()
 	{
-		VConfigData.SetTutorialFlag((int)TutorialManager.TutorialSp01ReleaseSpecificIndex.TRAINING, true);
+		VConfigData.SetTutorialFlag((int)TutorialFlagID.OPEN_TRAINING, true);
 	}
 
 	//以下チュートリアルから分離、共通化したもの
@@ -431,7 +431,7 @@ public class ReleaseFlagCheck : MonoBehaviour
 	//3.1章クリア後の初回仕様の判定
 	public bool IsChangeMachineInFirstTraining()
 	{
-		if(DataManager.GetVPlayer().TrainingPoint > 0 && !VConfigData.GetTutorialFlag((int)TutorialManager.TutorialSp01ReleaseSpecificIndex.FIRST_TRAINING))
+		if(DataManager.GetVPlayer().TrainingPoint > 0 && !VConfigData.GetTutorialFlag((int)TutorialFlagID.FIRST_TRAINING))
 		{
 			return true;
 		}
@@ -442,6 +442,6 @@ public class ReleaseFlagCheck : MonoBehaviour
 	//フラグをたてる	
 	public void SetFirstTrainingFlag()
 	{
-		VConfigData.SetTutorialFlag((int)TutorialManager.TutorialSp01ReleaseSpecificIndex.FIRST_TRAINING, true);
+		VConfigData.SetTutorialFlag((int)TutorialFlagID.FIRST_TRAINING, true);
 	}
 }

@@ -343,7 +343,7 @@ public class ResourceManager : MonoBehaviour {
         return true;
     }
 
-    public bool StartLoad(bool bBlock, bool bOnlyDL)
+    public bool StartLoad(bool bBlock = false, bool bOnlyDL = false)
     {
         // Only one batch can run at a time. Calling StartLoad while loading returns false and
         // leaves both buffers untouched.
@@ -432,7 +432,7 @@ public class ResourceManager : MonoBehaviour {
         return true;
     }
 
-    public bool SyncLoad(bool bBlock)
+    public bool SyncLoad(bool bBlock = false)
     {
         // With bBlock true this spins on the calling thread without yielding. Coroutines only
         // advance between frames, so a non-blocking batch started with StartCoroutine cannot make
@@ -501,7 +501,7 @@ public class ResourceManager : MonoBehaviour {
         return null;
     }
 
-    public UnityEngine.Object GetLoadedContentsObject(string pstrPath, bool bLocal, E_TYPE eType = E_TYPE.PREFAB)
+    public UnityEngine.Object GetLoadedContentsObject(string pstrPath, bool bLocal = true, E_TYPE eType = E_TYPE.PREFAB)
     {
         string strName = GetPathToName(pstrPath);
         if (m_listLoadContents.ContainsKey(strName) == true)

@@ -119,7 +119,7 @@ public class SceneBase : SceneFoundation
 		SoundManager.Instance.RequestResourceLoad();
 	}
 	/// <summary>
-	/// Blocks on the sync load every call, then requires the resource queue to be idle and all fix
+	/// Runs the non-blocking sync-load step every call, then requires the resource queue to be idle and all fix
 	/// data built.
 	/// </summary>
 	protected virtual bool IsEnableSceneStart()

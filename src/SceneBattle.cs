@@ -40,7 +40,7 @@ public class SceneBattle : SceneBase
 		for( int battle = 0; battle < BattleCount; ++battle )
 		{
 			// 3タイミング分
-			for( BattleTutorial.TutTiming timing = BattleTutorial.TutTiming.START; timing < BattleTutorial.TutTiming.MAX; ++ timing )
+			for( BattleTutorial.TutTiming timing = BattleTutorial.TutTiming.START; timing < BattleTutorial.TutTiming.MAX_TUT_TIMING; ++ timing )
 			{
 				BattleTutorial.BtlTutEvent evt = tutModule.IsExecuteTutorial(areaID, questID, battle + 1, timing );
 				if( evt != null )

@@ -19,13 +19,13 @@ public class SetDataOption
         AdjustParam adjustparam = DataManager.Instance.adjust_param;
         m_quiz_4sel_pickup		= adjustparam.GetValue(E_PARAM.BTL_FOUR_QUIZ_PICKUP);
         m_quiz_4sel_rate		= adjustparam.GetValue(E_PARAM.BTL_FOUR_QUIZ_RATE);
-        // One difficulty slot is made per QuizLifeKind entry, so the array length follows that
+        // One difficulty slot is made per QuizDifficulty, so the array length follows that
         // enum's Num.
-        m_quiz_4sel_difficulty = new int[(int)Define.Master.QuizLifeKind.Num];
-        for(int i = 0; i < (int)Define.Master.QuizLifeKind.Num; i++)
+        m_quiz_4sel_difficulty = new int[(int)QuizDifficulty.MAX_QUIZ_DIFFICULTY];
+        for(int i = 0; i < (int)QuizDifficulty.MAX_QUIZ_DIFFICULTY; i++)
         {
             // This relies on the difficulty parameters being consecutive in E_PARAM, starting at
-            // DIFFICULTY1, one per QuizLifeKind.
+            // DIFFICULTY1, one per QuizDifficulty.
             m_quiz_4sel_difficulty[i]	= adjustparam.GetValue(E_PARAM.BTL_FOUR_QUIZ_DIFFICULTY1 + i);		//難易度を抜き出し
         }
         // Zero means no fixed question ID is chosen.

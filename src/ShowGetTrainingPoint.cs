@@ -543,7 +543,7 @@ public class ShowGetTrainingPoint : MonoBehaviour
 			
 			SoundManager.Instance.PlaySE(E_SE.ETC_LVUP, 0.5f);
 			
-			if(this.getTrainingPtLabel.ChangeType == TrainingRank.E_CHANGE_TYPE.UP)
+			if(this.getTrainingPtLabel.ChangeType == UICountTrainingPt.E_CHANGE_TYPE.UP)
 			{
 				rankChangeAnime = gameObject.GetComponent<RankChangeAnimation>();
 				if( rankChangeAnime == null )
@@ -560,14 +560,14 @@ public class ShowGetTrainingPoint : MonoBehaviour
 			}
 		}
 		
-		if(this.isDispChangeRank && this.getTrainingPtLabel.ChangeType == TrainingRank.E_CHANGE_TYPE.UP)
+		if(this.isDispChangeRank && this.getTrainingPtLabel.ChangeType == UICountTrainingPt.E_CHANGE_TYPE.UP)
 		{
 			rankChangeAnime.OnUpdate();
 		}
 		
 		if(Input.GetMouseButtonDown(0) && this.isDispChangeRank && this.isFinishRankChangeAnime)
 		{
-			if(this.getTrainingPtLabel.ChangeType == TrainingRank.E_CHANGE_TYPE.UP)
+			if(this.getTrainingPtLabel.ChangeType == UICountTrainingPt.E_CHANGE_TYPE.UP)
 			{
 				// The rank-up animation owns its own objects, so only the rank-down path destroys
 				// the sprites this class created in StartRankDownAnime.
@@ -590,7 +590,7 @@ public class ShowGetTrainingPoint : MonoBehaviour
 		
 		// A tap during the rank-up animation only cuts it short; a second tap is needed to dismiss
 		// it, because this check runs after the dismiss check in the same frame.
-		if(Input.GetMouseButtonDown(0) && this.isDispChangeRank && !this.isFinishRankChangeAnime && this.getTrainingPtLabel.ChangeType == TrainingRank.E_CHANGE_TYPE.UP)
+		if(Input.GetMouseButtonDown(0) && this.isDispChangeRank && !this.isFinishRankChangeAnime && this.getTrainingPtLabel.ChangeType == UICountTrainingPt.E_CHANGE_TYPE.UP)
 		{
 			rankChangeAnime.ForceStopAnime();
 		}

@@ -60,10 +60,10 @@ public class SkillExpTooltipManager : MonoBehaviour
 			if(IsValidIndex(spIdx))
 			{
 				// The message id is offset by the icon's list index, so the icon order must match
-				// the enum order starting at BTL_SKILL_BATSU.
+				// the enum order starting at MITAMA_TAMAFURI_SKILL_1.
 				string str = string.Format(
 					"{0}　{1}\n{2}",
-					SysMsgManager.GetMsg((E_SYS_MSG)((int)E_SYS_MSG.BTL_SKILL_BATSU + spIdx)),
+					SysMsgManager.GetMsg((E_SYS_MSG)((int)E_SYS_MSG.MITAMA_TAMAFURI_SKILL_1 + spIdx)),
 					DataManager.GetArraySkill().GetName(this.skillIcons[spIdx].SkillID),
 					this.skillIcons[spIdx].SkillExp
 				);

@@ -823,7 +823,7 @@ public class SoundManager : MonoBehaviour {
 	/// <returns></returns>
 	private bool IsValidSE(E_SE se)
 	{
-		if (0 <= se && se < E_SE.MAX_SE_NUM)
+		if (0 <= se && se < E_SE.COMMON_END)
 		{
 			return true;
 		}
@@ -838,7 +838,7 @@ public class SoundManager : MonoBehaviour {
 	/// <returns></returns>
 	private bool IsValidVoice(E_VOICE voice)
 	{
-		if (0 <= voice && voice < E_VOICE.MAX_VOICE_NUM)
+		if (0 <= voice && voice < E_VOICE.INVALID)
 		{
 			return true;
 		}
@@ -871,7 +871,7 @@ public class SoundManager : MonoBehaviour {
 	{
 		// Each path array carries one extra empty entry at its end, so its length must be the enum
 		// count plus one.
-		if (PATH_STR_SE.Length != (int)E_SE.MAX_SE_NUM + 1/*終末文字に使う*/)
+		if (PATH_STR_SE.Length != (int)E_SE.COMMON_END + 1/*終末文字に使う*/)
 		{
 			return false;
 		}
@@ -880,7 +880,7 @@ public class SoundManager : MonoBehaviour {
 			Debug.LogError("Invalid Path Num (BGM)");
 			return false;
 		}
-		else if (PATH_STR_VOICE.Length != (int)E_VOICE.MAX_VOICE_NUM + 1/*終末文字に使う*/)
+		else if (PATH_STR_VOICE.Length != (int)E_VOICE.INVALID + 1/*終末文字に使う*/)
 		{
 			Debug.LogError("Invalid Path Num (VOICE)");
 			return false;

@@ -981,7 +981,7 @@ public class TerritorySelect : JobSelectUIBase {
     }
 
     /// <summary>
-    /// Territory IDs are sorted ascending and, after the fourth bonus tutorial phase, 0 is added at
+    /// Territory IDs are sorted ascending and, once the tutorial has ended, 0 is added at
     /// the end for the special territory. That puts it at index NUM, the position CreateBonus
     /// checks for.
     /// </summary>
@@ -996,7 +996,7 @@ public class TerritorySelect : JobSelectUIBase {
 
         List<int> resultList = new List<int>(territoryList);
 
-        if(TutorialManager.TutorialProgress > TutorialPhase.BONUSE_TUTORIAL4) { //特殊地域解放時は地域が一つ多くなる
+        if(TutorialManager.TutorialProgress > eTutorial.EV_MITAMA_END) { //特殊地域解放時は地域が一つ多くなる
             resultList.Add(0);
         }
 

@@ -357,7 +357,7 @@ public class TrainingBattleController : BattleController {
 		// the placing is read. This also advances nowActionNumber once more.
 		UpdateInterimReport(false);
 		// The placing only counts when the training was cleared; otherwise the order is OUTER.
-		trainigEndOrder = isBattleClear ? (TrainingOrder)(interimReport.GetUserPlacing()) : TrainingOrder.OUTER;
+		trainigEndOrder = isBattleClear ? (TrainingOrder)(interimReport.GetUserPlacing()) : TrainingOrder.TO_RETIRE;
 		trainingEndTime = new ushort[trainingStatisticsList.Count];
 		trainingEndDefeat = new byte[trainingStatisticsList.Count];
 		int totalDefeate = 0;
@@ -974,7 +974,7 @@ public class TrainingBattleController : BattleController {
 			if( !isWait){
 				// The two-choice quiz becomes harder once the streak goes past half of
 				// MaxOXQuestionNum; for example with 6 the switch happens at a streak of 4.
-				QuizDifficulty difficulty = (oxContinuousCorrectNum > (MaxOXQuestionNum/2))? QuizDifficulty.HIGH_QUIZ_DIFFICULTY : QuizDifficulty.LOW_QUIZ_DIFFICULTY;
+				QuizDifficulty difficulty = (oxContinuousCorrectNum > (MaxOXQuestionNum/2))? QuizDifficulty.QD_HIGH : QuizDifficulty.QD_BEGINNER;
 				quizDataMgr.Set2SelQuizData(oxQuizData, difficulty);
 				tbUIMgr.UpdateOXQuizData(oxQuizData);
 				battleState = BattleState.BS_FEVER_MODE;

@@ -176,7 +176,7 @@ public class TutorialManager : MonoBehaviour
 
 	public void RequestEventBuild(eTutorial eTutorial)
 	{
-		if (this.dataEvent.ContainsKey(eTutorial) && this.dataEvent[eTutorial] != eEventID.NONE)
+		if (this.dataEvent.ContainsKey(eTutorial) && this.dataEvent[eTutorial] != eEventID.INVALID)
 		{
 			EventManager.Instance.BuildEventData((ushort)this.dataEvent[eTutorial]);
 		}
@@ -190,7 +190,7 @@ public class TutorialManager : MonoBehaviour
 		TutorialManager.m_eTutorialProgress = eTutorial;
 		if (this.dataEvent.ContainsKey(eTutorial))
 		{
-			if (this.dataEvent[eTutorial] != eEventID.NONE)
+			if (this.dataEvent[eTutorial] != eEventID.INVALID)
 			{
 				EventManager.Instance.Init((ushort)this.dataEvent[eTutorial]);
 				EventManager.Instance.EventStart();

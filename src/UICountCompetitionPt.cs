@@ -16,7 +16,7 @@ public class UICountCompetitionPt : UICountTrainingPt
 
 
 	/// <summary>
-	/// For TOTAL_POINT a non-negative gain counts upward; for NEED_POINT the remaining points
+	/// For GET_POINT a non-negative gain counts upward; for NEED_POINT the remaining points
 	/// shrink, so a non-negative gain is treated as not plus.
 	/// </summary>
 	public void	InitCompetitionPt(int _getPt, UICountTrainingPt.E_TYPE _type, bool _isWait)
@@ -26,7 +26,7 @@ public class UICountCompetitionPt : UICountTrainingPt
 		clearedRewardID = GetClearedRewardID();
 
 		// Set plus or minus.
-		if(type == UICountTrainingPt.E_TYPE.TOTAL_POINT)
+		if(type == UICountTrainingPt.E_TYPE.GET_POINT)
 		{
 			isPlus = (getPoint >= 0) ? true : false;
 		}
@@ -55,7 +55,7 @@ public class UICountCompetitionPt : UICountTrainingPt
 		{
 			if(currentTotalPt >= listNeedCompetitionPoint[rewardIndex])
 			{
-				DataTable_Competition competition = DataManager.GetArrayCompetition();
+				FArrayCompetitionData competition = DataManager.GetArrayCompetition();
 				int competitionID = DataManager.GetVBattle().CompetitionID;
 
 				// Get raward id that got reward.
@@ -80,8 +80,8 @@ public class UICountCompetitionPt : UICountTrainingPt
 			// With no reward crossed there is one row: total goes from 0 up to the gain, remaining
 			// need goes from the base need down by the gain, e.g. need 100, gain 30 gives 100 to
 			// 70.
-			uint fromNum = (uint)((type == UICountTrainingPt.E_TYPE.TOTAL_POINT) ? 0 : baseNeedCompetitionPt);
-			uint toNum = (uint)((type == UICountTrainingPt.E_TYPE.TOTAL_POINT) ? getPoint : (baseNeedCompetitionPt - getPoint));
+			uint fromNum = (uint)((type == UICountTrainingPt.E_TYPE.GET_POINT) ? 0 : baseNeedCompetitionPt);
+			uint toNum = (uint)((type == UICountTrainingPt.E_TYPE.GET_POINT) ? getPoint : (baseNeedCompetitionPt - getPoint));
 			// A base need of 0 means no further threshold, so the remaining count is shown as a
 			// hyphen with a target of 0.
 			if (baseNeedCompetitionPt == 0 && type == E_TYPE.NEED_POINT)
@@ -94,7 +94,7 @@ public class UICountCompetitionPt : UICountTrainingPt
 		}
 		else
 		{
-			uint fromNum = (uint)((type == UICountTrainingPt.E_TYPE.TOTAL_POINT) ? 0 : baseNeedCompetitionPt);
+			uint fromNum = (uint)((type == UICountTrainingPt.E_TYPE.GET_POINT) ? 0 : baseNeedCompetitionPt);
 			uint toNum = 0;
 			// Set each needed counts each bonus-rewarded rows.
 			for(int rewardIndex = 0; rewardIndex < rewardPointNum; ++rewardIndex)
@@ -102,12 +102,12 @@ public class UICountCompetitionPt : UICountTrainingPt
 				// Uses the field rewardIndex, not the loop variable of the same name; the field
 				// advances on each pass and keeps its value after the method.
 				uint compePointNum = current_data.GetRewardPointPoint(this.rewardIndex);
-				toNum = (type == UICountTrainingPt.E_TYPE.TOTAL_POINT) ? (fromNum + baseNeedCompetitionPt) : 0;
+				toNum = (type == UICountTrainingPt.E_TYPE.GET_POINT) ? (fromNum + baseNeedCompetitionPt) : 0;
 				numMgr.Add(new NumberManager((int)fromNum, (int)toNum));
 
 				// Set next be needed training point.
 				baseNeedCompetitionPt = TrainingUtil.GetNeedCompePoint(compePointNum, true);
-				fromNum = (type == UICountTrainingPt.E_TYPE.TOTAL_POINT) ? toNum : TrainingUtil.GetNeedCompePoint(compePointNum, true);
+				fromNum = (type == UICountTrainingPt.E_TYPE.GET_POINT) ? toNum : TrainingUtil.GetNeedCompePoint(compePointNum, true);
 				this.rewardIndex++;
 
 				if (baseNeedCompetitionPt == 0 && type == E_TYPE.NEED_POINT)
@@ -117,7 +117,7 @@ public class UICountCompetitionPt : UICountTrainingPt
 			}
 			
 			// Register final row.
-			if(type == UICountTrainingPt.E_TYPE.TOTAL_POINT)
+			if(type == UICountTrainingPt.E_TYPE.GET_POINT)
 			{
 				// The last total row runs from the final threshold up to the full gain.
 				numMgr.Add(new NumberManager((int)fromNum, (int)getPoint));

@@ -9,6 +9,7 @@ public class UICountExpNumber : UICountNumber
 	private bool isFirst = true;									// 最初かどうかの判別
 	private bool isSkipMitamaExp = false;							// 御魂経験値をスキップするか
 
+	enum E_EXP_TYPE { PLAYER, MITAMA, INVALID = -1 }			// 数える経験値の種類
 	E_EXP_TYPE type = E_EXP_TYPE.INVALID;
 
 	private uint	restExp;										// 次のレベルで余ってしまう経験値

@@ -417,7 +417,7 @@ public class UICountTrainingPt : MonoBehaviour
 	}
 
 	/// <summary>
-	/// True only from rt11SS_S11 upward, below the top rank, exactly 1 point short, and at the rank
+	/// True only from TR_RANK_K10 upward, below the top rank, exactly 1 point short, and at the rank
 	/// the battle's job belongs to.
 	/// </summary>
 	private bool IsRankUpChallenge()
@@ -425,7 +425,7 @@ public class UICountTrainingPt : MonoBehaviour
 		bool result = false;
 		VBattleData vBattle = DataManager.GetVBattle();
 		TrainingRank trainingRankBefore = (TrainingRank)vBattle.TrainingRankBefore;
-		if (trainingRankBefore < TrainingRank.rt11SS_S11)
+		if (trainingRankBefore < TrainingRank.TR_RANK_K10)
 		{
 			return result;
 		}
@@ -446,8 +446,8 @@ public class UICountTrainingPt : MonoBehaviour
 	private bool IsSuccessRankUp()
 	{
 		bool result = false;
-		TrainingDefine.ORDER order = (TrainingDefine.ORDER)DeckManager.Instance.trainingData.order;
-		if (order == TrainingDefine.ORDER.ORDER_1ST)
+		TrainingOrder order = (TrainingOrder)DeckManager.Instance.trainingData.order;
+		if (order == TrainingOrder.TO_FIRST)
 		{
 			result = true;
 		}

@@ -286,7 +286,7 @@ public class UILayoutBase
 	private bool IsValidUILayer()
 	{
 		// Valid means strictly between the INVALID and MAX sentinels of the enum.
-		return ( UILayer.INVALID_LAYER < _layer && _layer < UILayer.MAX_LAYER ) ;
+		return ( UILayer.INVALID_LAYER < _layer && _layer < UILayer.MAX_LAYER_TYPE ) ;
 	}
 
 	/// <summary>

@@ -166,13 +166,13 @@ public class UILoopList : MonoBehaviour
         ResetAnimeValue();
         Vector3 tmpVec = moveRootObject.transform.localPosition;
         fromPos = new Vector3(tmpVec.x, tmpVec.y, tmpVec.z);
-        toPos = listDirection == UIDirection.X_DIRECTION ?
+        toPos = listDirection == UIDirection.HORIZONTAL ?
             new Vector3(fromPos.x + uiGrid.cellWidth, fromPos.y, fromPos.z) :
             new Vector3(fromPos.x, fromPos.y + uiGrid.cellHeight, fromPos.z);
         fromClipRange = new Vector2(uiPanel.baseClipRegion.x, uiPanel.baseClipRegion.y);
         // On Y the clip moves opposite to the root. With cellHeight 100, root y goes 0→100 and
         // clip y goes 0→-100.
-        toClipRange = listDirection == UIDirection.X_DIRECTION ?
+        toClipRange = listDirection == UIDirection.HORIZONTAL ?
             new Vector2(fromClipRange.x + uiGrid.cellWidth, fromClipRange.y) :
             new Vector2(fromClipRange.x, fromClipRange.y - uiGrid.cellHeight);
 
@@ -195,11 +195,11 @@ public class UILoopList : MonoBehaviour
 
         Vector3 tmpVec = moveRootObject.transform.localPosition;
         fromPos = new Vector3(tmpVec.x, tmpVec.y, tmpVec.z);
-        toPos = listDirection == UIDirection.X_DIRECTION ?
+        toPos = listDirection == UIDirection.HORIZONTAL ?
             new Vector3(fromPos.x - uiGrid.cellWidth, fromPos.y, fromPos.z) :
             new Vector3(fromPos.x, fromPos.y - uiGrid.cellHeight, fromPos.z);
         fromClipRange = new Vector2(uiPanel.baseClipRegion.x, uiPanel.baseClipRegion.y);
-        toClipRange = listDirection == UIDirection.X_DIRECTION ?
+        toClipRange = listDirection == UIDirection.HORIZONTAL ?
             new Vector2(fromClipRange.x - uiGrid.cellWidth, fromClipRange.y) :
             new Vector2(fromClipRange.x, fromClipRange.y + uiGrid.cellHeight);
         callbackFunc = FinishMinusAnime;
@@ -222,7 +222,7 @@ public class UILoopList : MonoBehaviour
         listItem.RemoveAt(0);
         listItem.Add(lastObj);
         Vector3 lastPos = firstObj.transform.localPosition;
-        lastObj.transform.localPosition = listDirection == UIDirection.X_DIRECTION ?
+        lastObj.transform.localPosition = listDirection == UIDirection.HORIZONTAL ?
             new Vector3(lastPos.x + uiGrid.cellWidth, lastPos.y, lastPos.z) :
             new Vector3(lastPos.x, lastPos.y - uiGrid.cellHeight, lastPos.z);
 
@@ -243,7 +243,7 @@ public class UILoopList : MonoBehaviour
         listItem.RemoveAt(listItem.Count - 1);
         listItem.Insert(0, lastObj);
         Vector3 firstPos = firstObj.transform.localPosition;
-        lastObj.transform.localPosition = listDirection == UIDirection.X_DIRECTION ?
+        lastObj.transform.localPosition = listDirection == UIDirection.HORIZONTAL ?
             new Vector3(firstPos.x - uiGrid.cellWidth, firstPos.y, firstPos.z) :
             new Vector3(firstPos.x, firstPos.y + uiGrid.cellHeight, firstPos.z);
 

@@ -80,15 +80,15 @@ public class UnitBoss : UnitEnemy {
 		int num = 1;
 		// Boss parts with ID 0 are skipped without using up a slot, so created parts stay
 		// contiguous from index 1.
-		for(int i = 0; i < (int)OniBossData.Parts.MAX_PARTS; ++i) {
+		for(int i = 0; i < FOniBossData.PARTS_NUM; ++i) {
 			int parts_level = oniData.GetPartsID(identify, i);
 			if(parts_level == 0) continue;
 			objList[num] = new GameObject("EnemyBossParts" + num);
 			UnitBossParts parts = objList[num].AddComponent<UnitBossParts>();
             parts.InitializeParam(parts_level, _level, cycle);
-			// Only table slot PARTS_0 is flagged as the main part. Each part receives its list
+			// Only table slot 0 is flagged as the main part. Each part receives its list
 			// index (num - 1) and its object slot (num).
-			parts.SetParent(this, (i == (int)OniBossData.Parts.PARTS_0), num - 1, num);
+			parts.SetParent(this, (i == 0), num - 1, num);
 			partsList.Add(parts);
 			++num;
 		}
@@ -166,7 +166,7 @@ public class UnitBoss : UnitEnemy {
 
 		// 属性
 		attribute			= oniBossData.GetAttribute(id);
-		for(int i = 0; i < (int)SkillPassive.MAX_PASSIVESKILL; ++i) {
+		for(int i = 0; i < FOniBossData.SKILL_NUM; ++i) {
 			skillID[i]		= oniBossData.GetSkillID(id, i);
 		}
 		

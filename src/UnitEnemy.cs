@@ -299,7 +299,7 @@ public class UnitEnemy : UnitBase {
 		float dmg = 1f;
 		// Statuses without an attribute are skipped. With no qualifying status the factor stays 1.
 		foreach( BattleStatus status in validStatus ) {
-            if (BattleStatus.GetStatusClassify(status) == BattleStatus.StatusClassify.AS) { 
+            if (BattleStatus.GetStatusClassify(status) == BattleStatus.Classify.ATK_UP) { 
 			    Attribute attr = status.attribute;
 			    if( attr == Attribute.INVALID_ATTRIBUTE ) {
 				    continue;

@@ -228,7 +228,7 @@ public class VConfigData
 
 	public static void	SetFriendSort( FriendSort sort )
 	{
-		if( sort < FriendSort.FS_NULL || FriendSort.FS_NUM <= sort  )
+		if( sort < FriendSort.FS_START || FriendSort.MAX_FRIEND_SORT <= sort  )
 		{
 			Debug.LogError( "SetFriendSort FriendSort( " + (int)sort + " ) Invalid!" );
 
@@ -255,7 +255,7 @@ public class VConfigData
 
 	public static void	SetMitamaSort( MitamaSort sort )
 	{
-		if( sort < MitamaSort.MS_NULL || MitamaSort.MS_NUM <= sort  )
+		if( sort < MitamaSort.MS_START || MitamaSort.MAX_MITAMA_SORT <= sort  )
 		{
 			Debug.LogError( "SetMitamaSort MitamaSort( " + (int)sort + " ) Invalid!" );
 
@@ -282,7 +282,7 @@ public class VConfigData
 
 	public static void	SetDictionarySort( DictionarySort sort )
 	{
-		if( sort < DictionarySort.DS_NULL || DictionarySort.DS_NUM <= sort  )
+		if( sort < DictionarySort.DS_START || DictionarySort.DS_NUM <= sort  )
 		{
 			Debug.LogError( "SetDictionarySort DictionarySort( " + (int)sort + " ) Invalid!" );
 

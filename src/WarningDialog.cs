@@ -123,8 +123,8 @@ public class WarningDialog : MenuBase
 		}
 
 		UILayer lyr = UILayer.MAX_LAYER_TYPE;
-		// The end of Range is exclusive, so the index lies in 0..MAX_STRING_INDEX-1.
-		dispTipsNumber = UnityEngine.Random.Range(0, (int)GameString.TipsString.MAX_STRING_INDEX);;
+		// The end of Range is exclusive, so the index lies in 0..TIPS_NUM-1.
+		dispTipsNumber = UnityEngine.Random.Range(0, (int)GameString.TipsString.TIPS_NUM);;
 
 		string title = GameString.GetAppString(GameString.AppString.TIPS_TITLE);
 		string label = GameString.GetTipsString((GameString.TipsString)dispTipsNumber);
@@ -247,7 +247,7 @@ public class WarningDialog : MenuBase
 				if (tipsTimer > TipsFadeTime)
 				{
 					// The tip index wraps back to 0 after the last tip.
-					dispTipsNumber = MathUtil.iLoopAdd(dispTipsNumber, 1,(int)GameString.TipsString.MAX_STRING_INDEX);
+					dispTipsNumber = MathUtil.iLoopAdd(dispTipsNumber, 1,(int)GameString.TipsString.TIPS_NUM);
 					tipsLabel.text = GameString.GetTipsString((GameString.TipsString)dispTipsNumber);
 					tipsLabel.alpha = 0;
 					tipsState = TipsState.FADEIN;

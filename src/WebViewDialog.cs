@@ -267,7 +267,7 @@ public class WebViewDialog : OtherMenuUIBase
 		WebViewManager.Instance.ProcessMessages();
 		
 		// Listから指定のイベントを取得する
-		if (WebViewManager.Instance.bGetEventActive(WebMes.EVENT_SCHEDULE))
+		if (WebViewManager.Instance.bGetEventActive((int)WebViewManager.E_WEB_EVENT.eGotoGacha))
 		{
 			//ガチャが選択された場合
 			if (menuState == MenuBase.STATE.NORMAL)
@@ -281,7 +281,7 @@ public class WebViewDialog : OtherMenuUIBase
 				SceneManager.Instance.RequestChangeScene(SceneType.ST_GACHA, true);
 			}
 		}
-		else if (WebViewManager.Instance.bGetEventActive(WebMes.EVENT_QUEST))
+		else if (WebViewManager.Instance.bGetEventActive((int)WebViewManager.E_WEB_EVENT.eGotoJob))
 		{
 			//クエストが選択された場合
 			if (menuState == MenuBase.STATE.NORMAL)
@@ -296,7 +296,7 @@ public class WebViewDialog : OtherMenuUIBase
 				
 			}
 		}
-		else if (WebViewManager.Instance.bGetEventActive(WebMes.EVENT_FUSION))
+		else if (WebViewManager.Instance.bGetEventActive((int)WebViewManager.E_WEB_EVENT.eGotoMitama))
 		{
 			//フュージョンが選択された場合
 			if (menuState == MenuBase.STATE.NORMAL)
@@ -310,7 +310,7 @@ public class WebViewDialog : OtherMenuUIBase
 				SceneManager.Instance.RequestChangeScene(SceneType.ST_MITAMA, true);
 			}
 		}
-		else if (WebViewManager.Instance.bGetEventActive(WebMes.EVENT_SHOP_SCHEDULE))
+		else if (WebViewManager.Instance.bGetEventActive((int)WebViewManager.E_WEB_EVENT.eGotoHougyoku))
 		{
 			//シャッフルショップが選択された場合
 			if (menuState == MenuBase.STATE.NORMAL)
@@ -325,7 +325,7 @@ public class WebViewDialog : OtherMenuUIBase
 			}
 			
 		}
-		else if (WebViewManager.Instance.bGetEventActive(WebMes.EVENT_MEDAL_SCHEDULE))
+		else if (WebViewManager.Instance.bGetEventActive((int)WebViewManager.E_WEB_EVENT.eGotoOther))
 		{
 			//メダルガチャが選択された場合
 			if (menuState == MenuBase.STATE.NORMAL)
@@ -339,7 +339,7 @@ public class WebViewDialog : OtherMenuUIBase
 				SceneManager.Instance.RequestChangeScene(SceneType.ST_GACHA, true);
 			}
 		}
-		else if (WebViewManager.Instance.bGetEventActive(WebMes.EVENT_LINK))
+		else if (WebViewManager.Instance.bGetEventActive((int)WebViewManager.E_WEB_EVENT.eOpenBrowser))
 		{
 			//外部ブラウザで開く
 			WebMediator.WebMediatorMessage wmes = WebViewManager.Instance.cGetWebMes();

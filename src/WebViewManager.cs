@@ -56,6 +56,17 @@ public class WebViewManager : MonoBehaviour
 	private event WebViewHandler WebViewEvent = null ;
 	int nEventCounter = 0;
 
+	//■遊び方のカテゴリ（strLectureCategory の並び）
+	public enum E_LECTURE_PAGE {
+		E_SORTIE_FLOW = 0,
+		E_BATTLE,
+		E_MITAMA,
+		E_GATYA,
+		E_FREND,
+		E_STATUS,
+		E_TRAINING,
+	};
+
 	//■イベントメッセージからもらう情報を処理するフラグ
 	public enum E_WEB_EVENT {
 		eStart = 0,
