@@ -44,7 +44,6 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(src.name, false);
 			g.layer = src.layer;
-			g.tag = src.tag;
 			g.SetActiveQuietly(src.activeSelf);
 			Transform t = g.transform, st = src.transform;
 			if (parent != null) g.transform.AttachQuietly(parent);

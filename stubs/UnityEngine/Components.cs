@@ -11,16 +11,6 @@ namespace UnityEngine
 	// Orthographic math only: the view spans orthographicSize above and below its centre.
 	public class Camera : Behaviour
 	{
-		public static Camera main
-		{
-			get
-			{
-				foreach (Camera c in Object.FindObjectsOfType<Camera>()) if (c.gameObject.tag == "MainCamera") return c;
-				return null;
-			}
-		}
-		public static Camera current { get { return main; } }
-
 		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 1f;
 		public float fieldOfView { get; set; } = 60f;

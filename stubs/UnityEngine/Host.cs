@@ -139,7 +139,7 @@ namespace UnityEngine
 			for (Transform t = target.transform; t != null && receiver == null; t = t.parent)
 				foreach (Collider c in t.gameObject.GetComponents<Collider>()) if (c.enabled) receiver = t.gameObject;
 			if (receiver == null) { Print("tap: \"" + name + "\" has no collider to take the tap"); return; }
-			Camera cam = receiver.GetComponentInParent<Camera>() ?? Camera.main;
+			Camera cam = receiver.GetComponentInParent<Camera>() ?? Object.FindObjectOfType<Camera>();
 			Input.Press(cam != null ? cam.WorldToScreenPoint(receiver.transform.position) : new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
 			Player.Frame(() => receiver.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver));
 			Input.Release();

@@ -55,6 +55,7 @@ namespace UnityEngine
 				request = (HttpWebRequest)WebRequest.Create(url);
 				if (request.RequestUri.IsLoopback) request.Proxy = null;
 				request.Timeout = 30000;
+				request.ServicePoint.Expect100Continue = false;
 				if (postData != null)
 				{
 					request.Method = "POST";

@@ -65,11 +65,9 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go != null ? go.transform : null; } }
 		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public Renderer renderer { get { return go.renderer; } }
 		public Camera camera { get { return go.camera; } }
 		public ParticleSystem particleSystem { get { return go.particleSystem; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
@@ -143,8 +141,6 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public int layer { get; set; }
-		public string tag { get; set; } = "Untagged";
-		public bool CompareTag(string t) { return tag == t; }
 		public bool activeSelf { get { return mActiveSelf; } }
 		public bool activeInHierarchy
 		{

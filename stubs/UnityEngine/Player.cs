@@ -39,7 +39,7 @@ namespace UnityEngine
 
 		internal static void Activate(MonoBehaviour mb)
 		{
-			if (mb.destroyed) return;
+			if (mb.destroyed || !mb.go.activeInHierarchy) return;
 			if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
 			if (mb.destroyed || !mb.go.activeInHierarchy) return;
 			if (mb.enabled && !mb.onEnabled) { mb.onEnabled = true; Call(mb, "OnEnable"); }
