@@ -306,7 +306,6 @@ public class UIManager : MonoBehaviour
 	public void InitAfter()
 	{
 		InitializeFirst();
-		ReleaseResourceReference();
 		uiSceneAtlas	= AtlasManager.Instance.GetAtlas( SceneManager.Instance.NowScene );
 		uiCommonAtlas	= AtlasManager.Instance.GetCommonAtlas();
 		uiMainFont		= AtlasManager.Instance.GetFont();
