@@ -698,11 +698,11 @@ public class BattleDeckInfo : MonoBehaviour
 			UIManager.RelateParentChild(statusRoot, uiObjStSprite, false);
 			UISprite layoutStatusSprite = uiObjStSprite.GetComponent<UISprite>();
 
-			var layoutText = new UILayoutLabel(UILayer.LAYER_MIDDLE, "0", LabelHeight,
+			var layoutNumText = new UILayoutLabel(UILayer.LAYER_MIDDLE, "0", LabelHeight,
 												labelX, labelY + offset,
 												UILabelEffect.OUTLINE, Color.black);
-			layoutText.uiPivot = UIWidget.Pivot.TopLeft;
-			GameObject uiObjText = UIManager.Instance.CreateLabel(layoutText, null);
+			layoutNumText.uiPivot = UIWidget.Pivot.TopLeft;
+			GameObject uiObjText = UIManager.Instance.CreateLabel(layoutNumText, null);
 			UIManager.RelateParentChild(statusRoot, uiObjText, false);
 			UILabel lbl = uiObjText.GetComponent<UILabel>();
 			lbl.color = Color.white;

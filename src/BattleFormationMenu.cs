@@ -69,7 +69,7 @@ public class BattleFormationMenu : MenuBase
 		// タイトル文字列
 		const int TITLE_FONT_SIZE = 28;
 
-		UILayoutLabel layout4 = new UILayoutLabel(lyr, title, TITLE_FONT_SIZE, TITLE_BASE_POS_X, TITLE_BASE_POS_Y, false);
+		UILayoutLabel layout4 = new UILayoutLabel(lyr, title, TITLE_FONT_SIZE, TITLE_BASE_POS_X, TITLE_BASE_POS_Y);
 		GameObject titleLabelObj = uiMgr.CreateLabel(layout4, null);
 		UILabel titleLabel = titleLabelObj.GetComponent<UILabel>();
 		titleLabel.color = UIManager.Instance.defaultGeneralHeaderColor;

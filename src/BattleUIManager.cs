@@ -2675,7 +2675,7 @@ public class BattleUIManager : MonoBehaviour
         if ( battleAnnounce ) battleAnnounce.AdditiveContinuousCorrectSpriteStart();
     }
 
-    public virtual void SetAttackCamera(bool isBossBattle, bool isSingleAttack)
+    public virtual void SetAttackCamera(bool isBossBattle, bool isSingleAttack = true)
     {
         if (!isBossBattle)
         {
@@ -2684,7 +2684,7 @@ public class BattleUIManager : MonoBehaviour
         MovePosition(true);
     }
 
-    public virtual void ResetAttackCamera(bool isBossBattle, bool isSingleAttack)
+    public virtual void ResetAttackCamera(bool isBossBattle, bool isSingleAttack = true)
     {
         MovePosition(false);
         if (!isBossBattle)

@@ -246,8 +246,8 @@ public class BossEncountEffect : MonoBehaviour
 					float	reqTime		=	sumiEndTime-sumiStartTime;			
 					isStartSumiTransAnime	=	true;
 
-					Vector2	pos				= new Vector2( 89f, 205f );
-					UIAnimeRequestParamVector2D			paramP	=	new UIAnimeRequestParamVector2D	(	UIAnimeType.UAT_POSITION_SCREEN,	reqTime		,	pos		);
+					Vector2	sumiPos			= new Vector2( 89f, 205f );
+					UIAnimeRequestParamVector2D			paramP	=	new UIAnimeRequestParamVector2D	(	UIAnimeType.UAT_POSITION_SCREEN,	reqTime		,	sumiPos		);
 					UIAnimeManager.Instance.RequestAnime			(	sumiSpriteL.gameObject,	paramP	);
 
 					Vector3	scale			= new Vector3( 1.33333344f, 1.33333344f, 1f );

@@ -633,6 +633,7 @@ public class DataManager : MonoBehaviour {
 	public static FDicOniData GetDicOni(int _id){
 		return Instance.FindDataInternal(FixDataType.FDT_DIC_ONI,_id) as FDicOniData;
 	}
+	public static FDicOutlineData GetDicOutline(uint _id){ return GetDicOutline((int)_id); }
 	public static FDicOutlineData GetDicOutline(int _id){
 		return Instance.FindDataInternal(FixDataType.FDT_DIC_OUTLINE,_id) as FDicOutlineData;
 	}

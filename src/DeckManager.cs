@@ -570,8 +570,8 @@ public class DeckManager : MonoBehaviour
             {
                 BattleStatus.Type	type	= (BattleStatus.Type)status[i].statusID;
                 int					turn	= status[i].statusTurn;
-                float				param1	= status[i].parameter1;
-                float				param2	= status[i].parameter2;
+                float				param1	= (float)status[i].parameter1;
+                float				param2	= (float)status[i].parameter2;
                 Attribute			attr	= (Attribute)status[i].attribute;
                 UnitPlayer			player	= GetUnitPlayer(status[i].usePlayerID);
                 int					skillID = status[i].skillID;

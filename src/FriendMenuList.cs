@@ -1389,9 +1389,9 @@ CB_FRIEND_INFO_READ_SUCCESS, CB_FRIEND_INFO_READ_ERROR);
     private void CreateParamBase(int index, GameObject parentObj = null)
     {
         RECTS16[] parambase = {
-            new RECTS16(126, 230 + index * (int)E_LAYOUT.FRIEND_STEP, 100, 26),
-            new RECTS16(230, 230 + index * (int)E_LAYOUT.FRIEND_STEP, 135, 26),
-            new RECTS16(369, 230 + index * (int)E_LAYOUT.FRIEND_STEP, 135, 26)
+            new RECTS16(126, (short)(230 + index * (int)E_LAYOUT.FRIEND_STEP), 100, 26),
+            new RECTS16(230, (short)(230 + index * (int)E_LAYOUT.FRIEND_STEP), 135, 26),
+            new RECTS16(369, (short)(230 + index * (int)E_LAYOUT.FRIEND_STEP), 135, 26)
         };
 
         for (int i = 0; i < parambase.Length; i++)

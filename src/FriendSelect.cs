@@ -333,15 +333,14 @@ public class FriendSelect : JobSelectUIBase
 
 		mitamaInfo.CreateMitamaInfo(E_CALLER_SCENE.JOB_SELECT, (int)friendList[id].GetFriendMitamaID(),
 		                            (MitamaLevel)((int)friendList[id].GetFriendMitamaLevel()),
-		                            staminaPlus	: (UInt32)friendList[id].GetFriendStamina()+ (UInt32)passiveStaminaBonus,
-		                            attackPlus	: (uint)friendList[id].GetFriendAttack() + (uint)passiveAttackBonus,
-		                            speedPlus	: (uint)friendList[id].GetFriendSpeed(),
-		                            cost		: (uint)friendList[id].GetFriendCost(),
-		                            count		: (uint)friendList[id].GetFriendAwakeCount(), 
-		                            layer		: UILayer.LAYER_FRONT,
+		                            _hitPoint	: (UInt32)friendList[id].GetFriendStamina()+ (UInt32)passiveStaminaBonus,
+		                            _attack		: (uint)friendList[id].GetFriendAttack() + (uint)passiveAttackBonus,
+		                            _speed		: (uint)friendList[id].GetFriendSpeed(),
+		                            _cost		: (uint)friendList[id].GetFriendCost(),
+		                            _acquirePassiveNum	: (uint)friendList[id].GetFriendAwakeCount(), 
+		                            _layer		: UILayer.LAYER_FRONT,
 		                            isFriend	: friendList[id].GetFriendF(), 
-		                            hp			: 0,
-		                            callback	: ClickedInfoCloseBtn 
+		                            funcBack	: ClickedInfoCloseBtn 
 		);
 	}
 

@@ -1105,7 +1105,7 @@ public class JobSelectUtil
     /// <param name="type"></param>
     /// <param name="isBoss">ボスのBGMを取得する場合は、trueを指定する</param>
     /// <returns></returns>
-    public static E_BGM GetAreaBGMLabel(int _areaID, JobType type, bool isBoss)
+    public static E_BGM GetAreaBGMLabel(int _areaID, JobType type, bool isBoss = false)
     {
         E_BGM bgmLabel = E_BGM.INVALID;
 

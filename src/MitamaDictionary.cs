@@ -305,7 +305,7 @@ public class MitamaDictionary : MitamaUIBase
 		// Turns the top-left rect into a centre point. For the first reward row (47, 222, 464, 94)
 		// the centre is (279, 269).
 		RECTS16				rectData	= new RECTS16( ( short )( rect.x + rect.w / 2 ) , ( short )( rect.y + rect.h / 2 ) , rect.w , rect.h );
-		System.Nullable<RECTS16> rectNull = null;
+		GameObject			rectNull	= null;
 		GameObject			buttonObj   = null;
 		
 		// アイテムのベースボタン生成

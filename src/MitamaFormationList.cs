@@ -44,9 +44,9 @@ public class MitamaFormationList : MitamaList
             targetObj,
             funcName,
             rect,
-            isSEUnuse: false,
-            sei: E_SE.COMMON_END,
-            longTapFuncName: longTapFunc);
+            false,
+            E_SE.COMMON_END,
+            longTapFunc);
 
         layoutButton.uiAtlas = MitamaUtil.GetMitamaAtlas(mitamaAtlas, still);
         layoutButton.EffectType = UIButtonEffect.EffectType.NONE;
@@ -71,8 +71,8 @@ public class MitamaFormationList : MitamaList
             // 御霊アイコン描画(御霊配置リスト専用処理)
             mitamaButton.SetupButton(mtm.MitamaUniqID,
                                      layer: UILayer.LAYER_LIST,
-                                     still: rect,
-                                     mitamaAtlas: mitamaAtlas,
+                                     rect: rect,
+                                     atlas: mitamaAtlas,
                                      type: MitamaButton.Type.BUTTON,
                                      listType: MitamaButton.ListType.FORMATION,
                                      isInvalidForce: isInvalidForce);
@@ -83,8 +83,8 @@ public class MitamaFormationList : MitamaList
             mitamaButton.SetupButton(mitamaID,
                                      mitamaLevel,
                                      layer: UILayer.LAYER_LIST,
-                                     still: rect,
-                                     mitamaAtlas: mitamaAtlas,
+                                     rect: rect,
+                                     atlas: mitamaAtlas,
                                      type: MitamaButton.Type.BUTTON,
                                      listType: MitamaButton.ListType.DICTIONARY,
                                      isInvalidForce: isInvalidForce);
@@ -96,14 +96,14 @@ public class MitamaFormationList : MitamaList
         // 御霊ボタンの情報.
         MitamaButtonInfo mitamaButtonInfo = gameObj.AddComponent<MitamaButtonInfo>();
         mitamaButtonInfo.Init(
-            mitamaID: mitamaID,
-            mitamaLevel: mtm.MitamaLevel,
-            uniqID: (ulong)mtm.MitamaUniqID
+            mitamaID,
+            mtm.MitamaLevel,
+            (ulong)mtm.MitamaUniqID
         );
 
         // 御霊リスト内に配置する要素.
         MitamaListItem mitamaListItem = gameObj.AddComponent<MitamaListItem>();
-        mitamaListItem.Init(mitamaList: this);
+        mitamaListItem.Init(this);
     }
 
     /// <summary>
@@ -505,9 +505,9 @@ public class MitamaFormationList : MitamaList
             // ボタン側に持たせた情報も更新.
             MitamaButtonInfo MitamaButtonInfoTmp = mitamaButtonTmp.gameObject.GetComponent<MitamaButtonInfo>();
             MitamaButtonInfoTmp.Init(
-                mitamaID: mtmTmp.MitamaID,
-                mitamaLevel: mtmTmp.MitamaLevel,
-                uniqID: (ulong)mtmTmp.MitamaUniqID
+                mtmTmp.MitamaID,
+                mtmTmp.MitamaLevel,
+                (ulong)mtmTmp.MitamaUniqID
             );
         }
 

@@ -770,7 +770,7 @@ public class MitamaInformation : MonoBehaviour
         int posY = 569;
         int width2 = 540;
         int height2 = 310;
-        UILayoutScrollList layout = new UILayoutScrollList(layer, UIDirection.HORIZONTAL, posX, posY, width2, height2, width, height, false, 0, null_sprite: true, _isMask: false);
+        UILayoutScrollList layout = new UILayoutScrollList(layer, UIDirection.HORIZONTAL, posX, posY, width2, height2, width, height, false, 0, true, false);
         layout.uiPivot = UIWidget.Pivot.TopLeft;
         GameObject gameObject = UIManager.Instance.CreateScrollPager(layout, null, UISprite.Type.Sliced);
         scrollList = gameObject.GetComponent<UIScrollPager>();

@@ -73,7 +73,7 @@ public class MitamaList : MonoBehaviour
 		}
 	}
 
-	protected RECTS16	layoutRect = null;
+	protected RECTS16	layoutRect;
 
 	protected MitamaListSort _listSorter;
 	public MitamaListSort listSorter {

@@ -593,9 +593,9 @@ public class MitamaSetFormation : MitamaUIBase
 			// 補正前の数値部分.
 			int				fontWidth	= 18;
 			
-			POINTS16		pos1		= new POINTS16((int)POS.MEMBER_COST_X + nOffsetX,
+			POINTS16		pos1		= new POINTS16((short)((int)POS.MEMBER_COST_X + nOffsetX),
 														(int)POS.MEMBER_COST_Y);
-			POINTS16		posNum1		= new POINTS16((int)POS.MEMBER_COST_NUM_X + nOffsetX,
+			POINTS16		posNum1		= new POINTS16((short)((int)POS.MEMBER_COST_NUM_X + nOffsetX),
 														(int)POS.MEMBER_COST_NUM_Y);
 			
 			Color		flColor00	= UIManager.GetColorFromRGB(255, 255, 217);

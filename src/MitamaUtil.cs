@@ -617,7 +617,7 @@ public class MitamaUtil
 	/// <param name="dataMitama">みたまデータ</param>
 	/// <returns>みたまのID</returns>
 	public static int[] GetMitamaIDs( VMitama[] dataMitama ) {
-		int[] ret = System.Array.ConvertAll( dataMitama, (data) => { return data.GetMitamaID(); } );
+		int[] ret = System.Array.ConvertAll( dataMitama, (data) => { return (int)data.GetMitamaID(); } );
 		return ret;
 	}//GetMitamaIDs()
 

@@ -17,7 +17,7 @@ public static class NetErrorDialog {
 	}
 
 
-	public static bool NotifyDialog(JSONPack pack, ConfirmDialog.ConfirmDialogCallbackFunc func)
+	public static bool NotifyDialog(JSONPack pack, ConfirmDialog.ConfirmDialogCallbackFunc func = null)
 	{
 		callbackConfirmDialog = func;
 		return CreateDialog(pack, false);
@@ -27,7 +27,7 @@ public static class NetErrorDialog {
 	/// <summary>
 	/// A null pack means the request itself failed, not that the server returned an error code.
 	/// </summary>
-	public static string GetErrorMessage(JSONPack pack, bool bRetry)
+	public static string GetErrorMessage(JSONPack pack, bool bRetry = true)
 	{
 		string errorMsg = string.Empty;
 		if (pack == null) {

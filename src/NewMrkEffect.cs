@@ -100,7 +100,7 @@ public class NewMrkEffect
     /// _parentObj の下にNEWマークを作る。
     /// </summary>
     //--------------------------------------------------------------
-    public void StartNewMrkAnimation( UILayer layer, RECTS16 rect, GameObject _parentObj, GameObject originalNewMrk, bool _isList )
+    public void StartNewMrkAnimation( UILayer layer, RECTS16 rect, GameObject _parentObj, GameObject originalNewMrk, bool _isList = false )
     {
         /////////////////////////////////////
         // 共通マーク

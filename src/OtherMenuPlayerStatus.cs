@@ -378,8 +378,8 @@ public class OtherMenuPlayerStatus : OtherMenuUIBase
 			Vector2[] v2Pos = new Vector2[nVert];
 			for (int i = 0; i < nVert; ++i)
 			{
-				Vector3 v3Work = tblVecPos[i];
-				v2Pos[i] = new Vector2(v3Work.x, v3Work.y);
+				Vector3 v3Pos = tblVecPos[i];
+				v2Pos[i] = new Vector2(v3Pos.x, v3Pos.y);
 			}
 
 			// Triangulation works on x/y only. z is ignored here and set from the back button

@@ -72,8 +72,8 @@ public class OtherMenuSerialCode : OtherMenuUIBase
         int labelPosx = 270;
         int labelPosY = 124;
         string labelText = SysMsgManager.GetMsg(E_SYS_MSG.CMD_LABEL_SONOTA_SERIAL);
-        UILayoutLabel title = new UILayoutLabel(UILayer.LAYER_MIDDLE, labelText, 24, labelPosx, labelPosY, UILabelEffect.OUTLINE, Color.white);
-        GameObject titleLabel = UIManager.Instance.CreateLabel(title, null);
+        UILayoutLabel titleLayout = new UILayoutLabel(UILayer.LAYER_MIDDLE, labelText, 24, labelPosx, labelPosY, UILabelEffect.OUTLINE, Color.white);
+        GameObject titleLabel = UIManager.Instance.CreateLabel(titleLayout, null);
         UIManager.RelateParentChild(menuRoot, titleLabel, false);
 
         int item_width = 450;

@@ -143,7 +143,7 @@ public class PurchaseHougyokuMenu : MenuBase
                                          meisaiPosY,
                                          meisaiWidth,
                                          meisaiHeight,
-                                         isPriorityPosition:true
+                                         true
                                         );
         meisai.uiPivot = UIWidget.Pivot.TopLeft;
         GameObject meisaiObj = UIManager.Instance.CreateSprite(meisai, null, UISprite.Type.Sliced);
@@ -161,7 +161,7 @@ public class PurchaseHougyokuMenu : MenuBase
                                          midasiPosY,
                                          midasiWidth,
                                          midasiHeight,
-                                         isPriorityPosition:true
+                                         true
                                         );
         midashi.uiPivot = UIWidget.Pivot.TopLeft;
         GameObject midashiObj = UIManager.Instance.CreateSprite(midashi, null, UISprite.Type.Sliced);
@@ -443,7 +443,7 @@ public class PurchaseHougyokuMenu : MenuBase
                                                              firstBackAddPosY + bY + (listSpaceY * i),
                                                              firstBackAddWidth,
                                                              firstBackAddHeight,
-                                                             isPriorityPosition: true
+                                                             true
                                                             );
                 firstBackAdd.uiPivot = UIWidget.Pivot.TopLeft;
                 GameObject firstBackAddObj = UIManager.Instance.CreateSprite(firstBackAdd, null, UISprite.Type.Sliced);
@@ -485,7 +485,7 @@ public class PurchaseHougyokuMenu : MenuBase
                                                              regularBackAddPosY + bY + (listSpaceY * i),
                                                              regularBackAddWidth,
                                                              regularBackAddHeight,
-                                                             isPriorityPosition: true
+                                                             true
                                                             );
                 firstBackAdd.uiPivot = UIWidget.Pivot.TopLeft;
                 GameObject regularBackAddObj = UIManager.Instance.CreateSprite(firstBackAdd, null, UISprite.Type.Sliced);

@@ -1004,7 +1004,7 @@ public class TrainingBattleController : BattleController {
 			if(!tbUIMgr.IsPlayFeverEffect())
 			{	
 				StartCoroutine(FeverAttackTurn());
-				btlDeckInfo.FadeIn(this.WaitFadeTimer);
+				btlDeckInfo.FadeIn(WaitFadeTimer);
 			}
 			break;
 		//敵のＨＰメーターが全部減るまで待機

@@ -102,7 +102,7 @@ public class TrainingBattleStage : BattleStage
 			Vector3 localPosition = gameObject3.transform.localPosition;
 			this.effectSpritePosition[i] = new Vector3(localPosition.x, localPosition.y, localPosition.z);
 		}
-		EffectID stageEffectID = BattleStage.GetStageEffectID(effectID);
+		EffectID stageEffectID = GetStageEffectID(effectID);
 		// Either END value means there is no effect for this stage. bgEffectHandle then keeps
 		// whatever value it had and is still passed to RemoveEffectObject in OnFinalize.
 		if (stageEffectID != EffectID.EFF_BTL_EFF_END && stageEffectID != EffectID.EFF_STG_EFFECT_END)

@@ -78,7 +78,7 @@ public class UICountNumber : MonoBehaviour
 		SetNumber(num, 0, isAddNumber, isWait);
 	}
 
-	public void SetNumber(uint num, bool isWait)
+	public void SetNumber(uint num, bool isWait = false)
 	{
 		SetNumber(num, true, isWait);
 	}

@@ -49,6 +49,11 @@ public class UILayoutLabel : UILayoutBase {
 					: base(lyr, UIType.UI_LABEL, ScaleType.SCALE_ROOT, x, y, false) {
 		Init(lblMsg, size, eff, effCol);
 	}
+	// Without a colour the effect is drawn in black, as most callers ask.
+	public	UILayoutLabel(UILayer lyr, string lblMsg, int size, int x, int y, UILabelEffect eff)
+					: this(lyr, lblMsg, size, x, y, eff, Color.black) {}
+	public	UILayoutLabel(UILayer lyr, string lblMsg, int size, POINTS16 pt, UILabelEffect eff)
+					: this(lyr, lblMsg, size, pt, eff, Color.black) {}
 
 	/// <summary>
 	/// The sized overloads take the font size as given. Sizes outside the valid range are not

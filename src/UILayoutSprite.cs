@@ -25,9 +25,10 @@ public class UILayoutSprite : UILayoutBase {
 		spriteName = name;
 	}
 	
-	public UILayoutSprite(UILayer lyr, string name, int x, int y, int w, int h, bool bCommon=false)
+	// _isAlignPixel, as the callers name it, takes the common atlas like bCommon does.
+	public UILayoutSprite(UILayer lyr, string name, int x, int y, int w, int h, bool _isAlignPixel=false)
 					: base(lyr, UIType.UI_SPRITE, ScaleType.SCALE_ROOT, x, y, w, h, false) {
-		if(bCommon) { uiAtlas = AtlasManager.Instance.GetCommonAtlas(); }
+		if(_isAlignPixel) { uiAtlas = AtlasManager.Instance.GetCommonAtlas(); }
 		spriteName = name;
 	}
 	

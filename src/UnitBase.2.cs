@@ -431,7 +431,7 @@ public class UnitBase : MonoBehaviour {
 	}
 	
 	// 通常攻撃
-	public int GetDamage(Attribute attr, int power, int cond) {
+	public int GetDamage(Attribute attr, int power, int cond = 1) {
 		float damage = GetDamagePure(attr, power, cond);
 		// RANDOM
 		float damageRand = BattleUtil.GetBattleDamageRandom();
