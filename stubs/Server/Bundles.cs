@@ -74,17 +74,11 @@ namespace StandInServer
 		/// </summary>
 		byte[] AdjustParamBinary()
 		{
-			Type e = Master.GameEnum("E_PARAM");
 			List<string> names = new List<string>();
-			if (e != null) {
-				foreach (object v in Enum.GetValues(e)) {
-					int i = Convert.ToInt32(v);
-					while (names.Count <= i) names.Add(null);
-					if (names[i] == null) names[i] = Enum.GetName(e, v);
-				}
-			} else {
-				Log.WriteLine("server: E_PARAM not found in the game's assembly; AdjustParam follows the data's order");
-				names = Master.NamedLines("AdjustParam").Select(kv => kv[0].Trim()).ToList();
+			foreach (E_PARAM v in Enum.GetValues(typeof(E_PARAM))) {
+				int i = (int)v;
+				while (names.Count <= i) names.Add(null);
+				if (names[i] == null) names[i] = v.ToString();
 			}
 			MemoryStream m = new MemoryStream();
 			BinaryWriter w = new BinaryWriter(m);
@@ -104,15 +98,10 @@ namespace StandInServer
 		{
 			Dictionary<string, string> messages = new Dictionary<string, string>();
 			foreach (string[] kv in Master.NamedLines("T_SYS_MSG")) messages[kv[0].Trim()] = kv[1];
-			Type e = Master.GameEnum("E_SYS_MSG");
 			StringBuilder s = new StringBuilder();
-			if (e == null) {
-				foreach (KeyValuePair<string, string> kv in messages) s.Append(kv.Key).Append('\t').Append(kv.Value).Append('\n');
-				return s.ToString();
-			}
-			int count = Enum.GetValues(e).Cast<object>().Select(v => Convert.ToInt32(v)).Max() + 1;
+			int count = Enum.GetValues(typeof(E_SYS_MSG)).Cast<E_SYS_MSG>().Select(v => (int)v).Max() + 1;
 			for (int i = 0; i < count; i++) {
-				string n = Enum.GetName(e, i) ?? "";
+				string n = Enum.GetName(typeof(E_SYS_MSG), i) ?? "";
 				string msg;
 				messages.TryGetValue(n, out msg);
 				s.Append(n).Append('\t').Append(msg ?? "").Append('\n');

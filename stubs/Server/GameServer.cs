@@ -12,8 +12,8 @@ using LitJson;
 namespace StandInServer
 {
 	/// <summary>Marks a handler method: JSONPack Name(Context, S_SEND_...) for one protocol.</summary>
-	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-	public class HandlesAttribute : Attribute
+	[System.AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+	public class HandlesAttribute : System.Attribute
 	{
 		public readonly Proto Proto;
 		public HandlesAttribute(Proto proto) { Proto = proto; }

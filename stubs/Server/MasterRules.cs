@@ -8,27 +8,12 @@ namespace StandInServer
 {
 	public partial class Master
 	{
-		/// <summary>An enum of the game's assembly by name (E_PARAM, E_SYS_MSG), or null.</summary>
-		public static Type GameEnum(string name)
-		{
-			Type t = typeof(Proto).Assembly.GetType(name);
-			return t != null && t.IsEnum ? t : null;
-		}
-
-		/// <summary>A member's value of a game enum, or the fallback while the enum is not there.</summary>
-		public static int EnumValue(string type, string member, int fallback)
-		{
-			Type e = GameEnum(type);
-			return e != null && Enum.IsDefined(e, member) ? Convert.ToInt32(Enum.Parse(e, member)) : fallback;
-		}
-
 		/// <summary>The E_PARAM member <paramref name="offset"/> places after <paramref name="name"/> (the game's E_PARAM.X + rarity).</summary>
 		public int Param(string name, int offset)
 		{
 			if (offset == 0) return Param(name);
-			Type e = GameEnum("E_PARAM");
-			if (e == null || !Enum.IsDefined(e, name)) return 0;
-			string other = Enum.GetName(e, Convert.ToInt32(Enum.Parse(e, name)) + offset);
+			if (!Enum.IsDefined(typeof(E_PARAM), name)) return 0;
+			string other = Enum.GetName(typeof(E_PARAM), (int)Enum.Parse(typeof(E_PARAM), name) + offset);
 			return other == null ? 0 : Param(other);
 		}
 

@@ -81,9 +81,7 @@ namespace StandInServer
 		/// </summary>
 		void Drops(object r, int battles, List<int>[] enemies)
 		{
-			int none = Master.EnumValue("DropType", "ITEM", 2);
-			int haku = Master.EnumValue("DropType", "DRT_HAKU", 0);
-			int mitama = Master.EnumValue("DropType", "DRT_MITAMA", 1);
+			int none = (int)DropType.ITEM, haku = (int)DropType.DRT_HAKU, mitama = (int)DropType.DRT_MITAMA;
 			int[] pool = Master.MitamaTable.Ids.Where(id => Master.MitamaActive(id) && Master.Rarity(id) <= 1).ToArray();
 			byte[] type1 = new byte[BattleSlots], type2 = new byte[BattleSlots], target1 = new byte[BattleSlots], target2 = new byte[BattleSlots];
 			ushort[] param1 = new ushort[BattleSlots], param2 = new ushort[BattleSlots];
@@ -145,7 +143,7 @@ namespace StandInServer
 			if (b == null || b.Start.m_job_type != q.m_job_type || b.Start.m_job_id != q.m_job_id) return Fail(ProtoResult.PRORES_INVALID_DATA);
 			p.Battle = null;
 			int type = q.m_job_type, jobId = q.m_job_id;
-			bool win = q.m_battle_result == Master.EnumValue("BattleResult", "BR_CLEAR", 1);
+			bool win = q.m_battle_result == (byte)BattleResult.BR_CLEAR;
 			DateTime now = c.Now;
 			CountQuiz(p, q.m_4sel_quiz_num, q.m_4sel_category, q.m_4sel_correct_f);
 			CountQuiz(p, q.m_2sel_quiz_num, q.m_2sel_category, q.m_2sel_correct_f);
@@ -265,7 +263,7 @@ namespace StandInServer
 		/// </summary>
 		uint PayDrops(Player p, S_RECV_START_BATTLE_DATA s, byte[] destroyed, List<Mitama> got, List<byte> gotNew, DateTime now)
 		{
-			int haku = Master.EnumValue("DropType", "DRT_HAKU", 0), mitama = Master.EnumValue("DropType", "DRT_MITAMA", 1);
+			int haku = (int)DropType.DRT_HAKU, mitama = (int)DropType.DRT_MITAMA;
 			uint total = 0;
 			for (int b = 0; b < BattleSlots; b++) {
 				for (int slot = 0; slot < 2; slot++) {

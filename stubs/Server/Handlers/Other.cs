@@ -83,8 +83,8 @@ namespace StandInServer
 			Player p = c.Player;
 			if (p.Invited) return Fail(ProtoResult.PRORES_ALREADY_INVITE);
 			Player o = State.PlayerByInvite((q.m_invite_code ?? "").Trim());
-			if (o == null || o == p) return new JSONPack { m_result = Master.EnumValue("Defines+E_NETERROR_RESULT", "INVITE_INPUT_ERROR_0", (int)ProtoResult.PRORES_USER_NOT_FOUND) };
-			if (o.InviteCount >= InviteMax) return new JSONPack { m_result = Master.EnumValue("Defines+E_NETERROR_RESULT", "INVITE_INPUT_ERROR_1", (int)ProtoResult.PRORES_INVITE_OVER) };
+			if (o == null || o == p) return Fail(ProtoResult.PRORES_USER_NOT_FOUND);
+			if (o.InviteCount >= InviteMax) return Fail(ProtoResult.PRORES_INVITE_OVER);
 			p.Invited = true;
 			o.InviteCount++;
 			GivePresent(p, (int)PresentType.PT_HOUGYOKU, 0, InviteHougyoku, ReasonType.RT_INVITE, 0, c.Now);

@@ -68,7 +68,7 @@ namespace StandInServer
 		/// <summary>The set bonus of the next purchase: AT_FIRST until the player has bought once, then AT_REGULAR.</summary>
 		int Addition(Player p)
 		{
-			return Master.EnumValue("AdditionType", p.MonthCharges == 0 && p.HougyokuPaid == 0 ? "AT_FIRST" : "AT_REGULAR", p.MonthCharges == 0 ? 1 : 2);
+			return (int)(p.MonthCharges == 0 && p.HougyokuPaid == 0 ? AdditionType.AT_FIRST : AdditionType.AT_REGULAR);
 		}
 
 		/// <summary>A purchase with its store receipt: the pack's gems, the price into this month's total, its set bonus as a present. A receipt pays once.</summary>
@@ -80,7 +80,7 @@ namespace StandInServer
 			if (row == null || Table.Num(row, 16) == 0 || string.IsNullOrEmpty(q.m_receipt)) return Fail(ProtoResult.PRORES_INVALID_DATA);
 			if (q.m_os_kind == (byte)OSKind.OSK_ANDROID && string.IsNullOrEmpty(q.m_signature)) return Fail(ProtoResult.PRORES_INVALID_DATA);
 			if (!State.Receipts.Add(q.m_receipt)) return Fail(ProtoResult.PRORES_ALREADY_CHARGE);
-			bool first = q.m_addition_type == Master.EnumValue("AdditionType", "AT_FIRST", 1) && Addition(p) == q.m_addition_type;
+			bool first = q.m_addition_type == (byte)AdditionType.AT_FIRST && Addition(p) == q.m_addition_type;
 			p.HougyokuPaid += (uint)Table.Num(row, 2);
 			p.MonthCharges += (uint)Table.Num(row, 3);
 			int col = first ? 7 : 10;

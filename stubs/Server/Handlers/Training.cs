@@ -93,7 +93,7 @@ namespace StandInServer
 				Put(r, "m_question_correct_" + n + "_f", rivals.Select(o => (byte)(Roll(1, 100) <= 70 ? 1 : 0)).ToArray());
 				Put(r, "m_question_defeat_count_" + n, rivals.Select(o => (byte)Roll(0, 2)).ToArray());
 			}
-			int none = Master.EnumValue("DropType", "ITEM", 2);
+			int none = (int)DropType.ITEM;
 			Put(r, "m_drop_type1", Enumerable.Repeat((byte)none, TrainingSlots).ToArray());
 			Put(r, "m_drop_type2", Enumerable.Repeat((byte)none, TrainingSlots).ToArray());
 			Put(r, "m_drop_param1", new ushort[TrainingSlots]);
