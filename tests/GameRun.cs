@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using StandInServer;
+
+// One run of the game against a stand-in server of its own on a free loopback port. The game runs in an
+// AppDomain of its own, so each start (and each restart) begins with fresh statics, as a new process would;
+// the server and the device's files (persistentDataPath) outlive restarts.
+public sealed class GameRun : IDisposable
+{
+	public readonly GameServer Server;
+	public readonly string DeviceDir;
+	AppDomain domain;
+	GameProcess game;
+
+	public GameRun()
+	{
+		int port = FreePort();
+		DeviceDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Server = new GameServer(port, GameServer.DefaultDataDir);
+		Server.Log = TextWriter.Null;
+		Server.Start();
+		string net = Path.Combine(DeviceDir, "Net");
+		Directory.CreateDirectory(net);
+		string root = "http://127.0.0.1:" + port + "/";
+		File.WriteAllText(Path.Combine(net, "NetConfig.txt"),
+			"URL=" + root + "api\nSSL=" + root + "api\nKEY=" + Server.Key + "\nASSET=" + root + "asset/\nHTML=" + root + "html/\nTYPE=81\n");
+	}
+
+	// Starts the game (again), from the first scene.
+	public void Start()
+	{
+		Stop();
+		domain = AppDomain.CreateDomain("game", null, AppDomain.CurrentDomain.SetupInformation);
+		game = (GameProcess)domain.CreateInstanceAndUnwrap(typeof(GameProcess).Assembly.FullName, typeof(GameProcess).FullName);
+		game.Boot(DeviceDir);
+	}
+
+	// Runs one typed command (tap NAME, type NAME TEXT, wait N, show) and returns what it printed.
+	public string Do(string command)
+	{
+		return game.Execute(command);
+	}
+
+	// Runs frames until the screen shows the text, at most the given number of frames; returns the screen.
+	public string WaitFor(string text, int frames = 3000)
+	{
+		string screen = game.WaitFor(text, frames);
+		if (!screen.Contains(text)) throw new Exception("\"" + text + "\" never showed. The screen:\n" + screen);
+		return screen;
+	}
+
+	public void Stop()
+	{
+		if (domain != null) AppDomain.Unload(domain);
+		domain = null;
+	}
+
+	public void Dispose()
+	{
+		Stop();
+		Server.Stop();
+		try { Directory.Delete(DeviceDir, true); } catch (IOException) { }
+	}
+
+	static int FreePort()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+}
+
+// The game's side, inside its AppDomain: the start's own boot, then typed commands.
+public sealed class GameProcess : MarshalByRefObject
+{
+	public void Boot(string deviceDir)
+	{
+		UnityEngine.Host.PersistentDataPath = deviceDir;
+		Program.Boot();
+	}
+
+	public string Execute(string command)
+	{
+		return UnityEngine.Host.Execute(command);
+	}
+
+	public string WaitFor(string text, int frames)
+	{
+		string screen = "";
+		for (int i = 0; i <= frames; i += 10)
+		{
+			screen = UnityEngine.Host.Execute("show");
+			if (screen.Contains(text)) break;
+			UnityEngine.Host.Frames(10);
+		}
+		return screen;
+	}
+
+	public override object InitializeLifetimeService() { return null; }
+}
