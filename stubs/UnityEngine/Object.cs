@@ -313,9 +313,12 @@ namespace UnityEngine
 			return null;
 		}
 
+		// Script exceptions are printed (without the reflection frames of the call) and the loop goes on, as in Unity.
 		internal static void Report(Object target, string what, Exception e)
 		{
-			Console.Error.WriteLine("Exception in " + target.GetType().Name + "." + what + ": " + e);
+			string text = e.ToString();
+			int cut = text.IndexOf("  at (wrapper managed-to-native) System.Reflection");
+			Console.Error.WriteLine("Exception in " + target.GetType().Name + "." + what + ": " + (cut > 0 ? text.Substring(0, cut).TrimEnd() : text));
 		}
 	}
 }
