@@ -99,7 +99,7 @@ public class UIManager : MonoBehaviour
 	private Dictionary<UILayer, GameObject>	layerObject	= new Dictionary<UILayer, GameObject>();
 	private Dictionary<UILayer, int>		layerDepth	= new Dictionary<UILayer, int>();
 
-	// シーンを跨いで残すオブジェクト（フェード、ナウローディング）
+	// シーンを跨いで残すオブジェクト（フェード、ナウローディング、読み込み進捗）
 	private List<GameObject>	persistentObjects	= new List<GameObject>();
 
 	private FadeManager			fadeManager			= null;
@@ -259,7 +259,8 @@ public class UIManager : MonoBehaviour
 	#region 初期化
 	/// <summary>
 	/// Builds what lives as long as the application: the UI root with its cameras and one root
-	/// object per layer, the fade masks and the common dialogs. Runs once.
+	/// object per layer, the fade masks, the common dialogs and the loading progress window. Runs
+	/// once.
 	/// </summary>
 	public void InitializeFirst()
 	{
@@ -272,6 +273,10 @@ public class UIManager : MonoBehaviour
 		CreateUIRoot();
 		CreateFadeMask();
 		CreateDialogs();
+
+		// 読み込み中の進捗表示もフェードのレイヤーに常駐させる
+		ResourceManager.Instance.CreateLoadingUI();
+		KeepLayerObjects( UILayer.LAYER_MASK );
 	}
 
 	/// <summary>
@@ -419,19 +424,21 @@ public class UIManager : MonoBehaviour
 	/// </summary>
 	private void CreateFadeMask()
 	{
-		GameObject maskLayer = GetLayerObject( UILayer.LAYER_MASK );
-		int childCount = maskLayer.transform.childCount;
-
 		GameObject blackMask = CreateFadeMaskSprite( "FadeMask", Color.black );
 		GameObject etcMask = CreateFadeMaskSprite( "EtcFadeMask", Color.white );
 
 		fadeManager = gameObject.AddComponent<FadeManager>();
 		fadeManager.Init( blackMask, etcMask );
+	}
 
-		// ここまでにフェードレイヤーに作られたものは全て常駐
-		for( int i = childCount; i < maskLayer.transform.childCount; i++ )
+	/// <summary>
+	/// What the layer holds now stays across scenes.
+	/// </summary>
+	private void KeepLayerObjects( UILayer layer )
+	{
+		foreach( Transform child in GetLayerObject( layer ).transform )
 		{
-			persistentObjects.Add( maskLayer.transform.GetChild( i ).gameObject );
+			persistentObjects.Add( child.gameObject );
 		}
 	}
 
