@@ -109,14 +109,14 @@ namespace StandInServer
 			return s.ToString();
 		}
 
-		/// <summary>A blank prefab description for art that ships nowhere: atlases carry a UIAtlas, fonts a UIFont.</summary>
+		/// <summary>
+		/// A blank prefab description for art that ships nowhere: fonts carry a UIFont, everything else a UIAtlas (the atlases
+		/// the code looks for on it; a texture or sound asked of the bundle is the engine stand-in's placeholder).
+		/// </summary>
 		static string ArtPrefab(string name)
 		{
-			string component = name.EndsWith("Font") ? "UIFont"
-				: name.Contains("Atlas") || name.StartsWith("bg_territory_") || name.StartsWith("zone") || name.StartsWith("bos_")
-					|| name.StartsWith("Competition") ? "UIAtlas" : null;
-			string components = component == null ? "[]" : "[{\"type\":\"" + component + "\"}]";
-			return "{\"name\":\"" + name + "\",\"active\":true,\"components\":" + components + "}";
+			string component = name.EndsWith("Font") ? "UIFont" : "UIAtlas";
+			return "{\"name\":\"" + name + "\",\"active\":true,\"components\":[{\"type\":\"" + component + "\"}]}";
 		}
 
 		static byte[] Zip(Dictionary<string, byte[]> entries)
