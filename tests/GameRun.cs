@@ -80,6 +80,7 @@ public sealed class GameProcess : MarshalByRefObject
 	public void Boot(string deviceDir)
 	{
 		UnityEngine.Host.PersistentDataPath = deviceDir;
+		UnityEngine.Host.ResourcesPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
 		Program.Boot();
 	}
 
