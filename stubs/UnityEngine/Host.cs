@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -140,11 +141,15 @@ namespace UnityEngine
 				foreach (Collider c in t.gameObject.GetComponents<Collider>()) if (c.enabled) receiver = t.gameObject;
 			if (receiver == null) { Print("tap: \"" + name + "\" has no collider to take the tap"); return; }
 			Camera cam = receiver.GetComponentInParent<Camera>() ?? Object.FindObjectOfType<Camera>();
+			// NGUI sends nothing through a camera whose UICamera is disabled: the touch happens, nothing takes it.
+			bool off = cam != null && cam.GetComponents<Behaviour>().Any(b => b.GetType().Name == "UICamera" && !b.enabled);
+			if (off) Print("tap: input is off");
 			Input.Press(cam != null ? cam.WorldToScreenPoint(receiver.transform.position) : new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
-			Player.Frame(() => receiver.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver));
+			Player.Frame(() => { if (!off) receiver.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); });
 			Input.Release();
 			Player.Frame(() =>
 			{
+				if (off) return;
 				receiver.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 				receiver.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			});
@@ -170,18 +175,20 @@ namespace UnityEngine
 			}
 		}
 
+		// The widgets' lines, and `touch Name` for an object that takes taps (an enabled collider) but shows no button.
 		static void Show(GameObject g, int depth)
 		{
 			if (!g.activeInHierarchy) return;
-			bool shown = false;
+			List<string> lines = new List<string>();
 			foreach (Component c in g.components)
 			{
 				IStandInWidget w = c as IStandInWidget;
 				string d = w != null ? w.Describe() : null;
-				if (d == null) continue;
-				Print(new string(' ', depth * 2) + d);
-				shown = true;
+				if (d != null) lines.Add(d);
 			}
+			if (g.GetComponents<Collider>().Any(c => c.enabled) && !lines.Any(l => l.StartsWith("button "))) lines.Add("touch " + g.name);
+			foreach (string line in lines) Print(new string(' ', depth * 2) + line);
+			bool shown = lines.Count > 0;
 			foreach (Transform child in g.transform.children.ToArray()) Show(child.gameObject, shown ? depth + 1 : depth);
 		}
 	}
