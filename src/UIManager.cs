@@ -532,7 +532,7 @@ public class UIManager : MonoBehaviour
 	#region レイヤー
 	/// <summary>
 	/// Root object of a layer. MAX_LAYER_TYPE has the value of LAYER_MASK, so the dialogs that
-	/// default to it are drawn on the fade layer, over everything.
+	/// default to it are drawn on the fade layer, over the other layers.
 	/// </summary>
 	private GameObject GetLayerObject( UILayer layer )
 	{
@@ -968,8 +968,8 @@ public class UIManager : MonoBehaviour
 	/// <summary>
 	/// A slider with the sprites "Foreground" and "Background". isBackground puts the background
 	/// behind the bar (otherwise it is a frame drawn over it), isReverseValue fills from the other
-	/// end, isBar fills the bar instead of stretching it, isEffected lets the bar's colour be set
-	/// (SetGaugeColor) rather than the atlas colour.
+	/// end, isBar fills the bar instead of stretching it. isEffected is not used: no gauge effect
+	/// is drawn.
 	/// </summary>
 	public GameObject CreateGauge( UILayoutGauge layout, GameObject parent = null, UISprite.Type Type = UISprite.Type.Sliced,
 								   bool isBackground = true, bool isReverseValue = false, bool isBar = false, bool isEffected = false )
@@ -986,7 +986,6 @@ public class UIManager : MonoBehaviour
 			fg.fillDirection = UISprite.FillDirection.Horizontal;
 		}
 		fg.invert = isReverseValue;
-		fg.color = isEffected ? defaultWhite : fg.color;
 		return obj;
 	}
 
