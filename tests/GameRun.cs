@@ -37,6 +37,33 @@ public sealed class GameRun : IDisposable
 		game.Boot(DeviceDir);
 	}
 
+	// A returning player past the tutorial: the device's first start reaches the title (LOGIN finds no account),
+	// the server creates the account for it as CREATE_PLAYER does, with the tutorial done, and the game starts
+	// again, logs in and is tapped on, past the news, to the area screen (today's login bonus already given). Returns the server's player.
+	public Player StartAsPlayer(string name = "Tester", byte starter = 0)
+	{
+		Start();
+		WaitFor("touch CollisionBox");
+		string uuid = game.Uuid();
+		Server.Answer(new System.Collections.Generic.Dictionary<string, string> {
+			{ "proto", ((int)Proto.PROTO_CREATE_PLAYER).ToString() },
+			{ "param", LitJson.JsonMapper.ToJson(new S_SEND_CREATE_PLAYER_DATA { m_uuid = uuid, m_name = name, m_init = starter, m_birth_year = 2000, m_birth_month = 1, m_birth_day = 1 }) },
+		});
+		Player player = Server.State.PlayerByUuid(uuid);
+		player.TutorialCounter = TutorialDone;
+		player.LastBonusDay = DateTime.Now.Date;
+		Start();
+		WaitFor("touch CollisionBox");
+		Do("wait 100");
+		Do("tap CollisionBox");
+		WaitFor("button PushBack");
+		Do("tap PushBack");
+		return player;
+	}
+
+	// TutorialManager: the tutorial runs while the counter is below 6.
+	public const byte TutorialDone = 6;
+
 	// Runs one typed command (tap NAME, type NAME TEXT, wait N, show) and returns what it printed.
 	public string Do(string command)
 	{
@@ -82,6 +109,11 @@ public sealed class GameProcess : MarshalByRefObject
 		UnityEngine.Host.PersistentDataPath = deviceDir;
 		UnityEngine.Host.ResourcesPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
 		Program.Boot();
+	}
+
+	public string Uuid()
+	{
+		return VConfigData.GetUUID();
 	}
 
 	public string Execute(string command)
