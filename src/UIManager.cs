@@ -481,14 +481,16 @@ public class UIManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The list builds its parts on the two list layers, which ChangeScene leaves to it; the
-	/// mitama menus show it and point it at their own rectangle and callbacks.
+	/// The list builds its parts, hidden, on the two list layers, which ChangeScene leaves to it;
+	/// the mitama menus show it and point it at their own rectangle and callbacks.
 	/// </summary>
 	private void CreateMitamaList()
 	{
 		GameObject obj = CreateChild( gameObject, "MitamaList" );
 		_mitamaList = obj.AddComponent<MitamaList>();
-		_mitamaList.OnCreate( new RECTS16( 6, 382, 520, 416 ), null, string.Empty, string.Empty );
+		// 最初は図鑑の並びで空のボタンを作っておく
+		_mitamaList.OnCreate( new RECTS16( 6, 382, 520, 416 ), null, string.Empty, string.Empty, MitamaList.Type.DICTIONARY );
+		_mitamaList.SetEnable( false );
 	}
 	#endregion
 
