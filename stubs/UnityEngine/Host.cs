@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the host's side of the player (scene table, paths, frames) and the typed commands
-// that stand in for the touch screen: tap NAME, type NAME TEXT, wait N, show, quit.
+// that stand in for the touch screen: tap NAME, type NAME TEXT, wait N, show, quit. `tap` with no name presses the
+// screen itself (the two frames of Input, down then up, with no messages sent), for screens that read Input directly.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -134,6 +135,14 @@ namespace UnityEngine
 
 		static void Tap(string name)
 		{
+			if (name == "")
+			{
+				Input.Press(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+				Player.Frame(null);
+				Input.Release();
+				Player.Frame(null);
+				return;
+			}
 			GameObject target = Target(name);
 			if (target == null) { Print("tap: nothing named or showing \"" + name + "\""); return; }
 			GameObject receiver = null;
