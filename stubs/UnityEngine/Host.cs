@@ -167,7 +167,8 @@ namespace UnityEngine
 		static void Type(string name, string text)
 		{
 			GameObject target = Target(name);
-			IStandInInput field = target != null ? target.GetComponentInChildren<IStandInInput>() : null;
+			// The field on the object or a child, else the field the found object (e.g. its shown text) belongs to.
+			IStandInInput field = target != null ? target.GetComponentInChildren<IStandInInput>() ?? target.GetComponentInParent<IStandInInput>() : null;
 			if (field == null) { Print("type: no input field named or showing \"" + name + "\""); return; }
 			field.TypeText(text);
 			Player.Frame(null);
