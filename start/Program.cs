@@ -36,6 +36,10 @@ public static class Program
 		{
 			Host.Scenes[scene.Key] = scene.Value;
 		}
+		// The light every scene file holds (the 3D models' managers find it by name).
+		GameObject light = new GameObject("Directional light");
+		light.AddComponent<Light>().type = LightType.Directional;
+		UnityEngine.Object.DontDestroyOnLoad(light);
 		Host.LoadFirstScene(FirstScene);
 	}
 
