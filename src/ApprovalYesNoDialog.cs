@@ -472,10 +472,6 @@ using UnityEngine;
 		public override void OnClose(ANIME anime = ANIME.INVALID, string finishAnimeCallbackFunc = "CloseAnimeEnd")
 		{
 			base.OnClose(anime, finishAnimeCallbackFunc);
-
-			// menuRoot is destroyed here as soon as closing starts, while the close animation is
-			// still pending.
-			GameObject.Destroy(menuRoot);
 		}
 
 

@@ -373,7 +373,6 @@ public class FriendInfoDialog : MenuBase
 		// The anime and callback arguments are ignored. SPREAD with "CloseAnimeEnd" is always
 		// passed to the base.
 		base.OnClose( MenuBase.ANIME.SPREAD, "CloseAnimeEnd" );
-		Destroy( menuRoot );
 	}
 	#endregion
 

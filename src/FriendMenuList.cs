@@ -1226,7 +1226,7 @@ public class FriendMenuList : JobSelectUIBase
         FriendInfo.OnOpen(ANIME.SPREAD);
 
 
-        return NetUtil.CB_PRESENTS_RECEIVE_SUCCESS(_proto, _param);
+        return NetUtil.CB_FRIEND_READ_SUCCESS(_proto, _param);
     }
 
     /// <summary>
