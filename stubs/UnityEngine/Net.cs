@@ -55,6 +55,8 @@ namespace UnityEngine
 				request = (HttpWebRequest)WebRequest.Create(url);
 				if (request.RequestUri.IsLoopback) request.Proxy = null;
 				request.Timeout = 30000;
+				// a fresh connection each time: Mono fails a request sent on a kept-alive connection the server has closed (ReceiveFailure)
+				request.KeepAlive = false;
 				request.ServicePoint.Expect100Continue = false;
 				if (postData != null)
 				{
