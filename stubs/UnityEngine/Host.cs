@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the host's side of the player (scene table, paths, frames) and the typed commands
 // that stand in for the touch screen: tap NAME, type NAME TEXT, wait N, show, quit. `tap` with no name presses the
 // screen itself (the two frames of Input, down then up, with no messages sent), for screens that read Input directly.
+// NAME#N names the N-th (from 1, in show's order) of several objects that share a name or a shown text.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -130,7 +131,21 @@ namespace UnityEngine
 					if (w != null && (!(c is Behaviour) || ((Behaviour)c).enabled) && w.ShownText == name) shown = g;
 				}
 			}
-			return named ?? shown;
+			if (named != null || shown != null) return named ?? shown;
+			// NAME#N: the N-th (from 1, in show's order) of several active objects of that name or showing that text.
+			int hash = name.LastIndexOf('#'), n;
+			if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n) || n < 1) return null;
+			List<GameObject> all = new List<GameObject>();
+			foreach (GameObject g in Player.Objects())
+				if (g.transform.parent == null) Matches(g, name.Substring(0, hash), all);
+			return n <= all.Count ? all[n - 1] : null;
+		}
+
+		static void Matches(GameObject g, string name, List<GameObject> all)
+		{
+			if (!g.activeInHierarchy) return;
+			if (g.name == name || g.components.Any(c => c is IStandInWidget && (!(c is Behaviour) || ((Behaviour)c).enabled) && ((IStandInWidget)c).ShownText == name)) all.Add(g);
+			foreach (Transform child in g.transform.children.ToArray()) Matches(child.gameObject, name, all);
 		}
 
 		static void Tap(string name)
