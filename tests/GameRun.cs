@@ -14,13 +14,23 @@ public sealed class GameRun : IDisposable
 	AppDomain domain;
 	GameProcess game;
 
-	public GameRun()
+	readonly bool ownServer;
+
+	public GameRun() : this(null) { }
+
+	// Another device (a device folder of its own) on the given run's server; null: a server of its own.
+	public GameRun(GameRun sameServer)
 	{
-		int port = FreePort();
+		ownServer = sameServer == null;
 		DeviceDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Server = new GameServer(port, GameServer.DefaultDataDir);
-		Server.Log = TextWriter.Null;
-		Server.Start();
+		if (ownServer)
+		{
+			Server = new GameServer(FreePort(), GameServer.DefaultDataDir);
+			Server.Log = TextWriter.Null;
+			Server.Start();
+		}
+		else Server = sameServer.Server;
+		int port = Server.Port;
 		string net = Path.Combine(DeviceDir, "Net");
 		Directory.CreateDirectory(net);
 		string root = "http://127.0.0.1:" + port + "/";
@@ -87,7 +97,7 @@ public sealed class GameRun : IDisposable
 	public void Dispose()
 	{
 		Stop();
-		Server.Stop();
+		if (ownServer) Server.Stop();
 		try { Directory.Delete(DeviceDir, true); } catch (IOException) { }
 	}
 
