@@ -163,7 +163,7 @@ namespace StandInServer
 			if (playable != null) Put(r, playable, ids.Select(a => PlayableSeconds));
 		}
 
-		/// <summary>A job list of one area: the open jobs with status, event status, bonus status, clear count, a campaign slot (none).</summary>
+		/// <summary>A job list of one area: the open jobs with status, event status, bonus status, clear count; the area's three campaign slots (none).</summary>
 		void PutJobs(object r, Player p, int type, int areaId, string prefix, string campaign, string playable)
 		{
 			Dictionary<int, Progress> open = p.JobsOf(type);
@@ -174,9 +174,9 @@ namespace StandInServer
 			Put(r, prefix + "event_status", ids.Select(j => open[j].EventStatus));
 			Put(r, prefix + "bonus_status", ids.Select(j => open[j].BonusStatus));
 			Put(r, prefix + "counter", ids.Select(j => open[j].Counter));
-			Put(r, campaign + "type", new byte[ids.Count]);
-			Put(r, campaign + "param", new ushort[ids.Count]);
-			Put(r, campaign + "time", new uint[ids.Count]);
+			Put(r, campaign + "type", new byte[3]);
+			Put(r, campaign + "param", new ushort[3]);
+			Put(r, campaign + "time", new uint[3]);
 			if (playable != null) Put(r, playable, PlayableSeconds);
 		}
 
