@@ -36,10 +36,13 @@ public static class Program
 		{
 			Host.Scenes[scene.Key] = scene.Value;
 		}
-		// The light every scene file holds (the 3D models' managers find it by name).
+		// The light and the camera every scene file holds (the 3D models' managers and CameraManager find them by name).
 		GameObject light = new GameObject("Directional light");
 		light.AddComponent<Light>().type = LightType.Directional;
 		UnityEngine.Object.DontDestroyOnLoad(light);
+		GameObject camera = new GameObject("Main Camera");
+		camera.AddComponent<Camera>();
+		UnityEngine.Object.DontDestroyOnLoad(camera);
 		Host.LoadFirstScene(FirstScene);
 	}
 

@@ -143,7 +143,8 @@ namespace UnityEngine
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public Material material
 		{
-			get { return mMaterials.Length > 0 ? mMaterials[0] : null; }
+			// Art that doesn't ship: a renderer without a material gets a blank one, as the prefabs' renderers had theirs.
+			get { if (mMaterials.Length == 0) mMaterials = new[] { new Material((Shader)null) }; return mMaterials[0]; }
 			set { mMaterials = new[] { value }; }
 		}
 		public Material[] materials { get { return mMaterials; } set { mMaterials = value ?? new Material[0]; } }
