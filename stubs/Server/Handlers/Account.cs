@@ -53,7 +53,8 @@ namespace StandInServer
 			p.OsKind = q.m_os_kind;
 			p.DeviceId = q.m_device_id ?? "";
 			Mitama starter = Give(p, (int)Starters[q.m_init], c.Now);
-			p.Decks[0][0] = starter.Uid;
+			// The starter leads every deck: the game wants a leader in all six (MitamaUtil.IsExistNonLeaderDeck).
+			foreach (ushort[] deck in p.Decks) deck[0] = starter.Uid;
 			State.Accounts[p.Uuid] = p.Id;
 			SeedRequest(p, c.Now);
 
