@@ -5,6 +5,8 @@
 // GoogleIABManager's events one frame after the call, as a store's replies would.
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 using LitJson;
 using UnityEngine;
 
@@ -117,7 +119,11 @@ public static class GoogleIAB
 		receipt["productId"] = sku;
 		receipt["purchaseState"] = 0;
 		receipt["purchaseToken"] = "token." + s_orderCount;
-		GooglePurchase purchase = new GooglePurchase(sku, orderId, JsonMapper.ToJson(receipt), "");
+		string json = JsonMapper.ToJson(receipt);
+		// The store signs the purchase data; the stand-in's signature is the data's SHA-1, in base64 as the store's is.
+		string signature;
+		using (SHA1 sha = SHA1.Create()) signature = Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(json)));
+		GooglePurchase purchase = new GooglePurchase(sku, orderId, json, signature);
 		s_owned.Add(purchase);
 		GoogleIABManager.Post(() => GoogleIABManager.RaisePurchaseSucceeded(purchase));
 	}
