@@ -36,15 +36,15 @@ namespace StandInServer
 
 		/// <summary>
 		/// Puts drawn mitama in the box (the MITAMA_DATA_BASE arrays of the reply) or, past the box's limit, in the present box;
-		/// fills the lot arrays: every id drawn and whether it is new to the collection.
+		/// fills the lot arrays: every id drawn and whether the collection already held it (m_mitama_get_f, VLot's 取得済み flag).
 		/// </summary>
 		void PutLot(object r, Player p, List<int> ids, DateTime now)
 		{
 			List<Mitama> got = new List<Mitama>();
-			List<byte> isNew = new List<byte>();
+			List<byte> had = new List<byte>();
 			bool presents = false;
 			foreach (int id in ids) {
-				isNew.Add((byte)(p.Collection.Contains((ushort)id) ? 0 : 1));
+				had.Add((byte)(p.Collection.Contains((ushort)id) ? 1 : 0));
 				if (p.Mitama.Count < p.MitamaLimit) got.Add(Give(p, id, now));
 				else {
 					GivePresent(p, (int)PresentType.PT_MITAMA, id, 1, ReasonType.RT_LOT, 0, now);
@@ -55,7 +55,7 @@ namespace StandInServer
 			PutMitama(r, got, now);
 			Put(r, "m_lot_mitama_num", ids.Count);
 			Put(r, "m_lot_mitama_id", ids);
-			Put(r, "m_mitama_get_f", isNew);
+			Put(r, "m_mitama_get_f", had);
 			Put(r, "m_presents_f", presents);
 			Put(r, "m_presents_num", p.Presents.Count);
 			Put(r, "m_hougyoku", p.Hougyoku);

@@ -47,7 +47,7 @@ namespace StandInServer
 			return new S_RECV_FRIEND_LIMIT_DATA { m_hougyoku = p.Hougyoku, m_friend_limit = p.FriendLimit, m_command_uid = p.CommandUid };
 		}
 
-		/// <summary>The gem packs on sale (active T_CHARGE rows in their period), the player's age and this month's spending.</summary>
+		/// <summary>The gem packs on sale (active T_CHARGE rows in their period), the player's age and this month's spending; purchases are open (m_charge_f) while a pack is on sale.</summary>
 		[Handles(Proto.PROTO_CHARGE_PREPARE)]
 		JSONPack ChargePrepare(Context c, S_SEND_CHARGE_PREPARE_DATA q)
 		{
@@ -61,7 +61,7 @@ namespace StandInServer
 				m_addition_time = c.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"),
 				m_charge_num = (byte)ids.Length,
 				m_charge_id = ids.Select(i => (byte)i).ToArray(),
-				m_charge_f = (byte)(p.HougyokuPaid > 0 || p.MonthCharges > 0 ? 1 : 0)
+				m_charge_f = (byte)(ids.Length > 0 ? 1 : 0)
 			};
 		}
 
