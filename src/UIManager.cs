@@ -326,7 +326,8 @@ public class UIManager : MonoBehaviour
 
 	/// <summary>
 	/// Called by SceneManager while the screen is black, just before the next scene loads: the
-	/// open dialogs are closed and every part the scene built is destroyed.
+	/// open dialogs are closed, every part the scene built is destroyed and the atlases change over to
+	/// the next scene's (AtlasManager.PrepareChangeScene drops the old scene's and requests the new one's).
 	/// </summary>
 	public void ChangeScene()
 	{
@@ -349,6 +350,7 @@ public class UIManager : MonoBehaviour
 		}
 
 		uiSceneAtlas = null;
+		AtlasManager.Instance.PrepareChangeScene();
 		InitScene();
 	}
 
