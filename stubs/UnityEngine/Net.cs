@@ -54,7 +54,8 @@ namespace UnityEngine
 			{
 				request = (HttpWebRequest)WebRequest.Create(url);
 				if (request.RequestUri.IsLoopback) request.Proxy = null;
-				request.Timeout = 30000;
+				// Unity's WWW has no timeout; a long one, since the stand-in server answers one request at a time and a busy machine queues the title's bundles
+				request.Timeout = 120000;
 				// a fresh connection each time: Mono fails a request sent on a kept-alive connection the server has closed (ReceiveFailure)
 				request.KeepAlive = false;
 				request.ServicePoint.Expect100Continue = false;
