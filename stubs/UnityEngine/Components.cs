@@ -153,7 +153,9 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer { }
 	public class MeshFilter : Component
 	{
-		public Mesh mesh { get; set; }
+		Mesh mMesh;
+		// As Unity: the mesh is made on first use when none is set.
+		public Mesh mesh { get { return mMesh ?? (mMesh = new Mesh()); } set { mMesh = value; } }
 	}
 
 	public class Collider : Component
