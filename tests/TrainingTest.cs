@@ -20,6 +20,7 @@ public class TrainingTest
 				run.Do("tap " + row[4]);
 				run.Do("wait 30");
 			}
+			else if (screen.Contains("button PushTipsOkButton")) { o.WriteLine("T"); run.Do("tap PushTipsOkButton"); }
 			else if (screen.Contains("com_win_runking")) { o.WriteLine("H"); run.Do("wait 20"); run.Do("tap"); run.Do("wait 5"); run.Do("tap"); run.Do("wait 20"); }
 			else if (screen.Contains("button PushKind1\n")) { o.WriteLine("K"); run.Do("tap PushKind1"); }
 			else { o.WriteLine("W " + string.Join("|", screen.Split('\n').Where(l => l.StartsWith("button") || l.StartsWith("label")).ToArray())); run.Do("wait 10"); }
@@ -32,7 +33,7 @@ public class TrainingTest
 	public void Explore()
 	{
 		string script = "/tmp/tr/script.txt";
-		if (!File.Exists(script)) return;
+		if (!File.Exists(script) || Environment.GetEnvironmentVariable("TR_EXPLORE") != "1") return;
 		using (GameRun run = new GameRun())
 		using (StreamWriter o = new StreamWriter("/tmp/tr/out.txt"))
 		{
