@@ -254,7 +254,7 @@ public class ReceptionManager : MonoBehaviour {
 			// The cast through object yields null when errorParam holds something other than a
 			// JSONPack only if JSONPack is a reference type with a compatible value; otherwise the
 			// cast throws, so errorParam must come from CB_NET_FAILED.
-			if( pack != null && pack.m_result == (int)ProtoResult.PRORES_HOUGYOKU_SHORT ) {
+			if( pack != null && pack.m_result == (int)ProtoResult.PRORES_PLAYPOINT_SHORT ) {
 				// 宝玉が足りない
 				UIManager.Instance.FadeIn();
 				int recoverHougyoku = DataManager.Instance.adjust_param.GetValue( E_PARAM.USE_HOUGYOKU_KOUDOURYOKU_MAX );

@@ -324,15 +324,15 @@ public class TrainingBattleController : BattleController {
 		
 		MaxOXQuestionNum = adjust_param.GetValue(E_PARAM.BTL_FEV_QUIZ_TRUE_MAX);
 		int index = 0;
-		// Reads the six fever enemy-count entries and the thirteen rate entries in a row. This
+		// Reads the six fever enemy-count entries and the eleven rate entries in a row. This
 		// relies on the E_PARAM ids in each range being consecutive, and the tables need at least
-		// 6 and 13 slots.
+		// 6 and 11 slots.
 		for (E_PARAM id = E_PARAM.BTL_FEV_ATTACK_ENEMY_1; id <= E_PARAM.BTL_FEV_ATTACK_ENEMY_6; id++) {
 			feverTableEneNum[index] = adjust_param.GetValue(id) / 100.0f;
 			index++;
 		}
 		index = 0;
-		for(E_PARAM id = E_PARAM.BTL_FEV_ATTACK_RATE_0; id <= E_PARAM.BTL_FEV_ATTACK_RATE_12; id++ ) {
+		for(E_PARAM id = E_PARAM.BTL_FEV_ATTACK_RATE_0; id <= E_PARAM.BTL_FEV_ATTACK_RATE_10; id++ ) {
 			feverTableCorrectNum[index] = adjust_param.GetValue(id) / 100.0f;
 			index++;
 		}

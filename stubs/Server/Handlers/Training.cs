@@ -145,7 +145,7 @@ namespace StandInServer
 			r.m_before_stamina = members.Select(m => m == null ? 0 : m.Stamina).ToArray();
 			r.m_before_attack = members.Select(m => m == null ? 0 : m.Attack).ToArray();
 
-			bool retired = q.m_order == 0;
+			bool retired = q.m_order >= (byte)TrainingOrder.TO_RETIRE;
 			r.m_get_haku = retired ? 0 : (uint)jobs[q.m_job_id, 2];
 			r.m_get_experience = retired ? 0 : (uint)jobs[q.m_job_id, 3];
 			r.m_get_experience_mitama = retired ? 0 : (uint)jobs[q.m_job_id, 4];
@@ -157,7 +157,7 @@ namespace StandInServer
 				Master.SetStats(m);
 			}
 			int rank = p.TrainingRank;
-			p.TrainingPoint += (uint)Math.Max(0, Ranks[rank, retired ? 11 : 2 + Math.Min((int)q.m_order, 8)]);
+			p.TrainingPoint += (uint)Math.Max(0, Ranks[rank, retired ? 11 : 3 + q.m_order]);
 			if (Ranks.Has(rank + 1) && Ranks[rank + 1, 21] != 0 && p.TrainingPoint >= Ranks[rank + 1, 2]) {
 				p.TrainingMastered[rank] = true;
 				p.TrainingRank = (byte)(rank + 1);
@@ -177,7 +177,7 @@ namespace StandInServer
 			if (competition != 0) {
 				Table comp = Master.T("T_COMPETITION");
 				int pointId = (int)comp[competition, 3 + Math.Max(1, Math.Min(rank, 20))];
-				uint gain = (uint)Master.T("T_COMPE_POINT")[pointId, retired ? 10 : 1 + Math.Min((int)q.m_order, 8)];
+				uint gain = (uint)Master.T("T_COMPE_POINT")[pointId, retired ? 10 : 2 + q.m_order];
 				uint before = p.CompePointTotal;
 				p.CompePointDaily += gain;
 				p.CompePointTotal += gain;
