@@ -98,7 +98,7 @@ namespace StandInServer
 			Put(r, "m_new_message_num", 0);
 			Put(r, "m_new_friend_num", p.Friends.Values.Count(f => f.New));
 			Put(r, "m_friend_request_num", p.RequestsIn.Count);
-			Put(r, "m_serial_code_f", p.SerialUsed);
+			Put(r, "m_serial_code_f", State.Serials.Values.Any(x => x.End >= now)); // codes are taken while any runs
 			Put(r, "m_serial_code_kiwami_f", p.KiwamiCodes.Count > 0);
 			Put(r, "m_friend_invite_f", !p.Invited);
 			Put(r, "m_login_bonus_num", p.TodayBonus.Count);
