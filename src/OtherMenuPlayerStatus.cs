@@ -136,8 +136,8 @@ public class OtherMenuPlayerStatus : OtherMenuUIBase
 		UIManager uiMgr = UIManager.Instance;
 
 
-		// 正解率算出.
-		for (int i = 0; i < (int)QuizCategory.MAX_QUIZ_CATEGORY; i++)
+		// 正解率算出. The chart's seven categories are the ones before QC_EVENT.
+		for (int i = 0; i < (int)QuizCategory.QC_EVENT; i++)
 		{
 			// A category with no answers keeps a rate of 0, which avoids dividing by zero. Rates
 			// run from 0 to 1, for example 3 correct of 4 gives 0.75.
@@ -300,7 +300,7 @@ public class OtherMenuPlayerStatus : OtherMenuUIBase
 		objBase = UIManager.Instance.CreateSprite(uiLayoutSpriteBase, null, UISprite.Type.Sliced);
 		UIManager.RelateParentChild(animeRoot, objBase);
 
-		Vector3[] tblVecPos = new Vector3[(int)QuizCategory.MAX_QUIZ_CATEGORY];
+		Vector3[] tblVecPos = new Vector3[(int)QuizCategory.QC_EVENT];
 		// Outer corner of each chart axis, in chart-local pixels, going around the polygon in
 		// order. Row i belongs to category qcTbl[i], so the two tables must stay the same length
 		// and in step.
@@ -333,7 +333,7 @@ public class OtherMenuPlayerStatus : OtherMenuUIBase
 		int nStartChartPosX = 237;
 		int nStartChartPosY = 167;
 
-		for (int i = 0; i < (int)QuizCategory.MAX_QUIZ_CATEGORY; i++)
+		for (int i = 0; i < (int)QuizCategory.QC_EVENT; i++)
 		{
 			int nQC = (int)qcTbl[i];
 			float fTrue = m_fTrueAnsPer[nQC];
@@ -363,7 +363,7 @@ public class OtherMenuPlayerStatus : OtherMenuUIBase
 
 		// グラフ用オブジェクト生成.
 		{
-			int nVert = (int)QuizCategory.MAX_QUIZ_CATEGORY;
+			int nVert = (int)QuizCategory.QC_EVENT;
 			string strObjName = "Polygon";
 
 			// Vertex i of the mesh is axis i, so the polygon follows the nChartPos order.

@@ -11,6 +11,8 @@ namespace StandInServer
 		/// <summary>What an invite pays each side (to the present box), and how many players one code may invite.</summary>
 		public const uint InviteHougyoku = 5;
 		public const int InviteMax = 10;
+		/// <summary>How long an issued "kiwami" code stays valid (its limit, shown with it).</summary>
+		public const int KiwamiDays = 30;
 		/// <summary>Partner (link) codes already given: player id and serial info id -> code.</summary>
 		readonly Dictionary<string, string> linkCodes = new Dictionary<string, string>();
 
@@ -44,7 +46,7 @@ namespace StandInServer
 			int cleared = Master.TerritoryIds().TakeWhile(t => p.Territories.ContainsKey(t) && p.Territories[t] == Cleared).Count();
 			while (p.KiwamiCodes.Count < cleared) {
 				p.KiwamiCodes.Add(NewCode());
-				p.KiwamiTimes.Add(c.Now);
+				p.KiwamiTimes.Add(c.Now.AddDays(KiwamiDays));
 			}
 			return new S_RECV_SERIAL_KIWAMI_DATA {
 				m_presents_num = (ushort)p.Presents.Count,
