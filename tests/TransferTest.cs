@@ -83,8 +83,9 @@ public class TransferTest
 		}
 	}
 
-	// A registered account (ID, password and question on the server, read at login): the password change refuses
-	// a wrong current password (PASSWORD's refusal), then takes the right one; the question change (QUESTION).
+	// A registered account (ID, password and question on the server, read at login): the inquiry link (OpenURL) names
+	// the player; the password change refuses a wrong current password (PASSWORD's refusal), then takes the right
+	// one; the question change (QUESTION).
 	[Fact]
 	public void PasswordAndQuestionChange()
 	{
@@ -96,6 +97,7 @@ public class TransferTest
 			Relogin(run);
 			OpenAccount(run);
 			run.WaitFor("label Label \"fox@example.com\"");
+			Assert.Contains("&d_userid=" + me.Id + "&d_username=Tester", run.Do("tap 3"));
 			Tap(run, "1");
 			run.WaitFor("Change your password.");
 			run.Do("type Input#1 wrong12");
