@@ -246,9 +246,9 @@ public class ReceptionManager : MonoBehaviour {
 		if( compRewardMenu != null ) {
 			compRewardMenu.OnUpdate();
 		}
-		// Waits until the retry dialog raised by the failed request has closed before deciding
-		// what to show, so two dialogs never stack.
-		if( isReqErrorYesNo == true && UIManager.Instance.IsActiveRetryYesNoDialog() == false ) {
+		// Waits until the retry dialog raised by the failed request, and the sortie's yes/no dialog
+		// still closing, have closed before deciding what to show, so two dialogs never stack.
+		if( isReqErrorYesNo == true && UIManager.Instance.IsActiveRetryYesNoDialog() == false && UIManager.Instance.IsActiveYesNoDialog() == false ) {
 			isReqErrorYesNo = false;
 			JSONPack pack = (JSONPack)(errorParam);
 			// The cast through object yields null when errorParam holds something other than a
