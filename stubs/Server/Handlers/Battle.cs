@@ -296,7 +296,8 @@ namespace StandInServer
 
 		/// <summary>
 		/// The helper's friendship points (NINMU_SUKETTO_KIZUNA_FRIEND for a friend, _TANIN for another player), once in
-		/// HelperHours per helper; the helper's owner counts the help.
+		/// HelperHours per helper; the helper's owner counts the help. The request flag says a friend request between the two is
+		/// already pending (ShowFriendShip offers one only without it).
 		/// </summary>
 		void HelperThanks(Player p, Battle b, S_RECV_END_BATTLE_DATA r, DateTime now)
 		{
@@ -306,7 +307,7 @@ namespace StandInServer
 			r.m_help_player_id = helper.Id;
 			r.m_help_friend_f = (byte)(friend ? 1 : 0);
 			r.m_help_already_f = (byte)(HelperWait(p, helper, now) > 0 ? 1 : 0);
-			r.m_help_friend_request_f = (byte)(!friend && !helper.RequestsIn.ContainsKey(p.Id) && !p.RequestsIn.ContainsKey(helper.Id) ? 1 : 0);
+			r.m_help_friend_request_f = (byte)(helper.RequestsIn.ContainsKey(p.Id) || p.RequestsIn.ContainsKey(helper.Id) ? 1 : 0);
 			if (r.m_help_already_f != 0) return;
 			uint points = (uint)Master.Param(friend ? "NINMU_SUKETTO_KIZUNA_FRIEND" : "NINMU_SUKETTO_KIZUNA_TANIN");
 			p.Friendship += points;
