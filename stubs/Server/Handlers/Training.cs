@@ -13,11 +13,32 @@ namespace StandInServer
 		/// <summary>The day the daily competition points belong to, by player.</summary>
 		readonly Dictionary<uint, DateTime> compeDay = new Dictionary<uint, DateTime>();
 
-		/// <summary>A new day starts the daily competition points again.</summary>
+		/// <summary>A past result of the competition: a day's points and place (or, with Total, a whole competition's).</summary>
+		public class CompeResult
+		{
+			public ushort CompetitionId;
+			public uint Point, Order;
+			public DateTime Date;
+			public bool Total;
+		}
+
+		/// <summary>Past competition results by player id, newest first (RANKING_HISTORY).</summary>
+		public readonly Dictionary<uint, List<CompeResult>> CompeHistory = new Dictionary<uint, List<CompeResult>>();
+
+		List<CompeResult> History(Player p)
+		{
+			List<CompeResult> h;
+			if (!CompeHistory.TryGetValue(p.Id, out h)) CompeHistory[p.Id] = h = new List<CompeResult>();
+			return h;
+		}
+
+		/// <summary>A new day starts the daily competition points again; the day that ended goes into the history.</summary>
 		void CompeDay(Player p, DateTime now)
 		{
 			DateTime day;
 			if (compeDay.TryGetValue(p.Id, out day) && day == now.Date) return;
+			if (day != default(DateTime) && p.CompePointDaily > 0)
+				History(p).Insert(0, new CompeResult { CompetitionId = CompetitionId(day), Point = p.CompePointDaily, Order = Order(p, o => o.CompePointDaily), Date = day });
 			compeDay[p.Id] = now.Date;
 			p.CompePointDaily = 0;
 		}
@@ -45,7 +66,7 @@ namespace StandInServer
 			List<int> ranks = Ranks.Ids.Where(id => id <= p.TrainingRank && Ranks[id, 21] != 0).OrderBy(id => id).ToList();
 			return new S_RECV_TRAINING_DATA {
 				m_playpoint_time = p.PlaypointTime(c.Now),
-				m_ranking_history_f = 0,
+				m_ranking_history_f = (byte)(History(p).Count > 0 ? 1 : 0),
 				m_training_rank_num = (byte)ranks.Count,
 				m_training_rank_id = ranks.Select(id => (byte)id).ToArray(),
 				m_training_rank_rankup_f = ranks.Select(id => (byte)0).ToArray(),
@@ -228,12 +249,15 @@ namespace StandInServer
 			return r;
 		}
 
-		/// <summary>Past competitions' results: none is kept, competitions here do not end.</summary>
+		/// <summary>The player's past results: the days that ended (competitions here do not end, so no total result comes).</summary>
 		[Handles(Proto.PROTO_RANKING_HISTORY)]
 		JSONPack RankingHistory(Context c, S_SEND_RANKING_HISTORY_DATA q)
 		{
+			CompeDay(c.Player, c.Now);
+			List<CompeResult> h = History(c.Player);
 			return new S_RECV_RANKING_HISTORY_DATA {
-				m_history_num = 0, m_competition_id = new ushort[0], m_compe_point = new uint[0], m_order = new uint[0], m_date = new string[0], m_total_f = new byte[0]
+				m_history_num = (ushort)h.Count, m_competition_id = h.Select(x => x.CompetitionId).ToArray(), m_compe_point = h.Select(x => x.Point).ToArray(),
+				m_order = h.Select(x => x.Order).ToArray(), m_date = h.Select(x => x.Date.ToString("yyyy-MM-dd HH:mm:ss")).ToArray(), m_total_f = h.Select(x => (byte)(x.Total ? 1 : 0)).ToArray()
 			};
 		}
 
@@ -241,7 +265,7 @@ namespace StandInServer
 		JSONPack RankingTotal(Context c, S_SEND_RANKING_TOTAL_DATA q)
 		{
 			S_RECV_RANKING_TOTAL_DATA r = new S_RECV_RANKING_TOTAL_DATA();
-			PutRanking(r, c.Player, o => o.CompePointTotal, c.Now);
+			PutRanking(r, c.Player, o => o.CompePointTotal, "T_REWARD_TOTAL", c.Now);
 			return r;
 		}
 
@@ -250,16 +274,24 @@ namespace StandInServer
 		{
 			CompeDay(c.Player, c.Now);
 			S_RECV_RANKING_DAILY_DATA r = new S_RECV_RANKING_DAILY_DATA();
-			PutRanking(r, c.Player, o => o.CompePointDaily, c.Now);
+			PutRanking(r, c.Player, o => o.CompePointDaily, "T_REWARD_DAILY", c.Now);
 			return r;
 		}
 
-		/// <summary>A ranking: the top RankingTop players, and the players around this one (two above, two below).</summary>
-		void PutRanking(S_RECV_RANKING_TOTAL_DATA r, Player p, Func<Player, uint> points, DateTime now)
+		/// <summary>
+		/// A ranking: the top RankingTop players, and the players around this one (two above, two below); the target is the
+		/// next reward's place (the last place of the reward band above the player's in the running competition's rewards;
+		/// 1 in the top band; the last band's last place without one) and the points its holder has now.
+		/// </summary>
+		void PutRanking(S_RECV_RANKING_TOTAL_DATA r, Player p, Func<Player, uint> points, string rewards, DateTime now)
 		{
 			List<Player> ranked = State.Players.Values.Where(o => points(o) > 0 && o.Leader != null).OrderByDescending(points).ThenBy(o => o.Id).ToList();
-			r.m_target_order = Order(p, points);
-			r.m_target_compe_point = points(p);
+			ushort competition = CompetitionId(now);
+			List<string[]> bands = Master.T(rewards).Rows.Where(b => Table.Num(b, 1) == competition).OrderBy(b => Table.Num(b, 2)).ToList();
+			uint order = Order(p, points);
+			int band = bands.FindIndex(b => order != 0 && Table.Num(b, 2) <= order && order <= Table.Num(b, 3));
+			r.m_target_order = band == 0 ? 1 : (uint)(band > 0 ? Table.Num(bands[band - 1], 3) : bands.Count > 0 ? Table.Num(bands[bands.Count - 1], 3) : 0);
+			r.m_target_compe_point = r.m_target_order > 0 && r.m_target_order <= ranked.Count ? points(ranked[(int)r.m_target_order - 1]) : 0;
 			List<Player> top = ranked.Take(RankingTop).ToList();
 			int at = ranked.IndexOf(p);
 			List<Player> near = at < 0 ? new List<Player>() : ranked.Skip(Math.Max(0, at - 2)).Take(5).ToList();
