@@ -403,8 +403,7 @@ using UnityEngine;
 			*/
 		public override void OnClose(ANIME anime = ANIME.INVALID, string finishAnimeCallbackFunc = "CloseAnimeEnd")
 		{
-			// Unlike the approval dialog, menuRoot is left alive here so the close animation can
-			// play on it.
+			// menuRoot is left alive here so the close animation can play on it.
 			base.OnClose(anime, finishAnimeCallbackFunc);
 		}
 		

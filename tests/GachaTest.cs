@@ -1,49 +1,207 @@
 using System;
-using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+using StandInServer;
 using Xunit;
 
+// The gacha (issue 22): from the area screen's main menu GACHA, the free, Hougyoku and ticket draws through the game's own
+// screens against the stand-in server. The result screen shows the mitama the server added; the server spent the points,
+// the Hougyoku or the tickets.
 public class GachaTest
 {
-	static void Apply(StandInServer.Player p, string line)
-	{
-		string[] a = line.Split(' ');
-		if (a[0] == "ticket") p.Tickets[ushort.Parse(a[1])] = ushort.Parse(a[2]);
-		else typeof(StandInServer.Player).GetField(a[1]).SetValue(p, Convert.ChangeType(a[2], typeof(StandInServer.Player).GetField(a[1]).FieldType));
-	}
-
-	// scratch: runs /tmp/gs/script.txt
+	// Free draws: 450 bond points make two draws of 200; the result shows the two mitama the server added, the server keeps 50
+	// points and the free gacha's screen says so.
 	[Fact]
-	public void Explore()
+	public void FreeDrawsShowTheServersMitama()
 	{
-		string script = "/tmp/gs/script.txt";
-		if (!File.Exists(script)) return;
 		using (GameRun run = new GameRun())
-		using (StreamWriter o = new StreamWriter("/tmp/gs/out.txt"))
 		{
-			o.AutoFlush = true;
-			StandInServer.Player p = null;
-			System.Collections.Generic.List<string> pre = new System.Collections.Generic.List<string>();
-			foreach (string line in File.ReadAllLines(script))
-			{
-				if (line.Trim() == "" || line.StartsWith("#")) continue;
-				o.WriteLine(">> " + line);
-				try
-				{
-					if (line == "player") p = run.StartAsPlayer("Tester", 0, q => { p = q; foreach (string l in pre) Apply(q, l); });
-					else if (p == null && (line.StartsWith("set ") || line.StartsWith("ticket "))) pre.Add(line);
-					else if (line.StartsWith("set ") || line.StartsWith("ticket ")) Apply(p, line);
-					else if (line.StartsWith("paid ")) { string[] a = line.Split(' '); AppDomain d = (AppDomain)typeof(GameRun).GetField("domain", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(run); ((Store)d.CreateInstanceAndUnwrap(typeof(Store).Assembly.FullName, typeof(Store).FullName)).Paid(a[1], a[2]); }
-					else if (line == "state") o.WriteLine("hougyoku free " + p.HougyokuFree + " paid " + p.HougyokuPaid + " friendship " + p.Friendship + " mitama " + p.Mitama.Count + "/" + p.MitamaLimit + " [" + string.Join(",", p.Mitama.ConvertAll(m => m.Uid + ":" + m.Id).ToArray()) + "] presents " + p.Presents.Count + " friendlimit " + p.FriendLimit + " cmduid " + p.CommandUid + " ppfull " + p.PlaypointFull + " month " + p.MonthCharges + " tickets " + string.Join(",", new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<ushort,ushort>>(p.Tickets).ConvertAll(k => k.Key + ":" + k.Value).ToArray()));
-					else if (line.StartsWith("waitfor ")) o.WriteLine(run.WaitFor(line.Substring(8)));
-					else o.WriteLine(run.Do(line));
-				}
-				catch (Exception e) { o.WriteLine("EXC " + e.Message); }
-			}
+			Player p = StartAsPlayer(run, q => q.Friendship = 450);
+			OpenGacha(run);
+			Tap(run, "0");
+			run.WaitFor("Draw 2 times");
+			Tap(run, "1");
+			run.WaitFor("Use 400 bond points to draw?");
+			int before = p.Mitama.Count;
+			Tap(run, "はい");
+			string result = WatchDraw(run);
+			AssertResult(result, p, before, 2);
+			Assert.Equal(50u, p.Friendship);
+			Tap(run, "ClickedResultFinish");
+			run.WaitFor("Bond points: 50");
 		}
 	}
-}
 
-public sealed class Store : MarshalByRefObject
-{
-	public void Paid(string id, string price) { GoogleIAB.SetNextPurchasePaidForTest(id, price); }
+	// Hougyoku draws: the drop rates open in the web view; a single draw for 5 and a ten-draw for 45 of the player's 50
+	// Hougyoku; each result shows the mitama the server added, and the server holds what is left.
+	[Fact]
+	public void HougyokuDrawsSingleAndTen()
+	{
+		using (GameRun run = new GameRun())
+		{
+			Player p = StartAsPlayer(run, q => q.HougyokuFree = 50);
+			OpenGacha(run);
+			Tap(run, "1");
+			run.WaitFor("button ClickedOfferRatio");
+			Tap(run, "ClickedOfferRatio");
+			run.WaitFor("3_gatya/now_on_sale/index.php visible");
+			Tap(run, "PushBack");
+			run.WaitFor("webview about:blank hidden");
+
+			Tap(run, "0");
+			run.WaitFor("Use 5 Hougyoku to draw?");
+			int before = p.Mitama.Count;
+			Tap(run, "はい");
+			AssertResult(WatchDraw(run), p, before, 1);
+			Assert.Equal(45u, p.Hougyoku);
+			Tap(run, "ClickedResultFinish");
+
+			run.WaitFor("button ClickedOfferRatio");
+			Tap(run, "1");
+			run.WaitFor("Use 45 Hougyoku to draw?");
+			before = p.Mitama.Count;
+			Tap(run, "はい");
+			AssertResult(WatchDraw(run), p, before, 10);
+			Assert.Equal(0u, p.Hougyoku);
+		}
+	}
+
+	// Ticket draw: the player's one ticket pays a ten-draw (the game wants the ten-draw's Hougyoku at hand, the server takes
+	// only the ticket); the result shows the server's mitama and the ticket count drops to 0.
+	[Fact]
+	public void TicketDrawSpendsTheTicket()
+	{
+		using (GameRun run = new GameRun())
+		{
+			Player p = StartAsPlayer(run, q => { q.HougyokuFree = 45; q.Tickets[1] = 1; });
+			OpenGacha(run);
+			Tap(run, "2");
+			run.WaitFor("Tickets 1 / Sub-tickets 0");
+			Tap(run, "0");
+			run.WaitFor("Uses 1 tickets.");
+			int before = p.Mitama.Count;
+			Tap(run, "はい");
+			AssertResult(WatchDraw(run), p, before, 10);
+			Assert.Equal(0, p.Tickets[1]);
+			Assert.Equal(45u, p.Hougyoku);
+			Tap(run, "ClickedResultFinish");
+			run.WaitFor("Tickets 0 / Sub-tickets 0");
+		}
+	}
+
+	// What the gacha checks before it asks the server: too few bond points, too little Hougyoku (with the purchase offer,
+	// which the billing stand-in refuses), too few tickets (three sub-tickets of five). Nothing is drawn or spent.
+	[Fact]
+	public void ShortOfPointsHougyokuAndTickets()
+	{
+		using (GameRun run = new GameRun())
+		{
+			Player p = StartAsPlayer(run, q => { q.HougyokuFree = 0; q.Tickets[2] = 3; });
+			OpenGacha(run);
+			Tap(run, "0");
+			run.WaitFor("Not enough bond points to draw.");
+			Tap(run, "ClickedOKBtn");
+
+			Tap(run, "1");
+			run.WaitFor("button ClickedOfferRatio");
+			Tap(run, "0");
+			run.WaitFor("Not enough Hougyoku to draw.");
+			Tap(run, "はい");
+			run.WaitFor("Purchases are not available right now.");
+			Tap(run, "ClickedOKBtn");
+			Tap(run, "ClickedChargeGachaBackBtn");
+
+			run.WaitFor("Ticket gacha");
+			Tap(run, "2");
+			run.WaitFor("Tickets 0 / Sub-tickets 3");
+			Tap(run, "0");
+			run.WaitFor("Not enough tickets.");
+			Assert.Equal(1, p.Mitama.Count);
+			Assert.Equal(3, p.Tickets[2]);
+		}
+	}
+
+	// A full box: the free and the Hougyoku draw both stop at the box's message, with no draw.
+	[Fact]
+	public void FullBoxStopsTheDraws()
+	{
+		using (GameRun run = new GameRun())
+		{
+			Player p = StartAsPlayer(run, q => { q.MitamaLimit = 1; q.Friendship = 200; });
+			OpenGacha(run);
+			Tap(run, "0");
+			run.WaitFor("Draw once");
+			Tap(run, "0");
+			run.WaitFor("The mitama box is full. Make room before drawing.");
+			Assert.Equal(1, p.Mitama.Count);
+			Assert.Equal(200u, p.Friendship);
+		}
+	}
+
+	// A returning player with the server's state set before the game logs in (the game reads Hougyoku, the box and its
+	// limit at login): the fixture's player, changed, then the device started again and tapped through title and news.
+	internal static Player StartAsPlayer(GameRun run, Action<Player> setUp)
+	{
+		Player p = run.StartAsPlayer();
+		setUp(p);
+		run.Start();
+		run.WaitFor("touch CollisionBox");
+		run.Do("wait 100");
+		run.Do("tap CollisionBox");
+		run.WaitFor("button PushBack");
+		run.Do("tap PushBack");
+		return p;
+	}
+
+	static void OpenGacha(GameRun run)
+	{
+		run.WaitFor("button GachaButton");
+		Tap(run, "GachaButton");
+		run.WaitFor("Bond gacha");
+	}
+
+	// A tap, again after a few frames while a menu's animation holds input off.
+	internal static void Tap(GameRun run, string name)
+	{
+		for (int i = 0; i < 100; i++)
+		{
+			string r = run.Do("tap " + name);
+			if (!r.Contains("input is off"))
+			{
+				Assert.DoesNotContain("nothing named", r);
+				return;
+			}
+			run.Do("wait 5");
+		}
+		throw new Exception("input stayed off for tap " + name);
+	}
+
+	// The draw's animation: a touch on Tenko starts it, a touch on the screen skips it; the result then shows each mitama,
+	// stopping at a new one's card until it is closed. Returns the finished result screen.
+	static string WatchDraw(GameRun run)
+	{
+		run.WaitFor("gty_btm_touch");
+		Tap(run, "ActiveSprite");
+		run.Do("wait 10");
+		run.Do("tap");
+		for (int i = 0; i < 300; i++)
+		{
+			string screen = run.Do("show");
+			if (screen.Contains("button ClickedResultFinish")) return screen;
+			if (screen.Contains("label Label \"Close\"") && !run.Do("tap Close").Contains("input is off")) continue;
+			run.Do("wait 10");
+		}
+		throw new Exception("the result never finished:\n" + run.Do("show"));
+	}
+
+	// The result shows, in order, the mitama the server added to the box by this draw.
+	static void AssertResult(string screen, Player p, int before, int count)
+	{
+		List<Mitama> drawn = p.Mitama.Skip(before).ToList();
+		Assert.Equal(count, drawn.Count);
+		for (int i = 0; i < count; i++)
+		{
+			Assert.Contains("sprite " + i + " mtm_s_" + drawn[i].Id.ToString("00000") + "_", screen);
+		}
+	}
 }
