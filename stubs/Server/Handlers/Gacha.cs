@@ -64,12 +64,12 @@ namespace StandInServer
 			Put(r, "m_command_uid", p.CommandUid);
 		}
 
-		/// <summary>The friendship-point gacha: GTY_MURYOU_ONETIME points a draw.</summary>
+		/// <summary>The friendship-point gacha: 1 to 10 draws (as the game sends them), GTY_MURYOU_ONETIME points a draw.</summary>
 		[Handles(Proto.PROTO_FREE_LOT)]
 		JSONPack FreeLot(Context c, S_SEND_FREE_LOT_DATA q)
 		{
 			Player p = c.Player;
-			if (q.m_times == 0 || q.m_times > 11 || q.m_command_uid != p.CommandUid) return Fail(ProtoResult.PRORES_INVALID_DATA);
+			if (q.m_times == 0 || q.m_times > 10 || q.m_command_uid != p.CommandUid) return Fail(ProtoResult.PRORES_INVALID_DATA);
 			uint cost = (uint)(Master.Param("GTY_MURYOU_ONETIME") * q.m_times);
 			if (p.Friendship < cost) return Fail(ProtoResult.PRORES_FRIENDSHIP_SHORT);
 			TakeCommand(p, q.m_command_uid);
