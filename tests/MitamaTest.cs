@@ -137,8 +137,8 @@ public class MitamaTest
 		}
 	}
 
-	// Strengthen refused on the game's side: no material (MITAMA_KYOUKA_ERR_NO_SOZAI), too little haku
-	// (MITAMA_KYOUKA_ERR_NO_HAKU); a rare material asks first (MITAMA_KYOUKA_ERR_RARE_YN) and No sends nothing.
+	// Strengthen refused on the game's side: no base (MITAMA_KYOUKA_ERR_NO_BASE), no material (MITAMA_KYOUKA_ERR_NO_SOZAI),
+	// too little haku (MITAMA_KYOUKA_ERR_NO_HAKU); a rare material asks first (MITAMA_KYOUKA_ERR_RARE_YN) and No sends nothing.
 	[Fact]
 	public void StrengthenChecksMaterialsAndHaku()
 	{
@@ -146,6 +146,8 @@ public class MitamaTest
 		{
 			Player p = Enter(run, q => { Give(run, q, 7, 3); Give(run, q, 13, 1); Give(run, q, 1, 4); q.Haku = 500; });
 			Tap(run, "MitamaCmd_1", 100);
+			Assert.Contains("label Label \"Choose a base mitama.\"", Tap(run, "DesitionMaterials"));
+			Tap(run, "ClickedOKBtn");
 			Tap(run, "Lv4");
 			Assert.Contains("label Label \"Choose at least one material.\"", Tap(run, "DesitionMaterials"));
 			Tap(run, "ClickedOKBtn");
