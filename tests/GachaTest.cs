@@ -121,7 +121,7 @@ public class GachaTest
 		}
 	}
 
-	// A full box: the free and the Hougyoku draw both stop at the box's message, with no draw.
+	// A full box: with points enough for a draw, the free draw stops at the box's message (ShowMitamaNumOver); nothing is drawn.
 	[Fact]
 	public void FullBoxStopsTheDraws()
 	{
