@@ -103,8 +103,14 @@ public class QuestTest
 	// answer tapped.
 	internal static string Answer(GameRun run, bool right)
 	{
-		string screen = run.WaitFor("button PushAns4\n");
-		string[] answers = Enumerable.Range(1, 4).Select(i => Regex.Match(screen, "button PushAns" + i + "\n  label Label \"(.*)\"").Groups[1].Value).ToArray();
+		string screen = "";
+		string[] answers = null;
+		for (int frame = 0; frame < 3000 && (answers == null || answers.Contains("")); frame += 5)
+		{
+			if (answers != null) run.Do("wait 5");
+			screen = run.Do("show");
+			answers = Enumerable.Range(1, 4).Select(i => Regex.Match(screen, "button PushAns" + i + "\n  label Label \"(.*)\"").Groups[1].Value).ToArray();
+		}
 		foreach (string file in Directory.GetFiles(GameServer.DefaultDataDir, "T_QUIZ_4SEL_*.txt"))
 			foreach (string[] row in File.ReadAllLines(file).Skip(1).Select(l => l.Split('\t')))
 				if (row.Length > 7 && row.Skip(4).Take(4).OrderBy(a => a).SequenceEqual(answers.OrderBy(a => a)))
