@@ -90,7 +90,11 @@ public sealed class GameRun : IDisposable
 
 	public void Stop()
 	{
-		if (domain != null) AppDomain.Unload(domain);
+		if (domain != null)
+		{
+			game.Shutdown();
+			AppDomain.Unload(domain);
+		}
 		domain = null;
 	}
 
@@ -124,6 +128,11 @@ public sealed class GameProcess : MarshalByRefObject
 	public string Uuid()
 	{
 		return VConfigData.GetUUID();
+	}
+
+	public void Shutdown()
+	{
+		UnityEngine.Host.Shutdown();
 	}
 
 	public string Execute(string command)

@@ -66,6 +66,8 @@ namespace UnityEngine
 		public static void LoadFirstScene(string name) { Player.LoadLevel(name); }
 		public static void Frame() { Player.Frame(null); }
 		public static void Frames(int n) { for (int i = 0; i < n && !QuitRequested; i++) Player.Frame(null); }
+		// The player ends: no more frames, and the requests still in flight are waited for, so nothing runs on after it.
+		public static void Shutdown() { QuitRequested = true; WWW.WaitForAll(); }
 
 		// Reads commands until `quit`, the end of the input or Application.Quit.
 		public static void Run(TextReader input, TextWriter writer)
