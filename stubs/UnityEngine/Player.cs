@@ -206,7 +206,8 @@ namespace UnityEngine
 				if (!g.destroyed && g.transform.parent == null && !g.keepOnLoad) DestroyNow(g);
 			Application.loadedLevelName = name;
 			Time.levelLoadTime = Time.time;
-			new GameObject(name).AddComponent(type);
+			// The scene file's object is named after its scene class (the game finds "SceneArea", "SceneGacha").
+			new GameObject(type.Name).AddComponent(type);
 		}
 
 		static MonoBehaviour[] Live() { return behaviours.ToArray(); }
