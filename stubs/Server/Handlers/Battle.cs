@@ -259,7 +259,8 @@ namespace StandInServer
 
 		/// <summary>
 		/// The drops won: every defeated enemy's (slot 1) and the destroyed boss parts' (slot 2). Mitama go to the box (flagged
-		/// when first in the collection), or to the present box when it is full. Returns the haku.
+		/// when first in the collection), past its limit too: the result then offers MITAMA_LIMIT (ShowMitamaNumOver) and the
+		/// map sends an over-full box to the mitama screen. Returns the haku.
 		/// </summary>
 		uint PayDrops(Player p, S_RECV_START_BATTLE_DATA s, byte[] destroyed, List<Mitama> got, List<byte> gotNew, DateTime now)
 		{
@@ -272,11 +273,8 @@ namespace StandInServer
 					int param = slot == 0 ? s.m_drop_param1[b] : s.m_drop_param2[b];
 					if (t == haku) total += (uint)param;
 					else if (t == mitama && Master.MitamaExists(param)) {
-						if (p.Mitama.Count < p.MitamaLimit) {
-							gotNew.Add((byte)(p.Collection.Contains((ushort)param) ? 0 : 1));
-							got.Add(Give(p, param, now));
-						}
-						else GivePresent(p, (int)PresentType.PT_MITAMA, param, 1, ReasonType.RT_JOB_CLEAR, s.m_job_id, now);
+						gotNew.Add((byte)(p.Collection.Contains((ushort)param) ? 0 : 1));
+						got.Add(Give(p, param, now));
 					}
 				}
 			}
