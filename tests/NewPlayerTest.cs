@@ -1,0 +1,135 @@
+using System;
+using System.Linq;
+using StandInServer;
+using Xunit;
+
+public class NewPlayerTest
+{
+	// A new device: terms accepted, the prologue, the name, the birthday and the second starter (Yukimura) make the
+	// account (CREATE_PLAYER: the server holds what was entered, the starter leads the first deck); the opening events
+	// and the intro battle lead to the area, which shows the name and the starter; the intro's end moved the tutorial
+	// on (TUTORIAL: counter 1) and the area's first tutorial event follows.
+	[Fact]
+	public void NewPlayerMakesTheAccountAndPlaysTheIntro()
+	{
+		using (GameRun run = new GameRun())
+		{
+			ToNameInput(run);
+			run.Do("type Input Hero");
+			LoginTest.Tap(run, "PushDecisionButton");
+			run.WaitFor("label Label \"Hero - is this right?\"");
+			LoginTest.Tap(run, "YesButton");
+			run.WaitFor("label Label \"Date of birth\"");
+			run.Do("type 1980 2000");
+			run.Do("type Input 29");
+			run.Do("type 1 2");
+			LoginTest.Tap(run, "PushDecisionButton");
+			run.WaitFor("label Label \"Your birthday is 2000/2/29. Is this right?\"");
+			LoginTest.Tap(run, "YesButton");
+			LoginTest.Tap(run, "PushSkipButton");
+			LoginTest.Tap(run, "ClickedOKBtn");
+			LoginTest.Tap(run, "ClickedArrowR");
+			run.WaitFor("label Label \"Yukimura\"");
+			LoginTest.Tap(run, "PushDecision");
+			run.WaitFor("label Label \"Travel with Yukimura?\"");
+			LoginTest.Tap(run, "YesButton");
+			LoginTest.Tap(run, "PushSkipButton");
+
+			Player p = run.Server.State.Players.Values.Single(x => x.Name == "Hero");
+			Assert.Equal(new DateTime(2000, 2, 29), p.BirthDate);
+			Assert.Equal(164, p.Leader.Id);
+			Assert.Equal(0, p.TutorialCounter);
+
+			string screen = IntroBattle(run);
+			Assert.Equal(1, p.TutorialCounter);
+			Assert.Contains("label Label \"Hero\"", screen);
+			Assert.Contains("sprite Sprite mtm_s_00164_", screen);
+			Assert.Contains("button QuestButton\n", screen);
+			Assert.Contains("button MitamaButton (disabled)", screen);
+			Assert.Contains("button GachaButton (disabled)", screen);
+			run.Do("wait 60");
+			LoginTest.Tap(run, "CollisionBox");
+			run.WaitFor("label EvMsgLabel \"A new region has opened.\"");
+		}
+	}
+
+	// The name and the birthday are checked before anything is sent: an empty name (INPUT_USER_NAME_EMPTY), a name with
+	// an NG word (INPUT_USER_NAME_NG_WORD), a birthday in the future and 31 February (SHP_AGE_INPUT_NG); no account is made.
+	[Fact]
+	public void NameAndBirthdayMistakesAreCaught()
+	{
+		using (GameRun run = new GameRun())
+		{
+			int players = run.Server.State.Players.Count;
+			ToNameInput(run);
+			LoginTest.Tap(run, "PushDecisionButton");
+			run.WaitFor("label Label \"Please enter a name.\"");
+			LoginTest.Tap(run, "ClickedOKBtn");
+			run.Do("type Input xxNGWORDyy");
+			LoginTest.Tap(run, "PushDecisionButton");
+			run.WaitFor("label Label \"That name cannot be used.\"");
+			LoginTest.Tap(run, "ClickedOKBtn");
+			run.Do("type Input BADNAME");
+			LoginTest.Tap(run, "PushDecisionButton");
+			run.WaitFor("label Label \"That name cannot be used.\"");
+			LoginTest.Tap(run, "ClickedOKBtn");
+			run.Do("type Input Hero");
+			LoginTest.Tap(run, "PushDecisionButton");
+			LoginTest.Tap(run, "YesButton");
+
+			run.WaitFor("label Label \"Date of birth\"");
+			run.Do("type 1980 " + (DateTime.Today.Year + 1));
+			LoginTest.Tap(run, "PushDecisionButton");
+			run.WaitFor("label Label \"That date of birth is not valid.\"");
+			LoginTest.Tap(run, "ClickedOKBtn");
+			run.Do("type " + (DateTime.Today.Year + 1) + " 2001");
+			run.Do("type Input 31");
+			run.Do("type 1 2");
+			LoginTest.Tap(run, "PushDecisionButton");
+			run.WaitFor("label Label \"That date of birth is not valid.\"");
+			LoginTest.Tap(run, "ClickedOKBtn");
+			run.Do("type 31 28");
+			LoginTest.Tap(run, "PushDecisionButton");
+			run.WaitFor("label Label \"Your birthday is 2001/2/28. Is this right?\"");
+			Assert.Equal(players, run.Server.State.Players.Count);
+		}
+	}
+
+	// Title, caution, terms (Yes), the prologue's pages (a press of the screen turns them), the first event: the name input.
+	static void ToNameInput(GameRun run)
+	{
+		run.Start();
+		run.WaitFor("touch CollisionBox");
+		run.Do("wait 100");
+		LoginTest.Tap(run, "CollisionBox");
+		LoginTest.Tap(run, "ClickedOKBtn");
+		LoginTest.Tap(run, "PushBack");
+		LoginTest.Tap(run, "YesButton");
+		run.WaitFor("sprite Sprite tut_bg_intro");
+		for (int i = 0; i < 30 && !run.Do("show").Contains("button PushSkipButton\n"); i++)
+		{
+			run.Do("tap");
+			run.Do("wait 20");
+		}
+		LoginTest.Tap(run, "PushSkipButton");
+		run.WaitFor("label Label \"Enter your name\"");
+	}
+
+	// The intro battle, its events skipped and its questions answered right, until the area shows; returns the area.
+	static string IntroBattle(GameRun run)
+	{
+		for (int i = 0; i < 300; i++)
+		{
+			string screen = run.Do("show");
+			if (screen.Contains("button QuestButton\n")) return screen;
+			if (screen.Contains("button PushSkipButton\n")) run.Do("tap PushSkipButton");
+			else if (screen.Contains("button PushKind1\n") && !screen.Contains("button PushAns"))
+			{
+				run.Do("tap PushKind1");
+				QuestTest.Answer(run, true);
+			}
+			run.Do("wait 10");
+		}
+		return run.WaitFor("button QuestButton\n");
+	}
+}
