@@ -113,8 +113,8 @@ public class BattleTest
 		}
 	}
 
-	// Quit in the middle of the battle: the next start's title sees the battle in progress (m_battle_f), RESTART_BATTLE,
-	// and the battle goes on from the suspend file: the same party HP, the same enemies. A suspend file of another version
+	// Quit in the middle of the battle (the first enemy felled, the party hit): the next start's title sees the battle in
+	// progress (m_battle_f), RESTART_BATTLE, and the battle goes on from the suspend file: the same party HP, the same enemy. A suspend file of another version
 	// is refused: the battle starts over from RESTART_BATTLE's data, at full HP with every enemy.
 	[Fact]
 	public void ABattleResumesAfterARestart()
@@ -123,15 +123,18 @@ public class BattleTest
 		{
 			Player me = run.StartAsPlayer();
 			Sortie(run, "Tenko");
-			Turn(run);
-			QuestTest.Tap(run, "PushKind1");
-			QuestTest.Answer(run, false);
-			Turn(run);
-			QuestTest.Tap(run, "PushKind1");
-			QuestTest.Answer(run, true);
-			string before = Turn(run);
+			int full = PartyHp(Turn(run));
+			foreach (bool right in new[] { false, true, true })
+			{
+				QuestTest.Tap(run, "PushKind1");
+				QuestTest.Answer(run, right);
+				Turn(run);
+			}
+			run.Do("wait 60");
+			string before = run.Do("show");
 			int hp = PartyHp(before);
-			Assert.True(hp < 932);
+			Assert.True(hp < full);
+			Assert.Equal(new[] { "enm_0002" }, Enemies(before));
 
 			Restart(run);
 			string after = Turn(run);
@@ -148,8 +151,8 @@ public class BattleTest
 
 			Restart(run);
 			string fresh = Turn(run);
-			Assert.Equal(932, PartyHp(fresh));
-			Assert.Equal(2, Enemies(fresh).Count);
+			Assert.Equal(full, PartyHp(fresh));
+			Assert.Equal(new[] { "enm_0001", "enm_0002" }, Enemies(fresh));
 			Assert.NotNull(me.Battle);
 		}
 	}
