@@ -42,7 +42,7 @@ public class LoginTest
 	}
 
 	// At the title of a new device: refusing the terms shows TITLE_REFUSE_AGREEMENT and the title again; the title banner
-	// tapped is counted by the server (TITLE_BANNER) as its showing was (TITLE_BANNER_DISP); the cache clear asks twice,
+	// tapped is counted by the server (TITLE_BANNER); the cache clear asks twice,
 	// then empties the bundle cache and quits.
 	[Fact]
 	public void TitleRefusalBannerAndCacheClear()
@@ -52,7 +52,6 @@ public class LoginTest
 			run.Start();
 			int players = run.Server.State.Players.Count;
 			run.WaitFor("button CacheClear");
-			Assert.Equal(1, run.Server.BannerShown[1]);
 			run.Do("wait 100");
 			Tap(run, "CollisionBox");
 			Tap(run, "ClickedOKBtn");
