@@ -50,26 +50,34 @@ public class QuestTest
 		}
 	}
 
-	// A job started with too few play points: the server answers 6 and the game offers the refill; its Yes starts the job
-	// again with the refill, which costs USE_HOUGYOKU_KOUDOURYOKU_MAX Hougyoku and fills the points before the job's cost.
+	// The job list as the server holds it: job 1 cleared (its mark), job 2 open and new. Job 2 started with too few play
+	// points: the server answers 6 and the game offers the refill; its Yes starts the job again with the refill, which
+	// costs USE_HOUGYOKU_KOUDOURYOKU_MAX Hougyoku and fills the points before the job's cost.
 	[Fact]
-	public void TooFewPlayPointsOfferTheRefill()
+	public void JobMarksAsTheServerHoldsThemAndTooFewPlayPointsOfferTheRefill()
 	{
 		using (GameRun run = new GameRun())
 		{
 			Player me = run.StartAsPlayer();
+			me.JobsOf(Normal)[1] = new Progress { Status = (byte)StatusType.STT_CLEARED, EventStatus = 2, Counter = 1 };
+			me.JobsOf(Normal)[2] = new Progress { Status = (byte)StatusType.STT_NEW };
 			me.PlaypointFull = DateTime.Now.AddSeconds(9 * 300 - 10);
 			Assert.Equal(1, run.Server.Playpoint(me, DateTime.Now));
 			OpenJobs(run);
-			Tap(run, "1");
+			run.WaitFor("\n  sprite Sprite com_icon_clear\n");
+			string jobs = run.WaitFor("\n  sprite CheckNewMrk com_icon_new");
+			Assert.Matches("label Label \"Crossroad Watch\"\n(  .*\n)*  sprite CheckNewMrk com_icon_new", jobs);
+			Assert.Matches("label Label \"Stray Spirits\"\n(  .*\n)*  sprite Sprite com_icon_clear", jobs);
+
+			Tap(run, "2");
 			run.WaitFor("label Label \"Use 5 Hougyoku to refill play points?\"");
 			Assert.Null(me.Battle);
 			Assert.Equal(10u, me.Hougyoku);
 			Tap(run, "YesButton");
 			run.WaitFor("label Label \"Sakuya\"");
-			run.WaitFor("label Label \"7/10\"");
+			run.WaitFor("label Label \"6/10\"");
 			Assert.Equal(5u, me.Hougyoku);
-			Assert.Equal(7, run.Server.Playpoint(me, DateTime.Now));
+			Assert.Equal(6, run.Server.Playpoint(me, DateTime.Now));
 		}
 	}
 
