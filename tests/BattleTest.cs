@@ -13,7 +13,7 @@ public class BattleTest
 
 	// Job 1 with Raiden as helper, to the result. A wrong answer deals nothing; a right one deals the damage shown, which
 	// fells the first enemy as it passes that enemy's 144 stamina (ONI 1 at the job's level), and the second enemy's turn
-	// hits the party for its 38 attack times BTL_RANDOM (0.90 to 1.09). Right answers clear both battles: END_BATTLE, the
+	// hits the party for its 38 attack times BTL_RANDOM (0.90 to 1.09). Right answers clear the job's battles: END_BATTLE, the
 	// result shows the job's exp and haku, the server holds them with the haku dropped, the helper is offered a friend
 	// request, and the job list shows the job cleared.
 	[Fact]
