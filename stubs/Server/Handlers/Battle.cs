@@ -42,7 +42,7 @@ namespace StandInServer
 				battles = (int)j[q.m_job_id, 13];
 				enemies = Enumerable.Range(0, BattleSlots).Select(b => Enumerable.Range(0, 5).Select(e => (int)j[q.m_job_id, 24 + b + 10 * e]).Where(x => x != 0).ToList()).ToArray();
 			}
-			Drops(r, Math.Min(battles, BattleSlots), enemies);
+			Drops(r, Math.Min(battles, BattleSlots), enemies, type == Normal && p.TutorialCounter < 3);
 
 			List<Mitama> members = uids.Select(u => p.FindMitama(u) ?? new Mitama { Level = 0 }).ToList();
 			r.m_member_mitama_id = members.Select(m => m.Id).ToArray();
@@ -77,9 +77,11 @@ namespace StandInServer
 
 		/// <summary>
 		/// The drops of each battle: slot 1 (a defeated enemy's drop) is a mitama one time in five, haku three times in ten,
-		/// else nothing; slot 2 (boss parts) holds haku on the last battle. Targets are enemy indexes of that battle.
+		/// else nothing; slot 2 (boss parts) holds haku on the last battle. Targets are enemy indexes of that battle. In the
+		/// tutorial's jobs (before its gacha step) slot 1 is always a mitama: its strengthening step wants the player's fifth
+		/// mitama (uid 5) as the material (MitamaStrength).
 		/// </summary>
-		void Drops(object r, int battles, List<int>[] enemies)
+		void Drops(object r, int battles, List<int>[] enemies, bool tutorial)
 		{
 			int none = (int)DropType.ITEM, haku = (int)DropType.DRT_HAKU, mitama = (int)DropType.DRT_MITAMA;
 			int[] pool = Master.MitamaTable.Ids.Where(id => Master.MitamaActive(id) && Master.Rarity(id) <= 1).ToArray();
@@ -90,7 +92,7 @@ namespace StandInServer
 				if (b >= battles || enemies[b].Count == 0) continue;
 				int roll = Roll(1, 100);
 				target1[b] = (byte)random.Next(enemies[b].Count);
-				if (roll <= 20 && pool.Length > 0) {
+				if ((tutorial || roll <= 20) && pool.Length > 0) {
 					type1[b] = (byte)mitama;
 					param1[b] = (ushort)pool[random.Next(pool.Length)];
 				} else if (roll <= 50) {
