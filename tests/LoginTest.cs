@@ -94,7 +94,7 @@ public class LoginTest
 	// Waits for the object, lets a dialog finish opening (input is off meanwhile), then taps it.
 	internal static void Tap(GameRun run, string name)
 	{
-		run.WaitFor(" " + name + "\n");
+		run.WaitFor(" " + name.Split('#')[0] + "\n");
 		run.Do("wait 30");
 		run.Do("tap " + name);
 	}

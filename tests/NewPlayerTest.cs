@@ -95,6 +95,79 @@ public class NewPlayerTest
 		}
 	}
 
+	// The tutorial after its battles (the server's counter at 3; the box holds what its battles dropped): the area's gacha
+	// event, then the command bar masked but for the gacha, the mitama button still closed; the guided free draw (counter
+	// 4); the mitama button opened and guided: decks, then strengthening the starter with the fifth mitama (COLLABO:
+	// counter 5); the last event ends the tutorial (TUTORIAL: counter 6) and every command opens.
+	[Fact]
+	public void TutorialStepsOpenTheCommandsToTheEnd()
+	{
+		using (GameRun run = new GameRun())
+		{
+			Player p = run.StartAsPlayer();
+			p.TutorialCounter = 3;
+			for (int i = 0; i < 3; i++)
+			{
+				Mitama m = run.Server.Master.NewMitama(2, DateTime.Now);
+				m.Uid = p.NextMitamaUid++;
+				p.Mitama.Add(m);
+			}
+			run.Start();
+			run.WaitFor("touch CollisionBox");
+			run.Do("wait 100");
+			LoginTest.Tap(run, "CollisionBox");
+			LoginTest.Tap(run, "PushBack");
+			string screen = run.WaitFor("label EvMsgLabel \"This is where you meet new mitama.\"");
+			Assert.Contains("button MitamaButton (disabled)", screen);
+			LoginTest.Tap(run, "PushSkipButton");
+			screen = run.WaitFor("sprite TutorialArrow");
+			Assert.Equal(4, screen.Split('\n').Count(l => l == "touch Collision"));
+			LoginTest.Tap(run, "GachaButton");
+			LoginTest.Tap(run, "PushSkipButton");
+			LoginTest.Tap(run, "1");
+			LoginTest.Tap(run, "0");
+			LoginTest.Tap(run, "YesButton");
+			run.WaitFor("gty_btm_touch");
+			LoginTest.Tap(run, "ActiveSprite");
+			run.Do("wait 10");
+			run.Do("tap");
+			for (int i = 0; i < 100 && !run.Do("show").Contains("button ClickedResultFinish"); i++)
+			{
+				run.Do("tap Close");
+				run.Do("wait 10");
+			}
+			LoginTest.Tap(run, "ClickedResultFinish");
+			Assert.Equal(4, p.TutorialCounter);
+			Assert.Equal(5, p.Mitama.Count);
+
+			run.WaitFor("label EvMsgLabel \"A new mitama joined you!\"");
+			LoginTest.Tap(run, "PushSkipButton");
+			run.WaitFor("button MitamaButton\n");
+			LoginTest.Tap(run, "MitamaButton");
+			LoginTest.Tap(run, "PushSkipButton");
+			LoginTest.Tap(run, "MitamaCmd_0");
+			LoginTest.Tap(run, "PushSkipButton");
+			LoginTest.Tap(run, "PushBackButton");
+			LoginTest.Tap(run, "MitamaCmd_1");
+			LoginTest.Tap(run, "PushSkipButton");
+			LoginTest.Tap(run, "Button#1");
+			LoginTest.Tap(run, "PushSkipButton");
+			LoginTest.Tap(run, "Button#5");
+			LoginTest.Tap(run, "PushSkipButton");
+			LoginTest.Tap(run, "DesitionMaterials");
+			for (int i = 0; i < 40 && !run.Do("show").Contains("label Label \"Training is now open!\""); i++)
+			{
+				run.Do("tap");
+				run.Do("wait 30");
+			}
+			Assert.Equal(6, p.TutorialCounter);
+			Assert.Equal(4, p.Mitama.Count);
+			LoginTest.Tap(run, "ClickedOKBtn");
+			screen = run.WaitFor("button MenuButton\n");
+			Assert.DoesNotContain("(disabled)", screen);
+		}
+	}
+
 	// Title, caution, terms (Yes), the prologue's pages (a press of the screen turns them), the first event: the name input.
 	static void ToNameInput(GameRun run)
 	{
