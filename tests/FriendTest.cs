@@ -121,7 +121,7 @@ public class FriendTest
 		{
 			Player me = run.StartAsPlayer();
 			me.FriendLimit = 30;
-			Relogin(run);
+			run.LogIn();
 			OpenFriends(run);
 			run.WaitFor("label Label \"Friend slots\"");
 			Tap(run, "3");
@@ -150,17 +150,6 @@ public class FriendTest
 		run.WaitFor("label Label \"Friends\"");
 		Tap(run, "1");
 		run.WaitFor("label Label \"Find friends\"");
-	}
-
-	// The game started again on the device, through the title to the area screen (the player's values read anew).
-	internal static void Relogin(GameRun run)
-	{
-		run.Start();
-		run.WaitFor("touch CollisionBox");
-		run.Do("wait 100");
-		Tap(run, "CollisionBox");
-		run.WaitFor("button PushBack");
-		Tap(run, "PushBack");
 	}
 
 	// A seed player's own request, through the server's handler, as that player's device sends it.

@@ -16,7 +16,7 @@ public class GachaTest
 	{
 		using (GameRun run = new GameRun())
 		{
-			Player p = StartAsPlayer(run, q => q.Friendship = 450);
+			Player p = run.StartAsPlayer(setUp: q => q.Friendship = 450);
 			OpenGacha(run);
 			Tap(run, "0");
 			run.WaitFor("Draw 2 times");
@@ -39,7 +39,7 @@ public class GachaTest
 	{
 		using (GameRun run = new GameRun())
 		{
-			Player p = StartAsPlayer(run, q => q.HougyokuFree = 50);
+			Player p = run.StartAsPlayer(setUp: q => q.HougyokuFree = 50);
 			OpenGacha(run);
 			Tap(run, "1");
 			run.WaitFor("button ClickedOfferRatio");
@@ -73,7 +73,7 @@ public class GachaTest
 	{
 		using (GameRun run = new GameRun())
 		{
-			Player p = StartAsPlayer(run, q => { q.HougyokuFree = 45; q.Tickets[1] = 1; });
+			Player p = run.StartAsPlayer(setUp: q => { q.HougyokuFree = 45; q.Tickets[1] = 1; });
 			OpenGacha(run);
 			Tap(run, "2");
 			run.WaitFor("Tickets 1 / Sub-tickets 0");
@@ -96,7 +96,7 @@ public class GachaTest
 	{
 		using (GameRun run = new GameRun())
 		{
-			Player p = StartAsPlayer(run, q => { q.HougyokuFree = 0; q.Tickets[2] = 3; });
+			Player p = run.StartAsPlayer(setUp: q => { q.HougyokuFree = 0; q.Tickets[2] = 3; });
 			OpenGacha(run);
 			Tap(run, "0");
 			run.WaitFor("Not enough bond points to draw.");
@@ -127,7 +127,7 @@ public class GachaTest
 	{
 		using (GameRun run = new GameRun())
 		{
-			Player p = StartAsPlayer(run, q => { q.MitamaLimit = 1; q.Friendship = 200; });
+			Player p = run.StartAsPlayer(setUp: q => { q.MitamaLimit = 1; q.Friendship = 200; });
 			OpenGacha(run);
 			Tap(run, "0");
 			run.WaitFor("Draw once");
@@ -136,21 +136,6 @@ public class GachaTest
 			Assert.Equal(1, p.Mitama.Count);
 			Assert.Equal(200u, p.Friendship);
 		}
-	}
-
-	// A returning player with the server's state set before the game logs in (the game reads Hougyoku, the box and its
-	// limit at login): the fixture's player, changed, then the device started again and tapped through title and news.
-	internal static Player StartAsPlayer(GameRun run, Action<Player> setUp)
-	{
-		Player p = run.StartAsPlayer();
-		setUp(p);
-		run.Start();
-		run.WaitFor("touch CollisionBox");
-		run.Do("wait 100");
-		run.Do("tap CollisionBox");
-		run.WaitFor("button PushBack");
-		run.Do("tap PushBack");
-		return p;
 	}
 
 	static void OpenGacha(GameRun run)

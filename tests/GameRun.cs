@@ -49,8 +49,9 @@ public sealed class GameRun : IDisposable
 
 	// A returning player past the tutorial: the device's first start reaches the title (LOGIN finds no account),
 	// the server creates the account for it as CREATE_PLAYER does, with the tutorial done, and the game starts
-	// again, logs in and is tapped on, past the news, to the area screen (today's login bonus already given). Returns the server's player.
-	public Player StartAsPlayer(string name = "Tester", byte starter = 0)
+	// again, logs in and is tapped on, past the news, to the area screen (today's login bonus already given). setUp changes
+	// the server's player before that login (the game reads the player's belongings at login). Returns the server's player.
+	public Player StartAsPlayer(string name = "Tester", byte starter = 0, Action<Player> setUp = null)
 	{
 		Start();
 		WaitFor("touch CollisionBox");
@@ -62,13 +63,20 @@ public sealed class GameRun : IDisposable
 		Player player = Server.State.PlayerByUuid(uuid);
 		player.TutorialCounter = TutorialDone;
 		player.LastBonusDay = DateTime.Now.Date;
+		if (setUp != null) setUp(player);
+		LogIn();
+		return player;
+	}
+
+	// The game started again on the device, through the title and the news to the area screen.
+	public void LogIn()
+	{
 		Start();
 		WaitFor("touch CollisionBox");
 		Do("wait 100");
 		Do("tap CollisionBox");
 		WaitFor("button PushBack");
 		Do("tap PushBack");
-		return player;
 	}
 
 	// TutorialManager: the tutorial runs while the counter is below 6.

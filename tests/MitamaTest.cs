@@ -38,7 +38,7 @@ public class MitamaTest
 			string[] byStamina = p.Mitama.OrderBy(m => m.Stamina).Select(m => Still(m.Id)).ToArray();
 			Assert.Equal(byStamina, ListStills(list));
 
-			Relogin(run);
+			run.LogIn();
 			OpenMenu(run);
 			Tap(run, "MitamaCmd_0", 100);
 			list = Tap(run, "PushSelectChangeFormationButton", 100);
@@ -94,7 +94,7 @@ public class MitamaTest
 			p.Decks[0][1] = a.Uid;
 			p.Decks[0][2] = b.Uid;
 			ushort[] before = p.Decks[0].ToArray();
-			Relogin(run);
+			run.LogIn();
 			run.WaitFor("label Label \"Your deck is over the cost limit.\"");
 			Tap(run, "ClickedOKBtn", 100);
 			run.WaitFor("button PushSelectChangeFormationButton");
@@ -318,21 +318,9 @@ public class MitamaTest
 	// A returning player given what the case needs on the server, logged in again, on the mitama menu.
 	static Player Enter(GameRun run, Action<Player> setup)
 	{
-		Player p = run.StartAsPlayer();
-		setup(p);
-		Relogin(run);
+		Player p = run.StartAsPlayer(setUp: setup);
 		OpenMenu(run);
 		return p;
-	}
-
-	static void Relogin(GameRun run)
-	{
-		run.Start();
-		run.WaitFor("touch CollisionBox");
-		run.Do("wait 100");
-		run.Do("tap CollisionBox");
-		run.WaitFor("button PushBack");
-		run.Do("tap PushBack");
 	}
 
 	static void OpenMenu(GameRun run)

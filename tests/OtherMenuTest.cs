@@ -17,7 +17,7 @@ public class OtherMenuTest
 			Tap(run, "Push_Disable_1");
 			Assert.Contains("sprite Push_Disable_1 com_btn_ys_00", run.Do("show"));
 
-			TransferTest.Relogin(run);
+			run.LogIn();
 			OpenRow(run, "3");
 			string screen = run.WaitFor("button Push_Disable_1");
 			Assert.Contains("sprite Push_Enable_1 com_btn_ys_01", screen);
@@ -159,7 +159,7 @@ public class OtherMenuTest
 		{
 			Player me = run.StartAsPlayer();
 			me.ClearedJobId = 3;
-			TransferTest.Relogin(run);
+			run.LogIn();
 			OpenRow(run, "0");
 			Page(run, "html/0_information/index.php?g_type=0");
 			Tap(run, "9");

@@ -80,7 +80,7 @@ public class PresentTest
 		{
 			Player me = run.StartAsPlayer();
 			me.MitamaLimit = 1;
-			FriendTest.Relogin(run);
+			run.LogIn();
 			Give(me, PresentType.PT_MITAMA, 88, 1, ReasonType.RT_LOT);
 			Give(me, PresentType.PT_HAKU, 0, 100, ReasonType.RT_LOGIN_BONUS);
 			OpenPresents(run);

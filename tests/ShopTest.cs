@@ -15,7 +15,7 @@ public class ShopTest
 	{
 		using (GameRun run = new GameRun())
 		{
-			Player p = GachaTest.StartAsPlayer(run, q => { q.HougyokuFree = 20; q.PlaypointFull = DateTime.Now.AddHours(1); q.FriendLimit = 30; });
+			Player p = run.StartAsPlayer(setUp: q => { q.HougyokuFree = 20; q.PlaypointFull = DateTime.Now.AddHours(1); q.FriendLimit = 30; });
 			string shop = OpenShop(run);
 			Assert.Contains("Friend slots", shop);
 			Assert.DoesNotContain("Free Hougyoku", shop);
@@ -95,7 +95,7 @@ public class ShopTest
 	{
 		using (GameRun run = new GameRun())
 		{
-			Player p = GachaTest.StartAsPlayer(run, q => { q.HougyokuFree = 0; q.PlaypointFull = DateTime.Now.AddHours(1); q.FriendLimit = 30; });
+			Player p = run.StartAsPlayer(setUp: q => { q.HougyokuFree = 0; q.PlaypointFull = DateTime.Now.AddHours(1); q.FriendLimit = 30; });
 			OpenShop(run);
 			GachaTest.Tap(run, "1");
 			run.WaitFor("button ClickedYesBtn");

@@ -94,7 +94,7 @@ public class TransferTest
 			Player me = run.StartAsPlayer();
 			me.SecretCode = "fox@example.com";
 			me.Password = "abc123";
-			Relogin(run);
+			run.LogIn();
 			OpenAccount(run);
 			run.WaitFor("label Label \"fox@example.com\"");
 			Assert.Contains("&d_userid=" + me.Id + "&d_username=Tester", run.Do("tap 3"));
@@ -161,16 +161,5 @@ public class TransferTest
 	{
 		run.Do("wait 10");
 		Assert.Equal("", run.Do("tap " + name).Trim());
-	}
-
-	// The game started again on the device, through the title and the news to the area screen.
-	internal static void Relogin(GameRun run)
-	{
-		run.Start();
-		run.WaitFor("touch CollisionBox");
-		run.Do("wait 100");
-		Tap(run, "CollisionBox");
-		run.WaitFor("button PushBack");
-		Tap(run, "PushBack");
 	}
 }
