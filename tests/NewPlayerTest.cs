@@ -40,7 +40,7 @@ public class NewPlayerTest
 			Assert.Equal(164, p.Leader.Id);
 			Assert.Equal(0, p.TutorialCounter);
 
-			string screen = IntroBattle(run);
+			string screen = Battles(run, "button QuestButton\n");
 			Assert.Equal(1, p.TutorialCounter);
 			Assert.Contains("label Label \"Hero\"", screen);
 			Assert.Contains("sprite Sprite mtm_s_00164_", screen);
@@ -95,29 +95,37 @@ public class NewPlayerTest
 		}
 	}
 
-	// The tutorial after its battles (the server's counter at 3; the box holds what its battles dropped): the area's gacha
-	// event, then the command bar masked but for the gacha, the mitama button still closed; the guided free draw (counter
-	// 4); the mitama button opened and guided: decks, then strengthening the starter with the fifth mitama (COLLABO:
-	// counter 5); the last event ends the tutorial (TUTORIAL: counter 6) and every command opens.
+	// The tutorial from job 2 (the server's counter at 2, job 1 cleared): its fever step, then its boss, whose weak part
+	// the tutorial aims at; the part broken for good, the boss panics, its event ends the battle and END_BATTLE moves the
+	// counter to 3 (each battle dropped a mitama). The area's gacha event follows at once, then the command bar masked but
+	// for the gacha, the mitama button still closed; the guided free draw (counter 4); the mitama button opened and guided:
+	// decks, then strengthening the starter with the fifth mitama (COLLABO: counter 5); the last event ends the tutorial
+	// (TUTORIAL: counter 6) and every command opens.
 	[Fact]
 	public void TutorialStepsOpenTheCommandsToTheEnd()
 	{
 		using (GameRun run = new GameRun())
 		{
-			Player p = run.StartAsPlayer();
-			p.TutorialCounter = 3;
-			for (int i = 0; i < 3; i++)
+			Player p = run.StartAsPlayer(setUp: q =>
 			{
-				Mitama m = run.Server.Master.NewMitama(2, DateTime.Now);
-				m.Uid = p.NextMitamaUid++;
-				p.Mitama.Add(m);
-			}
-			run.Start();
-			run.WaitFor("touch CollisionBox");
-			run.Do("wait 100");
-			LoginTest.Tap(run, "CollisionBox");
-			LoginTest.Tap(run, "PushBack");
+				q.TutorialCounter = 2;
+				q.JobsOf((int)JobType.JT_NORMAL)[1] = new Progress { Status = (byte)StatusType.STT_CLEARED, EventStatus = 2, Counter = 1 };
+				q.JobsOf((int)JobType.JT_NORMAL)[2] = new Progress { Status = (byte)StatusType.STT_NEW };
+			});
+			run.WaitFor("button 1\n");
+			QuestTest.Tap(run, "1");
+			run.WaitFor("label Label \"Village Gate\"");
+			QuestTest.Tap(run, "1");
+			run.WaitFor("label Label \"Crossroad Watch\"");
+			QuestTest.Tap(run, "2");
+			run.WaitFor("label Label \"Tenko\"");
+			QuestTest.Tap(run, "Tenko");
+			QuestTest.Tap(run, "ClickedSallyButton");
+			run.WaitFor("sprite Sprite btl_stl");
+			Battles(run, "sprite territoryBG");
 			string screen = run.WaitFor("label EvMsgLabel \"This is where you meet new mitama.\"");
+			Assert.Equal(3, p.TutorialCounter);
+			Assert.Equal(5, p.Mitama.Count);
 			Assert.Contains("button MitamaButton (disabled)", screen);
 			LoginTest.Tap(run, "PushSkipButton");
 			screen = run.WaitFor("sprite TutorialArrow");
@@ -138,7 +146,7 @@ public class NewPlayerTest
 			}
 			LoginTest.Tap(run, "ClickedResultFinish");
 			Assert.Equal(4, p.TutorialCounter);
-			Assert.Equal(5, p.Mitama.Count);
+			Assert.Equal(6, p.Mitama.Count);
 
 			run.WaitFor("label EvMsgLabel \"A new mitama joined you!\"");
 			LoginTest.Tap(run, "PushSkipButton");
@@ -161,7 +169,7 @@ public class NewPlayerTest
 				run.Do("wait 30");
 			}
 			Assert.Equal(6, p.TutorialCounter);
-			Assert.Equal(4, p.Mitama.Count);
+			Assert.Equal(5, p.Mitama.Count);
 			LoginTest.Tap(run, "ClickedOKBtn");
 			screen = run.WaitFor("button MenuButton\n");
 			Assert.DoesNotContain("(disabled)", screen);
@@ -188,21 +196,28 @@ public class NewPlayerTest
 		run.WaitFor("label Label \"Enter your name\"");
 	}
 
-	// The intro battle, its events skipped and its questions answered right, until the area shows; returns the area.
-	static string IntroBattle(GameRun run)
+	// Tutorial battles to the screen that shows the text: their events skipped, their questions answered right, the
+	// tutorial's arrow and windows followed (the fever gauge, its Yes, its true-or-false questions), then the result's
+	// steps and windows (no friend request).
+	static string Battles(GameRun run, string text)
 	{
-		for (int i = 0; i < 300; i++)
+		for (int i = 0; i < 1000; i++)
 		{
 			string screen = run.Do("show");
-			if (screen.Contains("button QuestButton\n")) return screen;
-			if (screen.Contains("button PushSkipButton\n")) run.Do("tap PushSkipButton");
+			if (screen.Contains(text)) return screen;
+			string next = new[] { "PushSkipButton", "YesButton", "PushAnsCircle", "PushTipsOkButton", "ClickedJobRewardBtn", "PushMitamaInfoBackButton", "ClickedConfirm" }
+				.FirstOrDefault(b => screen.Contains("button " + b + "\n"));
+			if (screen.Contains("Send a friend request to this helper?")) run.Do("tap 1");
+			else if (next != null) run.Do("tap " + next);
+			else if (screen.Contains("sprite TutorialArrow") && screen.Contains("touch fever_face")) run.Do("tap fever_face");
 			else if (screen.Contains("button PushKind1\n") && !screen.Contains("button PushAns"))
 			{
 				run.Do("tap PushKind1");
 				QuestTest.Answer(run, true);
 			}
+			else if (screen.Contains("res_prt_black")) run.Do("tap CollisionBox");
 			run.Do("wait 10");
 		}
-		return run.WaitFor("button QuestButton\n");
+		return run.WaitFor(text);
 	}
 }
