@@ -139,6 +139,34 @@ namespace StandInServer
 			Put(r, "m_time", list.Select(m => Elapsed(m.Got, now)).ToArray());
 		}
 
+		/// <summary>A sortie's deck (the m_member_* arrays of START_BATTLE and START_TRAINING); an empty slot is a level-0 blank.</summary>
+		void PutMembers(object r, Player p, ushort[] uids)
+		{
+			List<Mitama> members = uids.Select(u => p.FindMitama(u) ?? new Mitama { Level = 0 }).ToList();
+			Put(r, "m_member_mitama_id", members.Select(m => m.Id).ToArray());
+			Put(r, "m_member_level", members.Select(m => m.Level).ToArray());
+			Put(r, "m_member_awake_count", members.Select(m => m.AwakeCount).ToArray());
+			Put(r, "m_member_stamina", members.Select(m => m.Stamina).ToArray());
+			Put(r, "m_member_attack", members.Select(m => m.Attack).ToArray());
+			Put(r, "m_member_stamina_plus", members.Select(m => m.StaminaPlus).ToArray());
+			Put(r, "m_member_attack_plus", members.Select(m => m.AttackPlus).ToArray());
+			Put(r, "m_member_cost_minus", members.Select(m => m.CostMinus).ToArray());
+		}
+
+		/// <summary>
+		/// A deck's mitama before or after an END_BATTLE or END_TRAINING (when: "before" or "after"); a slot without a mitama
+		/// holds 0. Only the after arrays have the mitama's id and uid, so the before replies skip those two.
+		/// </summary>
+		void PutMemberStats(object r, IList<Mitama> members, string when)
+		{
+			Put(r, "m_" + when + "_level", members.Select(m => m == null ? 0 : m.Level).ToArray());
+			Put(r, "m_" + when + "_experience", members.Select(m => m == null ? 0 : m.Experience).ToArray());
+			Put(r, "m_" + when + "_stamina", members.Select(m => m == null ? 0 : m.Stamina).ToArray());
+			Put(r, "m_" + when + "_attack", members.Select(m => m == null ? 0 : m.Attack).ToArray());
+			Put(r, "m_" + when + "_mitama_id", members.Select(m => m == null ? 0 : m.Id).ToArray());
+			Put(r, "m_" + when + "_mitama_uid", members.Select(m => m == null ? 0 : m.Uid).ToArray());
+		}
+
 		/// <summary>Other players' rows (S_RECV_PLAYER_DATA_BASE: the player and its leader mitama), with a count field.</summary>
 		void PutPlayers(object r, IList<Player> list, string countField, DateTime now)
 		{

@@ -44,15 +44,7 @@ namespace StandInServer
 			}
 			Drops(r, Math.Min(battles, BattleSlots), enemies, type == Normal && p.TutorialCounter < 3);
 
-			List<Mitama> members = uids.Select(u => p.FindMitama(u) ?? new Mitama { Level = 0 }).ToList();
-			r.m_member_mitama_id = members.Select(m => m.Id).ToArray();
-			r.m_member_level = members.Select(m => m.Level).ToArray();
-			r.m_member_awake_count = members.Select(m => m.AwakeCount).ToArray();
-			r.m_member_stamina = members.Select(m => m.Stamina).ToArray();
-			r.m_member_attack = members.Select(m => m.Attack).ToArray();
-			r.m_member_stamina_plus = members.Select(m => m.StaminaPlus).ToArray();
-			r.m_member_attack_plus = members.Select(m => m.AttackPlus).ToArray();
-			r.m_member_cost_minus = members.Select(m => m.CostMinus).ToArray();
+			PutMembers(r, p, uids);
 			r.m_help_player_name = "";
 			if (helper != null && helper.Leader != null) {
 				Mitama h = helper.Leader;
@@ -161,10 +153,7 @@ namespace StandInServer
 			Progress job = p.JobsOf(type)[jobId];
 			r.m_bonus_status_before = job.BonusStatus;
 			List<Mitama> members = b.MemberUids.Select(u => p.FindMitama(u)).ToList();
-			r.m_before_level = members.Select(m => m == null ? (byte)0 : m.Level).ToArray();
-			r.m_before_experience = members.Select(m => m == null ? 0 : m.Experience).ToArray();
-			r.m_before_stamina = members.Select(m => m == null ? 0 : m.Stamina).ToArray();
-			r.m_before_attack = members.Select(m => m == null ? 0 : m.Attack).ToArray();
+			PutMemberStats(r, members, "before");
 			List<Mitama> got = new List<Mitama>();
 			List<byte> gotNew = new List<byte>();
 			List<Present> rewards = new List<Present>(), bonuses = new List<Present>();
@@ -179,11 +168,7 @@ namespace StandInServer
 				uint drops = PayDrops(p, b.Start, q.m_destroy_parts, got, gotNew, now);
 				p.Haku += r.m_get_haku + drops;
 				GainExperience(p, r.m_get_experience, now);
-				foreach (Mitama m in members.Where(m => m != null)) {
-					m.Experience = Math.Min(m.Experience + r.m_get_experience_mitama, Master.MitamaExpCap(m.Id));
-					m.Level = Master.MitamaLevelFor(m.Id, m.Experience);
-					Master.SetStats(m);
-				}
+				GainMitamaExperience(members, r.m_get_experience_mitama);
 				HelperThanks(p, b, r, now);
 
 				bool firstClear = job.Status != Cleared;
@@ -236,12 +221,7 @@ namespace StandInServer
 
 			PutMitama(r, got, now);
 			r.m_mitama_get_f = gotNew.ToArray();
-			r.m_after_level = members.Select(m => m == null ? (byte)0 : m.Level).ToArray();
-			r.m_after_experience = members.Select(m => m == null ? 0 : m.Experience).ToArray();
-			r.m_after_stamina = members.Select(m => m == null ? 0 : m.Stamina).ToArray();
-			r.m_after_attack = members.Select(m => m == null ? 0 : m.Attack).ToArray();
-			r.m_after_mitama_id = members.Select(m => m == null ? (ushort)0 : m.Id).ToArray();
-			r.m_after_mitama_uid = members.Select(m => m == null ? (ushort)0 : m.Uid).ToArray();
+			PutMemberStats(r, members, "after");
 			r.m_haku_after = p.Haku;
 			r.m_level_after = p.Level;
 			r.m_experience_after = p.Experience;
@@ -292,6 +272,16 @@ namespace StandInServer
 			p.Level = level;
 			ApplyLevelLimits(p);
 			p.PlaypointFull = now;
+		}
+
+		/// <summary>The deck's mitama (empty slots are null) gain the experience, up to their cap, and level up by it.</summary>
+		void GainMitamaExperience(IEnumerable<Mitama> members, uint exp)
+		{
+			foreach (Mitama m in members.Where(m => m != null)) {
+				m.Experience = Math.Min(m.Experience + exp, Master.MitamaExpCap(m.Id));
+				m.Level = Master.MitamaLevelFor(m.Id, m.Experience);
+				Master.SetStats(m);
+			}
 		}
 
 		/// <summary>

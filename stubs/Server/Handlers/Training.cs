@@ -122,15 +122,7 @@ namespace StandInServer
 			Put(r, "m_drop_target1", new byte[TrainingSlots]);
 			Put(r, "m_drop_target2", new byte[TrainingSlots]);
 			ushort[] uids = p.Decks[q.m_deck_id];
-			List<Mitama> members = uids.Select(u => p.FindMitama(u) ?? new Mitama { Level = 0 }).ToList();
-			r.m_member_mitama_id = members.Select(m => m.Id).ToArray();
-			r.m_member_level = members.Select(m => m.Level).ToArray();
-			r.m_member_awake_count = members.Select(m => m.AwakeCount).ToArray();
-			r.m_member_stamina = members.Select(m => m.Stamina).ToArray();
-			r.m_member_attack = members.Select(m => m.Attack).ToArray();
-			r.m_member_stamina_plus = members.Select(m => m.StaminaPlus).ToArray();
-			r.m_member_attack_plus = members.Select(m => m.AttackPlus).ToArray();
-			r.m_member_cost_minus = members.Select(m => m.CostMinus).ToArray();
+			PutMembers(r, p, uids);
 			r.m_playpoint_time = p.PlaypointTime(c.Now);
 			r.m_hougyoku = p.Hougyoku;
 			p.LastUsedDeckId = q.m_deck_id;
@@ -161,10 +153,7 @@ namespace StandInServer
 			r.m_compe_point_daily_before = p.CompePointDaily; r.m_compe_order_daily_before = Order(p, o => o.CompePointDaily);
 			r.m_compe_point_total_before = p.CompePointTotal; r.m_compe_order_total_before = Order(p, o => o.CompePointTotal);
 			List<Mitama> members = t.MemberUids.Select(u => p.FindMitama(u)).ToList();
-			r.m_before_level = members.Select(m => m == null ? (byte)0 : m.Level).ToArray();
-			r.m_before_experience = members.Select(m => m == null ? 0 : m.Experience).ToArray();
-			r.m_before_stamina = members.Select(m => m == null ? 0 : m.Stamina).ToArray();
-			r.m_before_attack = members.Select(m => m == null ? 0 : m.Attack).ToArray();
+			PutMemberStats(r, members, "before");
 
 			bool retired = q.m_order >= (byte)TrainingOrder.TO_RETIRE;
 			r.m_get_haku = retired ? 0 : (uint)jobs[q.m_job_id, 2];
@@ -172,11 +161,7 @@ namespace StandInServer
 			r.m_get_experience_mitama = retired ? 0 : (uint)jobs[q.m_job_id, 4];
 			p.Haku += r.m_get_haku;
 			GainExperience(p, r.m_get_experience, now);
-			foreach (Mitama m in members.Where(m => m != null)) {
-				m.Experience = Math.Min(m.Experience + r.m_get_experience_mitama, Master.MitamaExpCap(m.Id));
-				m.Level = Master.MitamaLevelFor(m.Id, m.Experience);
-				Master.SetStats(m);
-			}
+			GainMitamaExperience(members, r.m_get_experience_mitama);
 			int rank = p.TrainingRank;
 			p.TrainingPoint += (uint)Math.Max(0, Ranks[rank, retired ? 11 : 3 + q.m_order]);
 			if (Ranks.Has(rank + 1) && Ranks[rank + 1, 21] != 0 && p.TrainingPoint >= Ranks[rank + 1, 2]) {
@@ -219,12 +204,7 @@ namespace StandInServer
 
 			PutMitama(r, new List<Mitama>(), now);
 			r.m_mitama_get_f = new byte[0];
-			r.m_after_level = members.Select(m => m == null ? (byte)0 : m.Level).ToArray();
-			r.m_after_experience = members.Select(m => m == null ? 0 : m.Experience).ToArray();
-			r.m_after_stamina = members.Select(m => m == null ? 0 : m.Stamina).ToArray();
-			r.m_after_attack = members.Select(m => m == null ? 0 : m.Attack).ToArray();
-			r.m_after_mitama_id = members.Select(m => m == null ? (ushort)0 : m.Id).ToArray();
-			r.m_after_mitama_uid = members.Select(m => m == null ? (ushort)0 : m.Uid).ToArray();
+			PutMemberStats(r, members, "after");
 			r.m_haku_after = p.Haku; r.m_level_after = p.Level; r.m_experience_after = p.Experience;
 			r.m_training_rank_after = p.TrainingRank; r.m_training_point_after = p.TrainingPoint;
 			r.m_playpoint_limit_after = p.PlaypointLimit; r.m_cost_limit_after = p.CostLimit; r.m_friend_limit_after = p.FriendLimit;
