@@ -18,16 +18,16 @@ public class GachaTest
 		{
 			Player p = run.StartAsPlayer(setUp: q => q.Friendship = 450);
 			OpenGacha(run);
-			Tap(run, "0");
+			QuestTest.Tap(run, "0");
 			run.WaitFor("Draw 2 times");
-			Tap(run, "1");
+			QuestTest.Tap(run, "1");
 			run.WaitFor("Use 400 bond points to draw?");
 			int before = p.Mitama.Count;
-			Tap(run, "はい");
+			QuestTest.Tap(run, "はい");
 			string result = WatchDraw(run);
 			AssertResult(result, p, before, 2);
 			Assert.Equal(50u, p.Friendship);
-			Tap(run, "ClickedResultFinish");
+			QuestTest.Tap(run, "ClickedResultFinish");
 			run.WaitFor("Bond points: 50");
 		}
 	}
@@ -41,26 +41,26 @@ public class GachaTest
 		{
 			Player p = run.StartAsPlayer(setUp: q => q.HougyokuFree = 50);
 			OpenGacha(run);
-			Tap(run, "1");
+			QuestTest.Tap(run, "1");
 			run.WaitFor("button ClickedOfferRatio");
-			Tap(run, "ClickedOfferRatio");
+			QuestTest.Tap(run, "ClickedOfferRatio");
 			run.WaitFor("3_gatya/now_on_sale/index.php visible");
-			Tap(run, "PushBack");
+			QuestTest.Tap(run, "PushBack");
 			run.WaitFor("webview about:blank hidden");
 
-			Tap(run, "0");
+			QuestTest.Tap(run, "0");
 			run.WaitFor("Use 5 Hougyoku to draw?");
 			int before = p.Mitama.Count;
-			Tap(run, "はい");
+			QuestTest.Tap(run, "はい");
 			AssertResult(WatchDraw(run), p, before, 1);
 			Assert.Equal(45u, p.Hougyoku);
-			Tap(run, "ClickedResultFinish");
+			QuestTest.Tap(run, "ClickedResultFinish");
 
 			run.WaitFor("button ClickedOfferRatio");
-			Tap(run, "1");
+			QuestTest.Tap(run, "1");
 			run.WaitFor("Use 45 Hougyoku to draw?");
 			before = p.Mitama.Count;
-			Tap(run, "はい");
+			QuestTest.Tap(run, "はい");
 			AssertResult(WatchDraw(run), p, before, 10);
 			Assert.Equal(0u, p.Hougyoku);
 		}
@@ -75,16 +75,16 @@ public class GachaTest
 		{
 			Player p = run.StartAsPlayer(setUp: q => { q.HougyokuFree = 45; q.Tickets[1] = 1; });
 			OpenGacha(run);
-			Tap(run, "2");
+			QuestTest.Tap(run, "2");
 			run.WaitFor("Tickets 1 / Sub-tickets 0");
-			Tap(run, "0");
+			QuestTest.Tap(run, "0");
 			run.WaitFor("Uses 1 tickets.");
 			int before = p.Mitama.Count;
-			Tap(run, "はい");
+			QuestTest.Tap(run, "はい");
 			AssertResult(WatchDraw(run), p, before, 10);
 			Assert.Equal(0, p.Tickets[1]);
 			Assert.Equal(45u, p.Hougyoku);
-			Tap(run, "ClickedResultFinish");
+			QuestTest.Tap(run, "ClickedResultFinish");
 			run.WaitFor("Tickets 0 / Sub-tickets 0");
 		}
 	}
@@ -98,23 +98,23 @@ public class GachaTest
 		{
 			Player p = run.StartAsPlayer(setUp: q => { q.HougyokuFree = 0; q.Tickets[2] = 3; });
 			OpenGacha(run);
-			Tap(run, "0");
+			QuestTest.Tap(run, "0");
 			run.WaitFor("Not enough bond points to draw.");
-			Tap(run, "ClickedOKBtn");
+			QuestTest.Tap(run, "ClickedOKBtn");
 
-			Tap(run, "1");
+			QuestTest.Tap(run, "1");
 			run.WaitFor("button ClickedOfferRatio");
-			Tap(run, "0");
+			QuestTest.Tap(run, "0");
 			run.WaitFor("Not enough Hougyoku to draw.");
-			Tap(run, "はい");
+			QuestTest.Tap(run, "はい");
 			run.WaitFor("Purchases are not available right now.");
-			Tap(run, "ClickedOKBtn");
-			Tap(run, "ClickedChargeGachaBackBtn");
+			QuestTest.Tap(run, "ClickedOKBtn");
+			QuestTest.Tap(run, "ClickedChargeGachaBackBtn");
 
 			run.WaitFor("Ticket gacha");
-			Tap(run, "2");
+			QuestTest.Tap(run, "2");
 			run.WaitFor("Tickets 0 / Sub-tickets 3");
-			Tap(run, "0");
+			QuestTest.Tap(run, "0");
 			run.WaitFor("Not enough tickets.");
 			Assert.Equal(1, p.Mitama.Count);
 			Assert.Equal(3, p.Tickets[2]);
@@ -129,9 +129,9 @@ public class GachaTest
 		{
 			Player p = run.StartAsPlayer(setUp: q => { q.MitamaLimit = 1; q.Friendship = 200; });
 			OpenGacha(run);
-			Tap(run, "0");
+			QuestTest.Tap(run, "0");
 			run.WaitFor("Draw once");
-			Tap(run, "0");
+			QuestTest.Tap(run, "0");
 			run.WaitFor("The mitama box is full. Make room before drawing.");
 			Assert.Equal(1, p.Mitama.Count);
 			Assert.Equal(200u, p.Friendship);
@@ -141,24 +141,8 @@ public class GachaTest
 	static void OpenGacha(GameRun run)
 	{
 		run.WaitFor("button GachaButton");
-		Tap(run, "GachaButton");
+		QuestTest.Tap(run, "GachaButton");
 		run.WaitFor("Bond gacha");
-	}
-
-	// A tap, again after a few frames while a menu's animation holds input off.
-	internal static void Tap(GameRun run, string name)
-	{
-		for (int i = 0; i < 100; i++)
-		{
-			string r = run.Do("tap " + name);
-			if (!r.Contains("input is off"))
-			{
-				Assert.DoesNotContain("nothing named", r);
-				return;
-			}
-			run.Do("wait 5");
-		}
-		throw new Exception("input stayed off for tap " + name);
 	}
 
 	// The draw's animation: a touch on Tenko starts it, a touch on the screen skips it; the result then shows each mitama,
@@ -166,7 +150,7 @@ public class GachaTest
 	static string WatchDraw(GameRun run)
 	{
 		run.WaitFor("gty_btm_touch");
-		Tap(run, "ActiveSprite");
+		QuestTest.Tap(run, "ActiveSprite");
 		run.Do("wait 10");
 		run.Do("tap");
 		for (int i = 0; i < 300; i++)

@@ -223,6 +223,6 @@ public class OtherMenuTest
 
 	static void Tap(GameRun run, string name)
 	{
-		TransferTest.Tap(run, name);
+		FriendTest.Tap(run, name);
 	}
 }

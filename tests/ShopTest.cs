@@ -20,29 +20,29 @@ public class ShopTest
 			Assert.Contains("Friend slots", shop);
 			Assert.DoesNotContain("Free Hougyoku", shop);
 
-			GachaTest.Tap(run, "1");
+			QuestTest.Tap(run, "1");
 			run.WaitFor("Use 5 Hougyoku to refill play points?");
-			GachaTest.Tap(run, "ClickedYesBtn");
+			QuestTest.Tap(run, "ClickedYesBtn");
 			run.WaitFor("label Label \"10/10\"");
 			Assert.Equal(15u, p.Hougyoku);
 			Assert.True(p.PlaypointFull <= DateTime.Now);
-			GachaTest.Tap(run, "1");
+			QuestTest.Tap(run, "1");
 			run.WaitFor("Your play points are already full.");
-			GachaTest.Tap(run, "ClickedOKBtn");
+			QuestTest.Tap(run, "ClickedOKBtn");
 
-			GachaTest.Tap(run, "3");
+			QuestTest.Tap(run, "3");
 			run.WaitFor("Use 5 Hougyoku to add 5 friend slots?");
-			GachaTest.Tap(run, "Extend");
+			QuestTest.Tap(run, "Extend");
 			run.WaitFor("label Label \"10\"");
 			Assert.Equal(35, p.FriendLimit);
 			Assert.Equal(10u, p.Hougyoku);
 
-			GachaTest.Tap(run, "2");
+			QuestTest.Tap(run, "2");
 			run.WaitFor("button ClickedPlusBtn");
-			GachaTest.Tap(run, "ClickedPlusBtn");
-			GachaTest.Tap(run, "ClickedDecideBtn");
+			QuestTest.Tap(run, "ClickedPlusBtn");
+			QuestTest.Tap(run, "ClickedDecideBtn");
 			run.WaitFor("Use 1 Hougyoku to hold 5 more mitama?");
-			GachaTest.Tap(run, "はい");
+			QuestTest.Tap(run, "はい");
 			run.WaitFor("Mitama 1 / 55");
 			Assert.Equal(55, p.MitamaLimit);
 			Assert.Equal(9u, p.Hougyoku);
@@ -59,29 +59,29 @@ public class ShopTest
 		{
 			Player p = run.StartAsPlayer();
 			OpenShop(run);
-			GachaTest.Tap(run, "0");
+			QuestTest.Tap(run, "0");
 			run.WaitFor("Purchases are not available right now.");
-			GachaTest.Tap(run, "ClickedOKBtn");
+			QuestTest.Tap(run, "ClickedOKBtn");
 			Assert.Equal(0u, p.HougyokuPaid);
 
 			PaidStore.SetNextPurchasePaid(run, "qb.hougyoku.005", "￥120");
 			PaidStore.SetNextPurchasePaid(run, "qb.hougyoku.030", "￥600");
 			PaidStore.SetNextPurchasePaid(run, "qb.hougyoku.060", "￥1200");
-			GachaTest.Tap(run, "0");
+			QuestTest.Tap(run, "0");
 			run.WaitFor("￥600");
-			GachaTest.Tap(run, "2");
+			QuestTest.Tap(run, "2");
 			run.WaitFor("Bought 30 Hougyoku.");
 			Assert.Equal(30u, p.HougyokuPaid);
 			Assert.Equal(600u, p.MonthCharges);
-			GachaTest.Tap(run, "ClickedOKBtn");
+			QuestTest.Tap(run, "ClickedOKBtn");
 			run.WaitFor("Hougyoku: 40");
-			GachaTest.Tap(run, "ClickedBackBtn");
+			QuestTest.Tap(run, "ClickedBackBtn");
 
 			p.BirthDate = DateTime.Now.AddYears(-10);
 			p.MonthCharges = 4900;
-			GachaTest.Tap(run, "0");
+			QuestTest.Tap(run, "0");
 			run.WaitFor("￥120");
-			GachaTest.Tap(run, "1");
+			QuestTest.Tap(run, "1");
 			run.WaitFor("This purchase is over your monthly limit.");
 			Assert.Equal(30u, p.HougyokuPaid);
 			Assert.Equal(4900u, p.MonthCharges);
@@ -97,20 +97,20 @@ public class ShopTest
 		{
 			Player p = run.StartAsPlayer(setUp: q => { q.HougyokuFree = 0; q.PlaypointFull = DateTime.Now.AddHours(1); q.FriendLimit = 30; });
 			OpenShop(run);
-			GachaTest.Tap(run, "1");
+			QuestTest.Tap(run, "1");
 			run.WaitFor("button ClickedYesBtn");
-			GachaTest.Tap(run, "ClickedYesBtn");
+			QuestTest.Tap(run, "ClickedYesBtn");
 			run.WaitFor("Not enough Hougyoku.");
-			GachaTest.Tap(run, "いいえ");
-			GachaTest.Tap(run, "ClickedNoBtn");
+			QuestTest.Tap(run, "いいえ");
+			QuestTest.Tap(run, "ClickedNoBtn");
 
-			GachaTest.Tap(run, "2");
+			QuestTest.Tap(run, "2");
 			run.WaitFor("Not enough Hougyoku to raise the mitama limit.");
-			GachaTest.Tap(run, "いいえ");
+			QuestTest.Tap(run, "いいえ");
 
-			GachaTest.Tap(run, "3");
+			QuestTest.Tap(run, "3");
 			run.WaitFor("Use 5 Hougyoku to add 5 friend slots?");
-			GachaTest.Tap(run, "Extend");
+			QuestTest.Tap(run, "Extend");
 			run.WaitFor("Not enough Hougyoku to add friend slots.");
 			Assert.True(p.PlaypointFull > DateTime.Now);
 			Assert.Equal(50, p.MitamaLimit);
@@ -121,7 +121,7 @@ public class ShopTest
 	static string OpenShop(GameRun run)
 	{
 		run.WaitFor("button ShopButton");
-		GachaTest.Tap(run, "ShopButton");
+		QuestTest.Tap(run, "ShopButton");
 		return run.WaitFor("Refill play points");
 	}
 }

@@ -15,27 +15,27 @@ public class TransferTest
 			string oldDevice = me.Uuid;
 			OpenRegistration(run);
 			Fill(run, "fox@example.com", "abc123", "abc123");
-			Tap(run, "ShowList");
-			Tap(run, "PushList_1");
+			FriendTest.Tap(run, "ShowList");
+			FriendTest.Tap(run, "PushList_1");
 			run.Do("type Input#4 Kyoto");
-			Tap(run, "PushCode");
+			FriendTest.Tap(run, "PushCode");
 			run.WaitFor("Your account was registered.");
 			Assert.Equal("fox@example.com", me.SecretCode);
 			Assert.Equal("abc123", me.Password);
 			Assert.Equal((byte)1, me.QuestionType);
 			Assert.Equal("Kyoto", me.Answer);
-			Tap(run, "ClickedOtherMenuConfirmBtn");
+			FriendTest.Tap(run, "ClickedOtherMenuConfirmBtn");
 			run.WaitFor("label Label \"fox@example.com\"");
 
 			using (GameRun other = new GameRun(run))
 			{
 				other.Start();
 				other.WaitFor("button ChangeKinds");
-				Tap(other, "ChangeKinds");
+				FriendTest.Tap(other, "ChangeKinds");
 				other.WaitFor("The data on this device will be replaced.");
 				other.Do("type Input#1 fox@example.com");
 				other.Do("type Input#2 abc123");
-				Tap(other, "PushCode");
+				FriendTest.Tap(other, "PushCode");
 				other.WaitFor("The account was moved to this device.");
 				Player moved = other.Server.State.PlayerByUuid(me.Uuid);
 				Assert.Same(me, moved);
@@ -47,9 +47,9 @@ public class TransferTest
 				other.WaitFor("touch CollisionBox");
 				other.Do("wait 100");
 				Assert.DoesNotContain("button ChangeKinds", other.Do("show"));
-				Tap(other, "CollisionBox");
+				FriendTest.Tap(other, "CollisionBox");
 				other.WaitFor("button PushBack");
-				Tap(other, "PushBack");
+				FriendTest.Tap(other, "PushBack");
 				string screen = other.WaitFor("button MenuButton");
 				Assert.Contains("label Label \"Tester\"", screen);
 				Assert.Contains("sprite Sprite mtm_s_00088", screen);
@@ -73,11 +73,11 @@ public class TransferTest
 			Refused(run, "The two passwords do not match.");
 			Fill(run, "fox@example.com", "abc123", "abc123");
 			Refused(run, "Please choose a secret question.");
-			Tap(run, "ShowList");
-			Tap(run, "PushList_0");
+			FriendTest.Tap(run, "ShowList");
+			FriendTest.Tap(run, "PushList_0");
 			Refused(run, "Please enter an answer.");
 			run.Do("type Input#4 Kyoto");
-			Tap(run, "PushCode");
+			FriendTest.Tap(run, "PushCode");
 			run.WaitFor("That ID is already in use.");
 			Assert.Equal("", me.SecretCode);
 		}
@@ -98,28 +98,28 @@ public class TransferTest
 			OpenAccount(run);
 			run.WaitFor("label Label \"fox@example.com\"");
 			Assert.Contains("&d_userid=" + me.Id + "&d_username=Tester", run.Do("tap 3"));
-			Tap(run, "1");
+			FriendTest.Tap(run, "1");
 			run.WaitFor("Change your password.");
 			run.Do("type Input#1 wrong12");
 			run.Do("type Input#2 newpass1");
 			run.Do("type Input#3 newpass1");
-			Tap(run, "PushCode");
+			FriendTest.Tap(run, "PushCode");
 			run.WaitFor("The password is not correct.");
 			Assert.Equal("abc123", me.Password);
-			Tap(run, "ClickedOtherMenuConfirmBtn");
+			FriendTest.Tap(run, "ClickedOtherMenuConfirmBtn");
 			run.Do("type Input#1 abc123");
-			Tap(run, "PushCode");
+			FriendTest.Tap(run, "PushCode");
 			run.WaitFor("Your password was changed.");
 			Assert.Equal("newpass1", me.Password);
-			Tap(run, "ClickedOtherMenuConfirmBtn");
-			Tap(run, "BackBtn");
+			FriendTest.Tap(run, "ClickedOtherMenuConfirmBtn");
+			FriendTest.Tap(run, "BackBtn");
 
-			Tap(run, "2");
+			FriendTest.Tap(run, "2");
 			run.WaitFor("Change your secret question.");
-			Tap(run, "ShowList");
-			Tap(run, "PushList_3");
+			FriendTest.Tap(run, "ShowList");
+			FriendTest.Tap(run, "PushList_3");
 			run.Do("type Input Carpe diem");
-			Tap(run, "PushCode");
+			FriendTest.Tap(run, "PushCode");
 			run.WaitFor("Your secret question was changed.");
 			Assert.Equal((byte)3, me.QuestionType);
 			Assert.Equal("Carpe diem", me.Answer);
@@ -129,16 +129,16 @@ public class TransferTest
 	static void OpenAccount(GameRun run)
 	{
 		run.WaitFor("button MenuButton");
-		Tap(run, "MenuButton");
+		FriendTest.Tap(run, "MenuButton");
 		run.WaitFor("touch 8");
-		Tap(run, "8");
+		FriendTest.Tap(run, "8");
 		run.WaitFor("button 3");
 	}
 
 	static void OpenRegistration(GameRun run)
 	{
 		OpenAccount(run);
-		Tap(run, "0");
+		FriendTest.Tap(run, "0");
 		run.WaitFor("button PushCode");
 	}
 
@@ -152,14 +152,8 @@ public class TransferTest
 	// The check's own message, then its dialog closed.
 	static void Refused(GameRun run, string message)
 	{
-		Tap(run, "PushCode");
+		FriendTest.Tap(run, "PushCode");
 		run.WaitFor(message);
-		Tap(run, "ClickedOtherMenuConfirmBtn");
-	}
-
-	internal static void Tap(GameRun run, string name)
-	{
-		run.Do("wait 10");
-		Assert.Equal("", run.Do("tap " + name).Trim());
+		FriendTest.Tap(run, "ClickedOtherMenuConfirmBtn");
 	}
 }
