@@ -220,7 +220,7 @@ public class MitamaInformation : MonoBehaviour
     {
         cardStillName = MitamaUtil.GetMitamaCardFileName(mitamaID);
         AtlasManager.Instance.RequestResourceLoadAsync(cardStillName, AtlasManager.ResourceType.TEXTURE, ChangeCardStill);
-        UIManager.SetEventNotification(false);
+        UIManager.SetEventNotification(_enable: false);
         ResourceManager.Instance.StartLoad(false, false);
         isFinishStillLoad = false;
     }
@@ -434,7 +434,7 @@ public class MitamaInformation : MonoBehaviour
     {
         EffectManager.Instance.RemoveEffectObject(mitamaFrameEffectHandle);
         finishOutAnimeCallback = func;
-        UIManager.SetEventNotification(false);
+        UIManager.SetEventNotification(_enable: false);
         StartCoroutine(StartOutAnime());
     }
 
@@ -547,7 +547,7 @@ public class MitamaInformation : MonoBehaviour
         highRareStars.Clear();
         isPlyrMitamaMode = false;
         playerMitama = null;
-        UIManager.SetEventNotification(true);
+        UIManager.SetEventNotification(_enable: true);
         if (finishOutAnimeCallback != null)
         {
             finishOutAnimeCallback();
@@ -575,7 +575,7 @@ public class MitamaInformation : MonoBehaviour
     /// </summary>
     private void PlayInAnimation()
     {
-        UIManager.SetEventNotification(false);
+        UIManager.SetEventNotification(_enable: false);
         UIManager instance = UIManager.Instance;
         if (mitamaInfoBg != null)
         {
@@ -743,7 +743,7 @@ public class MitamaInformation : MonoBehaviour
     {
         if (isFinishStillLoad)
         {
-            UIManager.SetEventNotification(true);
+            UIManager.SetEventNotification(_enable: true);
         }
         isDispArrow = true;
         if (tailLabel.Count > 0)
@@ -1394,7 +1394,7 @@ public class MitamaInformation : MonoBehaviour
         nowLoadingObject.SetActive(value: false);
         if (isDispArrow)
         {
-            UIManager.SetEventNotification(true);
+            UIManager.SetEventNotification(_enable: true);
         }
         isFinishStillLoad = true;
     }
@@ -1511,13 +1511,13 @@ public class MitamaInformation : MonoBehaviour
         UIAnimeManager.Instance.RequestAnime(uiMitamaBtn, new UIAnimeRequestParamVector(UIAnimeType.UAT_SCALE, 0.1f, toScl, this, "FinishCardExtendAnime"));
         EffectManager.Instance.RemoveEffectObject(mitamaFrameEffectHandle);
         mitamaFrameEffectHandle = -1;
-        UIManager.SetEventNotification(false);
+        UIManager.SetEventNotification(_enable: false);
     }
 
     private void FinishCardExtendAnime()
     {
         mitamaCardInteract.SetPushSpriteCallbackFunc(MitamaCardShrink);
-        UIManager.SetEventNotification(true);
+        UIManager.SetEventNotification(_enable: true);
     }
 
     private void MitamaCardShrink()
@@ -1526,7 +1526,7 @@ public class MitamaInformation : MonoBehaviour
         // The inverse of the zoom: 314/514 ≈ 0.611 and 444/730 ≈ 0.608.
         Vector3 toScl = new Vector3(0.6108949f, 0.6082192f, 1f);
         UIAnimeManager.Instance.RequestAnime(uiMitamaBtn, new UIAnimeRequestParamVector(UIAnimeType.UAT_SCALE, 0.1f, toScl, this, "FinishCardShrinkAnime"));
-        UIManager.SetEventNotification(false);
+        UIManager.SetEventNotification(_enable: false);
     }
 
     /// <summary>
@@ -1543,7 +1543,7 @@ public class MitamaInformation : MonoBehaviour
         mitamaInfoMitamaBtn.ResetTransform();
         mitamaCardInteract.SetPushSpriteCallbackFunc(MitamaCardExtend);
         isLarge = false;
-        UIManager.SetEventNotification(true);
+        UIManager.SetEventNotification(_enable: true);
     }
 
     /// <summary>
@@ -2123,7 +2123,7 @@ public class MitamaInformation : MonoBehaviour
         }
         if (isDispArrow && isFinishStillLoad)
         {
-            UIManager.SetEventNotification(true);
+            UIManager.SetEventNotification(_enable: true);
         }
         if (nowLoadingObject != null)
         {

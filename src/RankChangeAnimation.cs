@@ -299,7 +299,7 @@ public class RankChangeAnimation : MonoBehaviour {
 		);
 		captionbaseSprite.uiPivot		= UIWidget.Pivot.TopLeft;
         captionbaseSprite.uiAtlas       = UIManager.Instance.UICommonAtlas;
-        GameObject captionbaseObj = UIManager.Instance.CreateSprite(captionbaseSprite, Type : UISprite.Type.Sliced);
+        GameObject captionbaseObj = UIManager.Instance.CreateSprite(captionbaseSprite, type : UISprite.Type.Sliced);
 		UISprite captionbaseUISprite = captionbaseObj.GetComponent<UISprite>();
 		captionbaseUISprite.alpha = 0.75f;
 		
@@ -442,7 +442,7 @@ public class RankChangeAnimation : MonoBehaviour {
 			true
 		);
 		captionbaseSprite.uiPivot = UIWidget.Pivot.TopLeft;
-        GameObject captionbaseObj = UIManager.Instance.CreateSprite(captionbaseSprite, Type : UISprite.Type.Sliced);
+        GameObject captionbaseObj = UIManager.Instance.CreateSprite(captionbaseSprite, type : UISprite.Type.Sliced);
 		
 		// 親オブジェクト設定
         objLvUpExplain.transform.parent = captionbaseObj.transform.parent;

@@ -255,7 +255,7 @@ public class ReceptionManager : MonoBehaviour {
 			// JSONPack only if JSONPack is a reference type with a compatible value; otherwise the
 			// cast throws, so errorParam must come from CB_NET_FAILED.
 			if( pack != null && pack.m_result == (int)ProtoResult.PRORES_PLAYPOINT_SHORT ) {
-				// 宝玉が足りない
+				// 心之力が足りないので宝玉で回復するか聞く
 				UIManager.Instance.FadeIn();
 				int recoverHougyoku = DataManager.Instance.adjust_param.GetValue( E_PARAM.USE_HOUGYOKU_KOUDOURYOKU_MAX );
 				string msg = string.Format( SysMsgManager.GetMsg(E_SYS_MSG.SHP_RECOVER_KOUDOURYOKU_YN), recoverHougyoku, DataManager.GetVPlayer().Hougyoku);

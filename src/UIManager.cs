@@ -626,13 +626,13 @@ public class UIManager : MonoBehaviour
 	/// <summary>
 	/// Turns the UI input on or off (scene changes and menu animations turn it off).
 	/// </summary>
-	public static void SetEventNotification( bool isEnable )
+	public static void SetEventNotification( bool _enable )
 	{
 		UIManager manager = Instance;
 		if( manager.rootCamera != null )
 		{
 			UICamera uiCamera = manager.rootCamera.GetComponent<UICamera>();
-			uiCamera.enabled = isEnable;
+			uiCamera.enabled = _enable;
 		}
 	}
 	#endregion
@@ -826,10 +826,10 @@ public class UIManager : MonoBehaviour
 		return new Vector3( w * ( 1 - px ) * 0.5f, -h * ( 1 - py ) * 0.5f, 0.0f );
 	}
 
-	public GameObject CreateSprite( UILayoutSprite layout, GameObject parent = null, UISprite.Type Type = UISprite.Type.Simple )
+	public GameObject CreateSprite( UILayoutSprite layout, GameObject parent = null, UISprite.Type type = UISprite.Type.Simple )
 	{
 		GameObject obj = InstantiateParts( layout, parent );
-		SetSprite( obj.GetComponent<UISprite>(), layout, layout.SpriteName, Type );
+		SetSprite( obj.GetComponent<UISprite>(), layout, layout.SpriteName, type );
 		return obj;
 	}
 

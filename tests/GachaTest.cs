@@ -4,7 +4,7 @@ using System.Linq;
 using StandInServer;
 using Xunit;
 
-// The gacha (issue 22): from the area screen's main menu GACHA, the free, Hougyoku and ticket draws through the game's own
+// The gacha: from the area screen's main menu GACHA, the free, Hougyoku and ticket draws through the game's own
 // screens against the stand-in server. The result screen shows the mitama the server added; the server spent the points,
 // the Hougyoku or the tickets.
 public class GachaTest

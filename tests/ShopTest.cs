@@ -3,7 +3,7 @@ using System.Reflection;
 using StandInServer;
 using Xunit;
 
-// The shop (issue 23): from the area screen's main menu SHOP, the play point refill, the friend and box limits and the
+// The shop: from the area screen's main menu SHOP, the play point refill, the friend and box limits and the
 // Hougyoku purchase through the game's own screens against the stand-in server, which holds what they spent and raised.
 public class ShopTest
 {
