@@ -107,6 +107,10 @@ public class OtherMenuTest
 			string linked = run.WaitFor("texture BannerTexture");
 			Assert.Contains("label Label \"Ember Hills Cleared\"", linked);
 			Assert.Contains("label Label \"2099/12/31\"", linked);
+			// The second row's code and date lie below the list's view until it is dragged up.
+			string both = run.Do("drag BannerTexture 0 200") + run.Do("show");
+			Assert.Equal(2, both.Split('\n').Count(l => l.Contains("label Label \"2099/12/31\"")));
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(both, "label Label \"[0-9A-Z]{16}\"").Count);
 			Assert.Contains("OpenURL http://localhost/serial/android", run.Do("tap BannerTexture"));
 		}
 	}

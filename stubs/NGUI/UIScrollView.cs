@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIScrollView, UIDragScrollView and UICenterOnChild. The scroll view moves
-// its panel's content by shifting its own position against the panel's clip offset; there are no
-// drags in the stand-in, so Drag() and Press(bool) (virtual, UIScrollPagerView overrides them)
-// only keep the press state.
+// its panel's content by shifting its own position against the panel's clip offset. Drag() (virtual,
+// like Press(bool); UIScrollPagerView overrides both) moves it by the touch's delta, which the typed
+// `drag` hands to UIDragScrollView.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -159,6 +159,10 @@ public class UIScrollView : MonoBehaviour
 
 	public virtual void Drag()
 	{
+		if (!enabled || !NGUITools.GetActive(gameObject) || !shouldMove) return;
+		Vector2 d = UICamera.currentTouch.delta;
+		MoveRelative(new Vector3(canMoveHorizontally ? d.x : 0f, canMoveVertically ? d.y : 0f, 0f));
+		UpdateScrollbars(true);
 	}
 
 	public virtual void Press(bool pressed)
@@ -194,6 +198,7 @@ public class UIDragScrollView : MonoBehaviour
 
 	void OnDrag(Vector2 delta)
 	{
+		UICamera.currentTouch.delta = delta;
 		if (enabled && view != null) scrollView.Drag();
 	}
 }

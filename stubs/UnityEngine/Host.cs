@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the host's side of the player (scene table, paths, frames) and the typed commands
-// that stand in for the touch screen: tap NAME, type NAME TEXT, wait N, show, quit. `tap` with no name presses the
-// screen itself (the two frames of Input, down then up, with no messages sent), for screens that read Input directly.
+// that stand in for the touch screen: tap NAME, drag NAME DX DY, type NAME TEXT, wait N, show, quit. `tap` with no name
+// presses the screen itself (the two frames of Input, down then up, with no messages sent), for screens that read Input
+// directly. `drag` presses NAME, moves the touch by DX, DY (in the screen layout's units, y up) and lifts it.
 // NAME#N names the N-th (from 1, in show's order) of several objects that share a name or a shown text.
 using System;
 using System.Collections.Generic;
@@ -105,6 +106,12 @@ namespace UnityEngine
 			switch (cmd)
 			{
 				case "tap": Tap(rest); break;
+				case "drag":
+					string[] d = rest.Split(' ');
+					float dx, dy;
+					if (d.Length == 3 && float.TryParse(d[1], out dx) && float.TryParse(d[2], out dy)) Tap(d[0], new Vector2(dx, dy));
+					else Print("drag: NAME DX DY");
+					break;
 				case "type":
 					int sp2 = rest.IndexOf(' ');
 					Type(sp2 < 0 ? rest : rest.Substring(0, sp2), sp2 < 0 ? "" : rest.Substring(sp2 + 1));
@@ -150,7 +157,8 @@ namespace UnityEngine
 			foreach (Transform child in g.transform.children.ToArray()) Matches(child.gameObject, name, all);
 		}
 
-		static void Tap(string name)
+		// A tap, or with a move, a drag: the press, then OnDrag with the move, then the release (no click).
+		static void Tap(string name, Vector2? move = null)
 		{
 			if (name == "")
 			{
@@ -172,12 +180,13 @@ namespace UnityEngine
 			if (off) Print("tap: input is off");
 			Input.Press(cam != null ? cam.WorldToScreenPoint(receiver.transform.position) : new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
 			Player.Frame(() => { if (!off) receiver.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); });
+			if (move != null) Player.Frame(() => { if (!off) receiver.SendMessage("OnDrag", move.Value, SendMessageOptions.DontRequireReceiver); });
 			Input.Release();
 			Player.Frame(() =>
 			{
 				if (off) return;
 				receiver.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-				receiver.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				if (move == null) receiver.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			});
 		}
 
