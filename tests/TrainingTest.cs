@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using StandInServer;
 using Xunit;
 
@@ -28,9 +27,9 @@ public class TrainingTest
 			run.WaitFor("button PushKind1");
 			string ranking = Fight(run);
 
-			// the place the battle's ranking shows (0 = first) earns that place's points of the rank (T_TRAINING_RANK 3..10)
-			int place = int.Parse(Regex.Match(ranking, "com_prt_ranking_0(\\d)\\s+label Label \"Tester\"").Groups[1].Value);
-			Assert.Equal(98 + run.Server.Master.T("T_TRAINING_RANK")[1, 3 + place], p.TrainingPoint);
+			// every answer right finishes first against the rivals' runs, for first place's points of the rank (T_TRAINING_RANK 3)
+			Assert.Contains("com_prt_ranking_00\nlabel Label \"Tester\"", ranking);
+			Assert.Equal(98 + run.Server.Master.T("T_TRAINING_RANK")[1, 3], p.TrainingPoint);
 			Assert.Null(p.Training);
 			Assert.Equal(2, (int)p.TrainingRank);
 			Assert.Equal(2, p.Presents.Count);

@@ -53,7 +53,7 @@ namespace StandInServer
 		{
 			Player p = c.Player;
 			int[] ids = Master.T("T_CHARGE").Rows.Where(r => Table.Num(r, 16) != 0 && Table.Date(r, 6) >= c.Now).Select(r => (int)Table.Num(r, 0)).ToArray();
-			int age = c.Now.Year - p.BirthDate.Year - (c.Now.DayOfYear < p.BirthDate.DayOfYear ? 1 : 0);
+			int age = c.Now.Year - p.BirthDate.Year - (c.Now.Month * 100 + c.Now.Day < p.BirthDate.Month * 100 + p.BirthDate.Day ? 1 : 0);
 			return new S_RECV_CHARGE_PREPARE_DATA {
 				m_age = (byte)Math.Max(0, Math.Min(255, age)),
 				m_month_charges = p.MonthCharges,

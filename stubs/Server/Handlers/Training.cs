@@ -87,8 +87,27 @@ namespace StandInServer
 		}
 
 		/// <summary>
+		/// The stamina of each enemy a training job's battles hold, in battle order (T_TRAINING_JOB columns 12..72): a large
+		/// oni's battle holds the boss alone (T_ONI_BOSS), any other up to five oni (T_ONI).
+		/// </summary>
+		List<long> JobEnemies(int job)
+		{
+			Table jobs = Master.T("T_TRAINING_JOB");
+			List<long> enemies = new List<long>();
+			for (int b = 0; b < jobs[job, 12]; b++) {
+				bool boss = jobs[job, 13 + b] >= (int)OniType.OT_LARGE && jobs[job, 13 + b] < (int)OniType.OT_MITAMA;
+				for (int k = 0; k < (boss ? 1 : 5); k++) {
+					int id = (int)jobs[job, 23 + k * 10 + b];
+					if (id > 0) enemies.Add(boss ? Master.T("T_ONI_BOSS")[id, 5] : Master.T("T_ONI")[id, 8]);
+				}
+			}
+			return enemies;
+		}
+
+		/// <summary>
 		/// A training battle: its play points (after a refill when asked), the deck, and rival players' runs to race against
-		/// (their answer times in hundredths of a second, right answers and defeats, question by question).
+		/// over the job's questions (the rest empty): their answer times in hundredths of a second, right answers, and defeats,
+		/// question by question, each right answer wearing the job's enemies down in turn by the rival leader's attack.
 		/// </summary>
 		[Handles(Proto.PROTO_START_TRAINING)]
 		JSONPack StartTraining(Context c, S_SEND_START_TRAINING_DATA q)
@@ -109,10 +128,22 @@ namespace StandInServer
 			S_RECV_START_TRAINING_DATA r = new S_RECV_START_TRAINING_DATA { m_job_type = q.m_job_type, m_job_id = q.m_job_id };
 			List<Player> rivals = State.Players.Values.Where(o => o != p && o.Leader != null).OrderByDescending(o => o.TrainingRank).ThenBy(o => o.Id).Take(Rivals).ToList();
 			PutPlayers(r, rivals, "m_player_num", c.Now);
+			int questions = Math.Min(Questions, (int)jobs[q.m_job_id, 5]);
+			List<long> enemies = JobEnemies(q.m_job_id);
+			List<int[,]> runs = rivals.Select(o => {
+				int[,] run = new int[Questions, 3];
+				long worn = 0;
+				for (int n = 0, defeated = 0; n < questions; n++) {
+					run[n, 0] = Roll(200, 1200);
+					run[n, 1] = Roll(1, 100) <= 70 ? 1 : 0;
+					if (run[n, 1] == 1 && defeated < enemies.Count && (worn += o.Leader.Attack) >= enemies[defeated]) { run[n, 2] = 1; defeated++; worn = 0; }
+				}
+				return run;
+			}).ToList();
 			for (int n = 1; n <= Questions; n++) {
-				Put(r, "m_question_" + n + "_time", rivals.Select(o => (ushort)Roll(200, 1200)).ToArray());
-				Put(r, "m_question_correct_" + n + "_f", rivals.Select(o => (byte)(Roll(1, 100) <= 70 ? 1 : 0)).ToArray());
-				Put(r, "m_question_defeat_count_" + n, rivals.Select(o => (byte)Roll(0, 2)).ToArray());
+				Put(r, "m_question_" + n + "_time", runs.Select(x => (ushort)x[n - 1, 0]).ToArray());
+				Put(r, "m_question_correct_" + n + "_f", runs.Select(x => (byte)x[n - 1, 1]).ToArray());
+				Put(r, "m_question_defeat_count_" + n, runs.Select(x => (byte)x[n - 1, 2]).ToArray());
 			}
 			int none = (int)DropType.ITEM;
 			Put(r, "m_drop_type1", Enumerable.Repeat((byte)none, TrainingSlots).ToArray());
