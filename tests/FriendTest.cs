@@ -7,9 +7,10 @@ using Xunit;
 
 public class FriendTest
 {
-	// Other menu, Friends: a request found by search and permitted by the other player (the seed player 1001,
-	// through the server's own handler), the seeded request of 1003 accepted on the approval screen; in the list a
-	// favourite (the new friend is read once) and a removal, both still so when the list is fetched again.
+	// Other menu, Friends: a request found by search (which shows when that player last played) and permitted by the
+	// other player (the seed player 1001, through the server's own handler), the seeded request of 1003 accepted on
+	// the approval screen; in the list a favourite (the new friend is read once) and a removal, both still so when the
+	// list is fetched again.
 	[Fact]
 	public void RequestPermitFavouriteRemove()
 	{
@@ -19,13 +20,14 @@ public class FriendTest
 			run.Server.Log = log;
 			Player me = run.StartAsPlayer();
 			Player tenko = run.Server.State.Players[1001], sakuya = run.Server.State.Players[1003];
+			tenko.LastLogin = System.DateTime.Now.AddMinutes(-3);
 			OpenFriends(run);
 
 			Tap(run, "1");
 			run.WaitFor("label Label \"Enter a player ID\"");
 			run.Do("type Input 1001");
 			Tap(run, "PushCode");
-			run.WaitFor("Send a friend request to this player?");
+			Assert.Contains("label Label \"Played 3 minutes ago\"", run.WaitFor("Send a friend request to this player?"));
 			Tap(run, "YesButton");
 			run.WaitFor("Friend request sent.");
 			Assert.True(tenko.RequestsIn.ContainsKey(me.Id));

@@ -7,7 +7,7 @@ public class PresentTest
 {
 	// Other menu, Presents: a present of haku received alone (PRESENTS_RECEIVE), then the Hougyoku and a ticket
 	// without the mitama (PRESENTS_RECEIVE_PARTS), then the mitama (PRESENTS_RECEIVE_ALL): the box empties and
-	// everything reaches the player on the server and the screen.
+	// everything reaches the player on the server and the screen. The haku's row says its reason (the login bonus).
 	[Fact]
 	public void ReceiveOneItemsThenAll()
 	{
@@ -22,6 +22,7 @@ public class PresentTest
 			run.WaitFor("label Label \"Mitama: Kaguya\"");
 			run.WaitFor("label Label \"3 Hougyoku\"");
 			run.WaitFor("label Label \"Bronze Ticket x2\"");
+			run.WaitFor("label Label \"Login bonus\"");
 
 			FriendTest.Tap(run, "ReceiveButton_3");
 			run.WaitFor("label Label \"3500\"");
