@@ -210,7 +210,7 @@ namespace StandInServer
 				if (p.CollectionBonuses.Contains(id) || p.Collection.Count < Table.Num(row, 1)) continue;
 				p.CollectionBonuses.Add(id);
 				earned.Add(id);
-				Grant(p, (int)Table.Num(row, 2), (int)Table.Num(row, 3), (uint)Table.Num(row, 4), ReasonType.RT_COLLECTIONS_BONUS, id, c.Now);
+				Grant(p, (int)Table.Num(row, 2), (int)Table.Num(row, 3), (uint)Table.Num(row, 4), ReasonType.RT_COLLECTIONS_BONUS, (int)Table.Num(row, 1), c.Now);
 			}
 			return new S_RECV_MITAMA_GET_DATA {
 				m_presents_num = (ushort)p.Presents.Count,

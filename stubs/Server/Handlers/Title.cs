@@ -49,7 +49,7 @@ namespace StandInServer
 				bool due = n == day || (loop && every > 0 && n > day && (n - day) % every == 0);
 				if (!due) continue;
 				p.TodayBonus.Add((ushort)id);
-				Grant(p, (int)Table.Num(row, 4), (int)Table.Num(row, 5), (uint)Table.Num(row, 6), ReasonType.RT_LOGIN_BONUS, id, now);
+				Grant(p, (int)Table.Num(row, 4), (int)Table.Num(row, 5), (uint)Table.Num(row, 6), ReasonType.RT_LOGIN_BONUS, 0, now);
 			}
 		}
 
