@@ -263,14 +263,18 @@ namespace StandInServer
 			return total;
 		}
 
-		/// <summary>Player experience: the level follows T_LEVEL_USER; a level up raises the limits and refills the play points.</summary>
+		/// <summary>Player experience: the level follows T_LEVEL_USER; a level up raises the limits (friend slots bought stay) and refills the play points.</summary>
 		void GainExperience(Player p, uint exp, DateTime now)
 		{
 			p.Experience += exp;
 			ushort level = Master.UserLevelFor(p.Experience);
 			if (level <= p.Level) return;
+			int playpoint, cost, friendBefore;
+			Master.LevelLimits(p.Level, out playpoint, out cost, out friendBefore);
+			int bought = p.FriendLimit - friendBefore;
 			p.Level = level;
 			ApplyLevelLimits(p);
+			p.FriendLimit = (byte)Math.Min(255, p.FriendLimit + bought);
 			p.PlaypointFull = now;
 		}
 
