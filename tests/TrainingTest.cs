@@ -39,9 +39,9 @@ public class TrainingTest
 			Assert.Contains("\"Rank up reward: 9級\"", rewards[0]);
 			Assert.Contains("\"2 Hougyoku\"", rewards[0]);
 			Assert.Contains("\"Mastery reward of 10級\"", rewards[1]);
-			Assert.Contains("label Label \"Training got training points\"\nlabel Label \"" + (p.TrainingPoint - 98) + "\"", result);
+			Assert.Contains("label Label \"Training points\"\nlabel Label \"" + (p.TrainingPoint - 98) + "\"", result);
 			Assert.Contains("label Label \"" + (300 - p.TrainingPoint) + "\"", result);
-			Assert.Contains("label Label \"Training got contest points\"\nlabel Label \"" + p.CompePointTotal + "\"", result);
+			Assert.Contains("label Label \"Contest points\"\nlabel Label \"" + p.CompePointTotal + "\"", result);
 
 			run.Do("tap ClickedConfirmBtn");
 			string top = run.WaitFor("button ClickedStartTrainingBtn");
@@ -124,7 +124,7 @@ public class TrainingTest
 
 			run.WaitFor("button 7");
 			run.Do("tap 7");
-			string history = run.WaitFor("\"Training contest history\"");
+			string history = run.WaitFor("\"Contest history\"");
 			Assert.Contains("sprite Sprite com_status_num_02\n    label Label \"Rank\"\n    label Label \"2026/04/01\"\n    label Label \"120 pt\"", history);
 		}
 	}
