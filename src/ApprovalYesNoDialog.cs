@@ -483,6 +483,7 @@ using UnityEngine;
 			base.DeactiveMenu();
 
 			GameObject.Destroy(menuRoot); 
+			GameObject.Destroy(bgMsk);
 			
 			// Clearing the callback stops it from reaching the caller if a button handler runs
 			// after a forced close.
