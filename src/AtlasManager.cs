@@ -118,7 +118,8 @@ public class AtlasManager : MonoBehaviour {
 				if( _instance == null ) {
 					// 無かったので、プレファブ生成を試みる.
 					string resPath = "prefab/script/" + typeof(AtlasManager).ToString();
-					GameObject asset = (GameObject)GameObject.Instantiate( Resources.Load(resPath) );
+					Object prefab = Resources.Load(resPath);
+					GameObject asset = (prefab != null) ? (GameObject)GameObject.Instantiate( prefab ) : null;
 					if(asset != null) {
 						_instance = asset.GetComponent<AtlasManager>();
 					}
@@ -451,6 +452,10 @@ public class AtlasManager : MonoBehaviour {
 	{
 		int id = type;
 
+		if( mitama_S_StillAtlas == null ) {
+			GetMitamaStillAtlases();
+		}
+
 		mitama_S_StillAtlas[type] = GetSameTypeAtlas( AtlasType.Type.AT_MTM_STILL, id ) as UIAtlas;
 		
 		if( mitama_S_StillAtlas[type] == null ) {
@@ -507,7 +512,7 @@ public class AtlasManager : MonoBehaviour {
 		if( mitama_S_StillAtlas != null ) {
 			// Returns the first still atlas that holds the sprite, or null when none does.
 			foreach( UIAtlas currentAtlas in mitama_S_StillAtlas ) {
-				if( currentAtlas.GetSprite( stillName ) != null ) {
+				if( currentAtlas != null && currentAtlas.GetSprite( stillName ) != null ) {
 					atlas = currentAtlas;
 					break;
 				}
@@ -1418,7 +1423,9 @@ public class AtlasManager : MonoBehaviour {
 		// builds a fresh one.
 		if( mitama_S_StillAtlas != null ) {
 			for(int i=0; i<mitama_S_StillAtlas.Length; i++) {
-				Destroy( mitama_S_StillAtlas[i].gameObject );
+				if( mitama_S_StillAtlas[i] != null ) {
+					Destroy( mitama_S_StillAtlas[i].gameObject );
+				}
 			}
 		}
 		mitama_S_StillAtlas = null;
