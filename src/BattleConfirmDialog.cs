@@ -132,8 +132,8 @@ public class BattleConfirmDialog : MenuBase
 			callbackFunc(isYes);
 		}
 
-		// The mask is destroyed here because it is not parented under menuRoot and DeactiveMenu
-		// does not remove it.
+		// The mask is not parented under menuRoot, so it is destroyed here rather than with the
+		// close animation.
 		GameObject.Destroy(this.bgMsk);
 		OnClose( animeType, "CloseAnimeEnd" );
 	}
@@ -334,7 +334,7 @@ public class BattleConfirmDialog : MenuBase
 		CreateMask( lyr );
 
 		// windowの設定
-		DecidePutInfo( string.Empty, lyr );
+		DecidePutInfo( label, lyr );
 
 		// ラベルの書き込み
 		int posX				= 66;
@@ -368,6 +368,7 @@ public class BattleConfirmDialog : MenuBase
 	{
 		base.DeactiveMenu();
 		GameObject.Destroy( menuRoot );
+		GameObject.Destroy( bgMsk );
 		// Clearing the callback is what lets OnCreate accept the next dialog.
 		callbackFunc = null;
 	}
