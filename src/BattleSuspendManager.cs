@@ -30,7 +30,7 @@ public class BattleSuspendManager : MonoBehaviour
 
 	private BtlSuspend.S_BATTLE_SUSPEND_DATA btlSuspendData = null;
 	private string saveDataFile = "BattleSuspendData.txt";
-	private string saveDataDir  = Application.persistentDataPath+"/BattleSuspend";
+	private string saveDataDir;
 
 	private static BattleSuspendManager _instance = null;
 
@@ -71,6 +71,8 @@ public class BattleSuspendManager : MonoBehaviour
 	// 初期化
 	private void InitImpl()
 	{
+		saveDataDir = Application.persistentDataPath+"/BattleSuspend";
+
 		// ディレクトリのチェック
 		CheckDirectory();
 		
