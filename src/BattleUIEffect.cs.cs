@@ -2165,6 +2165,7 @@ public class BattleUIEffect : MonoBehaviour {
 
 			if( alpha < 0 )
 			{
+				widget.alpha = 1.0f;
 				FinishQuestClearAnime();
                 tenkoAndElnedor.SetActive( false );
 			}
