@@ -597,11 +597,16 @@ public class BattleUnitTurn : MonoBehaviour
         if (false == isPlayingDeadEff)
         {
             isPlayingDeadEff = true;
-            // When inactive no coroutine starts, yet isPlayingDeadEff stays true, so
-            // IsPlayingDeadEffect keeps reporting true and later calls do nothing.
+            // When inactive no coroutine can start, so the icon is cleared and hidden at once
+            // without the shrink animation.
             if (gameObject.activeInHierarchy)
             {
                 StartCoroutine(DeadEffectImpl());
+            }
+            else
+            {
+                unitBase = null;
+                FinishDeadEffect();
             }
         }
     }
