@@ -25,7 +25,8 @@ public class CameraManager : MonoBehaviour
 					// The prefab path ends in the type name, so renaming the class also means
 					// renaming the prefab.
 					string prefabName = "prefab/script/" + typeof(CameraManager).ToString() ;
-					GameObject prefab = Instantiate(Resources.Load(prefabName)) as GameObject;
+					Object loaded = Resources.Load(prefabName);
+					GameObject prefab = loaded != null ? Instantiate(loaded) as GameObject : null;
 					if(prefab != null)
 					{
 						_instance = prefab.GetComponent<CameraManager>() ;
@@ -367,9 +368,10 @@ public class CameraManager : MonoBehaviour
     //MotionBlur
     public void SetMotionBlurEnable(bool b)
     {
-        // Only the parameters change here; enabled is left as it is.
+        // The component is switched through enabled and its parameters are set to match.
         if (MtBlScript != null)
         {
+            MtBlScript.enabled = b;
             if (b) SetMotionBlurParamDefault();
             else SetMotionBlurParamZero();
         }
@@ -390,6 +392,7 @@ public class CameraManager : MonoBehaviour
     {
         if (FEScript != null)
         {
+            FEScript.enabled = b;
             if (b) SetFishEyeParamDefault();
             else SetFishEyeParamZero();
         }
@@ -399,6 +402,7 @@ public class CameraManager : MonoBehaviour
     {
         if (VGScript != null)
         {
+            VGScript.enabled = b;
             if (b) SetVignettingParamDefalut();
             else SetVignettingParamZero();
         }
@@ -416,6 +420,7 @@ public class CameraManager : MonoBehaviour
     {
         if (CnStScript != null)
         {
+            CnStScript.enabled = b;
             if (b) SetContrastStretchParamDefault();
             else SetContrastStretchParamZero();
         }
