@@ -314,7 +314,8 @@ public class DeckManager : MonoBehaviour
                 if(_instance == null)
                 {
                     string objName = "prefab/script/" + typeof(DeckManager).ToString();
-                    GameObject prefab = Instantiate(Resources.Load(objName)) as GameObject;
+                    Object loaded = Resources.Load(objName);
+                    GameObject prefab = loaded != null ? Instantiate(loaded) as GameObject : null;
                     if(prefab != null)
                     {
                         _instance = prefab.GetComponent<DeckManager>();
@@ -936,9 +937,10 @@ public class DeckManager : MonoBehaviour
         var ses = killed ? E_SE.BTL_SP_REFLECT : E_SE.BTL_ENM_HIT;
         SoundManager.Instance.PlaySE(ses, 0.5f);
 
-        // Order matters: passive guards, then defense buffs, then stand, then the ailment
+        // Order matters: leader guards, then passive guards, then defense buffs, then stand, then the ailment
         // multipliers, then the random factor. Each step rounds down in its own way, so changing
         // the order changes the result.
+        power = ApplyDefenseLeaderSkill( attr, power );
         power = ApplyDefensePassiveSkill( attr, power );
         power = ApplyDefenseSkill( attr, power );
         power = ApplyStandFirmSkill( power );
@@ -2095,10 +2097,10 @@ public class DeckManager : MonoBehaviour
     private int maxFeverCounter				= 100;
 
     /// <summary>
-    /// Neither slot has a start value, so both begin at 0 and the product is 0 until FinalizeBattle
+    /// Both slots start at 1.0, so the product is 1.0 until FinalizeBattle
     /// or SetAddSpSkillPoint sets them.
     /// </summary>
-    private float[]	_addSpSkillPoint			= new float[ 2 ];	// スキルポイント増加率		0:パッシブスキル 1:シビレ状態
+    private float[]	_addSpSkillPoint			= new float[ 2 ] { 1.0f, 1.0f };	// スキルポイント増加率		0:パッシブスキル 1:シビレ状態
     private float[]	_addFeverPoint				= new float[ 2 ] { 1.0f, 1.0f };	// ムスヒポイント増加率		0:パッシブ		1:シビレ状態
     private bool[]	_gutsFlag					= new bool[ 2 ];	// ミタマ残留		0:リーダー		1:パッシブスキル
     private int[]	_reviveCount				= new int[ 2 ];	    // リザレクション		0:リーダー		1:パッシブスキル
