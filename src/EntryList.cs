@@ -76,8 +76,9 @@ public class EntryList : ReceptionUIBase
 	//
 	private void UpdateLayoutImpl()
 	{
-		// Appends to entryList without clearing it, so each UpdateLayoutImpl run adds the local
-		// player plus every VTrainingPlay entry again after the earlier ones.
+		// Clears entryList first, so each UpdateLayoutImpl run rebuilds it from the local
+		// player plus every VTrainingPlay entry.
+		entryList.Clear();
 		CreateEntryList();
 		
 		// Rows are indexed by entry position, so this assumes at most eight entries; the label and
