@@ -61,7 +61,11 @@ public class EventBgController : MonoBehaviour
 		UILayoutSprite	layout = new UILayoutSprite(UILayer.LAYER_FRONT, bgName, 0, 0, false);
 		layout.uiAtlas = AtlasManager.Instance.GetEventBgAtlas(nBG);
 		layout.uiPivot = UIWidget.Pivot.TopLeft;
-		// Replaces the reference without destroying any earlier background.
+		// Destroys any earlier background before replacing the reference.
+		if (m_objBG != null)
+		{
+			PopBG();
+		}
 		m_objBG = UIManager.Instance.CreateSprite(layout, null);
 		
 		UpdateBGDepth();
