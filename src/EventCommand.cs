@@ -802,9 +802,13 @@ public class EventCommand : MonoBehaviour
                 break;
 
             case EventDefs.eScreenEffect.BLACK_OUT:
+                // The fade-out finishes once the screen is fully black; IsFading stays true after it.
+                bRet = UIManager.Instance.IsBlackOut();
+                break;
+
             case EventDefs.eScreenEffect.BLACK_IN:
-                // Both fades finish on the value returned by UIManager's IsFading.
-                bRet = UIManager.Instance.IsFading();
+                // The fade-in finishes once UIManager's IsFading reports that no fade is running.
+                bRet = !UIManager.Instance.IsFading();
                 break;
         }
         return bRet;
