@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 // ============================================================
@@ -35,7 +36,7 @@ public class FSerialInfoData : FixBase
 			m_banner_android_url = work[5];
 			// The date must match exactly, for example "2015-04-01 23:59:59"; any other shape
 			// throws FormatException and the row is not built.
-			m_end_time = DateTime.ParseExact( work[6], "yyyy-MM-dd HH:mm:ss", null );
+			m_end_time = DateTime.ParseExact( work[6], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture );
 			m_active_f = ParseBool(work, 7);
 		}
 	}
