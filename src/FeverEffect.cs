@@ -652,7 +652,7 @@ public class FeverEffect : MonoBehaviour
 				obj.transform.localPosition = UIManager.ScreenToWorldPoint(mitamaDest[i].x, mitamaDest[i].y);
 				
 				Vector3 fromPos = UIManager.ScreenToWorldPoint(mitamaDest[i].x, mitamaDest[i].y);
-				Vector3 middlePos = obj.transform.localPosition;
+				Vector3 middlePos = cutinStill[i].DefaultPosition;
 				
 				mitamaToPos[i] = 2 * middlePos - fromPos;
 			}
