@@ -419,6 +419,7 @@ using UnityEngine;
 			// approval dialog.
 			GameObject.Destroy(menuRoot); 
 			GameObject.Destroy(this.animeRoot);
+			GameObject.Destroy(bgMsk);
 		}
 		
 		
