@@ -1244,6 +1244,7 @@ public class FriendMenuList : JobSelectUIBase
         if (data != null && data.m_result == 19)   //まだフレンド状態でないとクライアント側は思って失敗が帰ってきた時
         {
             UIManager.Instance.CreateConfirmDialog(SysMsgManager.GetMsg(E_SYS_MSG.OTHER_FRIEND_ERROR_NOT_FRIEND_NOW), null);
+            isDispFriendInfo = false;
         }
         else
         {
