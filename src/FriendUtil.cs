@@ -341,7 +341,7 @@ public class FriendUtil {
 			obj1.transform.parent = base_0.transform;
 			
 			//残存時間
-			string timeStr = string.Format(SysMsgManager.GetMsg(E_SYS_MSG.NINMU_SUKETTO_TIME_00), friend.GetLimitTime());
+			string timeStr = string.Format(SysMsgManager.GetMsg(E_SYS_MSG.NINMU_SUKETTO_TIME_00), (friend.GetLimitTime() - System.DateTime.Now).Hours);
 			
 			int size2 = 18;
 			POINTS16 timePoint = new POINTS16( (short)(basePoint.x+353), (short)(basePoint.y + 73 - size2/2 + size) );
