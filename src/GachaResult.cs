@@ -593,7 +593,7 @@ public class GachaResult : MenuBase
 				
 				if(Input.GetKeyDown(KeyCode.Escape)){  
 						if(isDispInfo){
-								RestartAnimation();
+								ClickedInfoCloseBtn();
 						}else{
 								if(isFinish){
 										ClickedResultFinish();
