@@ -437,9 +437,8 @@ public class IncreasePossessMitamaNumDialog : MenuBase
 	private bool CB_MITAMA_LIMIT_SUCCESS(Proto _proto, object _param)
 	{
 		UIManager.Instance.FadeIn(-1f);
-		// The loading indicator is switched on again rather than off; it is left to whatever runs
-		// after close.
-		UIManager.Instance.SetDispNowLoading(true);
+		// The loading indicator is switched off before the dialog closes.
+		UIManager.Instance.SetDispNowLoading(false);
 		NetUtil.CB_MITAMA_LIMIT_SUCCESS(_proto, _param);
 		
 		GameObject.Destroy(objMask);
