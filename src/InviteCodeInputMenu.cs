@@ -219,8 +219,13 @@ public class InviteCodeInputMenu : OtherMenuUIBase
             UIManager.SetEventNotification(false);
 
 			// The result of Invite is reused as bInput, so a false return shows the invalid-code
-			// dialog. In that case the loading display set just above stays on.
+			// dialog. In that case the loading display set just above is turned off again.
 			bInput = NetUtil.Invite(invite, this.CB_INVITE_CODE_INPUT_SUCCESS, this.CB_INVITE_CODE_INPUT_ERROR);	
+			if(bInput == false)
+			{
+	            UIManager.Instance.SetDispNowLoading(false);
+	            UIManager.SetEventNotification(true);
+			}
 		}
 		if(bInput == false)
 		{
