@@ -219,6 +219,9 @@ public class JobSelect : JobSelectUIBase
 
 	private bool							isDispJobNormalInfo = true;
 
+	// Active state given to the panel once OnCreate has built it.
+	private bool							isJobPanelActive	= true;
+
 	private bool							isCreateSubQuest;
 
 	/// <summary>
@@ -378,10 +381,10 @@ public class JobSelect : JobSelectUIBase
 			bool isActive = objJobPanel.activeSelf;
 			Destroy( objJobPanel );
 			// Initialize only resets the state machine. objJobPanel is replaced with a new object
-			// a few frames later in InitAfter, so this SetActive applies to the destroyed
-			// instance.
+			// a few frames later in InitAfter, so the saved state is applied in OnCreate once the
+			// new panel is built.
 			Initialize();
-			objJobPanel.SetActive( isActive );
+			isJobPanelActive = isActive;
 		}
 	}
 
@@ -445,6 +448,9 @@ public class JobSelect : JobSelectUIBase
 		isDispJobNormalInfo = true;
 
 		CreateJobScene();
+
+		objJobPanel.SetActive( isJobPanelActive );
+		isJobPanelActive = true;
 
 		isUpdateBonus = true;
 		oneMinuteTimer = 0.0f;
