@@ -88,15 +88,14 @@ public class JobSelectUtil
                 // Campaign param is a percentage of the base cost: 100 keeps it, 50 halves it, 150
                 // raises it by half. isInt checks whether the scaled cost is a whole number, using
                 // integer math.
-                bool isInt = playPointCost * 100 % param == 0;
+                bool isInt = playPointCost * param % 100 == 0;
                 // Scaled cost is truncated here. Example: cost 5 at param 50 gives 2.5, truncated
-                // to 2; isInt is false because 500 % 50 == 0 only... here 500 % 50 is 0, so isInt
-                // is true, and the float gives 2.5 truncated to 2.
+                // to 2; 250 % 100 is 50, so isInt is false.
                 cost = (int)(playPointCost * param / 100.0f);   // キャンペーンで増減する場合もある
                 if(isInt == false)
                 {
-                    // Rounds up only when isInt is false. Example: cost 3 at param 70 gives 300 %
-                    // 70 = 20, not zero, so 2.1 becomes 2 and then 3.
+                    // Rounds up only when isInt is false. Example: cost 3 at param 70 gives 210 %
+                    // 100 = 10, not zero, so 2.1 becomes 2 and then 3.
                     cost++;                             // 繰り上げ
                 }
             }
@@ -122,7 +121,7 @@ public class JobSelectUtil
             cost = playPointCost;                           // 消費AP = Job.PlaypointCost
             if (param != 0)
             {
-                bool isInt = playPointCost * 100 % param == 0;
+                bool isInt = playPointCost * param % 100 == 0;
                 cost = (int)(playPointCost * param / 100.0f);   // キャンペーンで増減する場合もある
                 if (isInt == false)
                 {
@@ -146,7 +145,7 @@ public class JobSelectUtil
             cost = playPointCost;                       // 消費AP = Job.PlaypointCost
             if (param != 0)
             {
-                bool isInt = playPointCost * 100 % param == 0;
+                bool isInt = playPointCost * param % 100 == 0;
                 cost = (int)(playPointCost * param / 100.0f);   // キャンペーンで増減する場合もある
                 if (isInt == false)
                 {
@@ -171,7 +170,7 @@ public class JobSelectUtil
             cost = playPointCost;                       // 消費AP = Job.PlaypointCost
             if (param != 0)
             {
-                bool isInt = playPointCost * 100 % param == 0;
+                bool isInt = playPointCost * param % 100 == 0;
                 cost = (int)(playPointCost * param / 100.0f);   // キャンペーンで増減する場合もある
                 if (isInt == false)
                 {
