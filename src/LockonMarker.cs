@@ -197,7 +197,7 @@ public class LockonMarker : MonoBehaviour
 			lockonObject[1].transform.localPosition = pos;
 			UISprite s1 = lockonObject[1].GetComponent<UISprite>();
 			s1.color = (defeatCriterion[target] == true) ? Color.red : Color.white;
-			isVisible = true;
+			// Visibility is left to SetVisible; a hidden marker is shown by the battle's IsCallSetVisible check.
 			animeTime = 0.0f;
 			unitEnemys[target].isLockOn = true;
 			if( cameraScript != null && bCameraMove )
