@@ -328,6 +328,10 @@ public class MainCommand : MonoBehaviour
 		// The root holds every button built in InitLayout, so destroying it removes them all; the
 		// tutorial mask is separate and must be destroyed on its own.
 		Destroy(mainCmdRootObject);
+		if (disableButtonMask != null)
+		{
+			Destroy(disableButtonMask);
+		}
         if (m_maskTutorial != null)
         {
             m_maskTutorial.Destroy();
