@@ -152,7 +152,7 @@ public class MitamaAnimationBase : AnimationCameraBase
 		else if (rarity == Rarity.RARITY_4) {
 			empty = "card_back_02";
 		}
-		else if (rarity == Rarity.RARITY_5 || rarity >= Rarity.RARITY_5) {
+		else if (rarity == Rarity.RARITY_5 || rarity == Rarity.RARITY_6) {
 			empty = "card_back_03";
 		}
 		else if (rarity >= Rarity.RARITY_6) {
