@@ -563,6 +563,7 @@ public class MitamaButton : MonoBehaviour
             mitamaListType = listType;
         }
 
+        mitamaID = 0;
         if (uid != 0)
         {
             VMitama vMtm = MitamaUtil.GetDataFromUID(uid);
