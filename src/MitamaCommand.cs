@@ -405,16 +405,17 @@ public class MitamaCommand : MonoBehaviour
             switch (target)
             {
                 case CampaignTarget.CAT_SALE:
-                    // Dictionary.Add throws on a duplicate key, so two owned items both marked for
-                    // a sale campaign would stop the layout here; only the first matching index
-                    // per command is kept.
-                    campaigns.Add(E_MITAMA_CMD.REALIZATION, i);
+                    // Only the first matching index per command is kept; later items marked for
+                    // a sale campaign are skipped.
+                    if (!campaigns.ContainsKey(E_MITAMA_CMD.REALIZATION))
+                        campaigns.Add(E_MITAMA_CMD.REALIZATION, i);
                     Debug.Log("売却キャンペーン中");
                     break;
                 case CampaignTarget.CAT_COMPOSITION:
-                    // Same rule as the sale case: a second composition-campaign item would throw
-                    // on Add.
-                    campaigns.Add(E_MITAMA_CMD.REINFORCEMENT, i);
+                    // Same rule as the sale case: a second composition-campaign item is
+                    // skipped.
+                    if (!campaigns.ContainsKey(E_MITAMA_CMD.REINFORCEMENT))
+                        campaigns.Add(E_MITAMA_CMD.REINFORCEMENT, i);
                     Debug.Log("合成キャンペーン中");
                     break;
 
