@@ -42,7 +42,9 @@ public class MitamaEffect : MonoBehaviour {
 	public void SetPriority(int prio)
 	{
 		effectSprite.depth = prio+2;
-		attrSprite.depth = prio+3;
+		if (attrSprite != null) {
+			attrSprite.depth = prio+3;
+		}
 	}
 
 	public void SetAttribute(Attribute attr)
