@@ -443,6 +443,12 @@ public class MitamaFormationList : MitamaList
 
                     mitamaButtonNum++;
                 }
+
+                // 非表示にしていたボタンとCOST表示を再表示.
+                mitamaButtonList[maxMitamaButtonNum - 1].gameObject.SetActive(true);
+                mitamaCostLabel[maxMitamaButtonNum - 1].costBgSprite.gameObject.SetActive(true);
+                mitamaCostLabel[maxMitamaButtonNum - 1].costLabel.gameObject.SetActive(true);
+                mitamaCostLabel[maxMitamaButtonNum - 1].costNumLabel.gameObject.SetActive(true);
             }
 
             // 御霊ボタンのdepthを更新.
@@ -472,8 +478,11 @@ public class MitamaFormationList : MitamaList
             while (maxMitamaButtonNum != mtmList.Count)
             {
                 // Excess buttons are deactivated, not destroyed, so the list keeps its size and
-                // can be reused on a later grow. Cost labels are left as they are.
+                // can be reused on a later grow. Cost labels are deactivated the same way.
                 mitamaButtonList[maxMitamaButtonNum - 1].gameObject.SetActive(false);
+                mitamaCostLabel[maxMitamaButtonNum - 1].costBgSprite.gameObject.SetActive(false);
+                mitamaCostLabel[maxMitamaButtonNum - 1].costLabel.gameObject.SetActive(false);
+                mitamaCostLabel[maxMitamaButtonNum - 1].costNumLabel.gameObject.SetActive(false);
 
                 maxMitamaButtonNum--;
             }
