@@ -268,8 +268,12 @@ public class MitamaList : MonoBehaviour
 			mitamaList = listSorter.ExecuteSort(mitamaList, type, order);
 		}
 
-		// Assumes mitamaList has at least maxMitamaButtonNum items and the buttons already exist.
-		// Unlike UpdateListImpl, this method neither creates nor hides buttons.
+		// When the item count differs from the buttons in use, UpdateListImpl resizes the list.
+		// Otherwise this method neither creates nor hides buttons.
+		if (maxMitamaButtonNum != mitamaList.Count) {
+			UpdateListImpl(mitamaList, CreateMitamaButton);
+			return;
+		}
 		for (int i = 0; i < maxMitamaButtonNum; i++) {
 			MitamaButton mitamaButton = mitamaButtonList[i];
 			PlayerMitama playerMitama = mitamaList[i];
