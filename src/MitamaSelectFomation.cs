@@ -294,10 +294,13 @@ public class MitamaSelectFomation : MitamaUIBase
                     this.tutorialArrow.SetArrowPosition(new Vector2(42, 126));
                     this.tutorialArrow.SetEnable(true);
 
-                    for (int cnt = 0; cnt < this.mitamaButton.Length; cnt++)
+                    foreach (GameObject root in this.deckIndexRoot)
                     {
-                        this.mitamaButton[cnt].SetEnable(false, string.Empty, Color.white, MitamaButton.InfoType.LEVEL);
-                        this.mitamaButton[cnt].SetStillColor(Color.white);
+                        foreach (MitamaButton button in root.GetComponentsInChildren<MitamaButton>(true))
+                        {
+                            button.SetEnable(false, string.Empty, Color.white, MitamaButton.InfoType.LEVEL);
+                            button.SetStillColor(Color.white);
+                        }
                     }
 
                     // The change-formation button is greyed out and disabled so the return
@@ -756,7 +759,7 @@ public class MitamaSelectFomation : MitamaUIBase
         rect1 = new RECTS16();
 
         // This field is rebuilt for every deck, so once the layout is done it holds only the last
-        // deck's buttons. The tutorial treatment disables that set.
+        // deck's buttons. The tutorial treatment disables the buttons of every deck.
         mitamaButton = new MitamaButton[m_arDeckMitama[index].Length];
 
         for (int cnt = 0; cnt < m_arDeckMitama[index].Length; cnt++)    //御魂作成(土台)
