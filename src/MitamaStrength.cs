@@ -395,6 +395,7 @@ public class MitamaStrength : MitamaUIBase
 	public virtual void Init(ushort uid)
 	{
 		m_ulBaseMitamaUID = uid;
+		m_dataBaseMitama = MitamaUtil.GetDataFromUID(uid);
 		OnInit();
 	}
 
