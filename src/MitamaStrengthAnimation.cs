@@ -498,7 +498,7 @@ public class MitamaStrengthAnimation : MitamaAnimationBase
 			effObj.transform.localScale = Vector3.one;
 		}
 
-		effectHandles.Add(effHandle);
+		effectHandles.Add(loopEffHandle);
 
         yield return new WaitForSeconds(1.26f);
 
@@ -527,7 +527,7 @@ public class MitamaStrengthAnimation : MitamaAnimationBase
                 effObj.transform.localScale = Vector3.one;
             }
 
-            effectHandles.Add(effHandle);
+            effectHandles.Add(loopEffHandle);
         }
 
         yield return new WaitForSeconds(1.0f);
@@ -559,7 +559,7 @@ public class MitamaStrengthAnimation : MitamaAnimationBase
                 effObj.transform.localScale = Vector3.one;
             }
 
-            effectHandles.Add(effHandle);
+            effectHandles.Add(loopEffHandle);
         }
 
 
