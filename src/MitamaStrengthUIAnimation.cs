@@ -857,10 +857,10 @@ public class MitamaStrengthUIAnimation : MenuBase {
 			//	ユーザークリックでスキップ 
 			if(nextLvLabel.IsSkipMitamaExp){
 				// Clicking skips to the result and starts the dialogs right away. isFinishUIAnime
-				// is not set here; the finish check below handles it once the counter reports
-				// finished.
+				// is set here so the finish check below does not start the dialogs a second time.
 				SkipMitamaExp();
 				DispConfirmDlgProc();
+				isFinishUIAnime = true;
 			}
 			//ゲージ表示更新
 			UpdateExpGauge();
@@ -884,7 +884,7 @@ public class MitamaStrengthUIAnimation : MenuBase {
 			
 			//	使用後アニメ終了
 			bool bIsFin = (nextLvLabel.IsFinishExp) ? false : true;
-			if(bIsFin == false ){
+			if(bIsFin == false && isFinishUIAnime == false ){
 				isFinishUIAnime = true;
 				DispConfirmDlgProc();
 			}
