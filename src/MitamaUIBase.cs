@@ -922,8 +922,11 @@ public class MitamaUIBase : MonoBehaviour
 
 	protected bool CB_PROTO_MITAMA_READ_FAILED( Proto _proto, System.Object _param )
 	{
-		// On failure the fade-out and disabled input set in ShowMitamaInfo are not undone here,
-		// and mtmInfo keeps the pending button info.
+		// On failure the fade-out and disabled input set in ShowMitamaInfo are undone here,
+		// and the pending button info is cleared.
+		UIManager.Instance.FadeIn( -1 );
+		UIManager.SetEventNotification( true );
+		mtmInfo = null;
 		return NetUtil.CB_PROTO_FAILED( _proto, _param );
 	}
 
