@@ -146,17 +146,19 @@ public static class NetErrorDialog {
 
 	private static void CB_RetryYesNo(bool isYes)
 	{
-		// Clearing after the call makes each stored callback fire at most once per dialog.
+		// Clearing before the call makes each stored callback fire at most once per dialog.
 		if (callbackYesNoDialog != null) {
-			callbackYesNoDialog(isYes);
+			YesNoDialog.YesNoDialogCallbackFunc func = callbackYesNoDialog;
 			callbackYesNoDialog = null;
+			func(isYes);
 		}
 	}
 	private static void CB_Confirm(ConfirmDialog.E_BTN btn)
 	{
 		if (callbackConfirmDialog != null) {
-			callbackConfirmDialog(btn);
+			ConfirmDialog.ConfirmDialogCallbackFunc func = callbackConfirmDialog;
 			callbackConfirmDialog = null;
+			func(btn);
 		}
 	}
 	private static void CB_ReturnTitle(ConfirmDialog.E_BTN btn)
