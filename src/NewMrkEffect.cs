@@ -436,13 +436,13 @@ public class NewMrkEffect
         if( LIGHT_EFF_FINISH_KEY_SEC < animeTimer)
             return;
 
-        // The slope is 360 divided by LIGHT_EFF_START_KEY_SEC; the result is added straight to the
-        // quaternion's z component, not applied as an angle in degrees.
+        // The slope is 360 divided by LIGHT_EFF_START_KEY_SEC; the result is applied as a z angle in
+        // degrees on top of the default rotation.
         float a = (360.0f - 0.0f)/(LIGHT_EFF_START_KEY_SEC);
 
         float y = a * (animeTimer - LIGHT_EFF_START_KEY_SEC);
 
-        lightEffObj.transform.localRotation = new Quaternion( defRotLight.x, defRotLight.y, defRotLight.z + y, defRotLight.w );
+        lightEffObj.transform.localRotation = defRotLight * Quaternion.Euler( 0.0f, 0.0f, y );
     }
 
     //------------------------------------------------------
@@ -482,9 +482,9 @@ public class NewMrkEffect
         // 2つ目のキー
         else if( animeTimer <= LIGHT_EFF_FINISH_KEY_SEC )
         {
-            // The denominator is negative, so a is positive (about 7.5). At the finish key y = 1 +
-            // 7.5*0.1333 ≈ 2, so this value rises rather than falls.
-            float a = (0.0f - 1.0f)/(LIGHT_EFF_FIRST_KEY_SEC - LIGHT_EFF_FINISH_KEY_SEC);
+            // The slope is negative (about -7.5), so the alpha falls from 1 at the FIRST key to 0 at
+            // the finish key.
+            float a = (0.0f - 1.0f)/(LIGHT_EFF_FINISH_KEY_SEC - LIGHT_EFF_FIRST_KEY_SEC);
             float b = 1.0f;
 
             y = a * (animeTimer - LIGHT_EFF_FIRST_KEY_SEC) + b;
