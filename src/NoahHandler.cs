@@ -119,7 +119,10 @@ public class NoahHandler : MonoBehaviour, NoahUnity.NoahHandlerInterface {
 			//Noah.Resume
 			NoahUnity.Noah.Instance.Resume();
 			//再接続
-			NoahUnity.Noah.Instance.Connect(consumer_key, secret_key, action_id);
+			if(TQNetManager.TYPE == "82" || TQNetManager.TYPE == "122")
+			{
+				NoahUnity.Noah.Instance.Connect(consumer_key, secret_key, action_id);
+			}
 			Debug.Log("NoahHandler Resume");
 		}
 	}
