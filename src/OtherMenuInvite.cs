@@ -425,8 +425,8 @@ public class OtherMenuInvite : OtherMenuUIBase
         string body = string.Format(SysMsgManager.GetMsg(E_SYS_MSG.SONOTA_INVITE_MAIL_BODY), DataManager.GetVPlayer().InviteCode);
         string mailtolink = string.Empty;
         // The empty address leaves the recipient blank, and the subject and body are joined into
-        // the mailto link unencoded.
-        mailtolink = "mailto:" + url + "?subject=" + subject + "&body=" + body;
+        // the mailto link URL-encoded.
+        mailtolink = "mailto:" + url + "?subject=" + escapeURLString(subject) + "&body=" + escapeURLString(body);
         Application.OpenURL(mailtolink);
 	}
 
