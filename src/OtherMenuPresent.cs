@@ -1396,6 +1396,8 @@ public class OtherMenuPresent : OtherMenuUIBase
 		// On error the page top goes back to where it was before the button press, so the shown
 		// page and the index match again.
 		UIManager.Instance.FadeIn (-1f);
+		UIManager.Instance.SetDispNowLoading (false);
+		UIManager.SetEventNotification (true);
 
 		// インデックスを巻き戻す
 		nNowDispIndexTop = nTempDispIndexTop;
@@ -1447,6 +1449,8 @@ public class OtherMenuPresent : OtherMenuUIBase
 	public bool CB_PRESENTS_RECEIVED_TAIL_ERROR(Proto _proto, object _param)
 	{
 		UIManager.Instance.FadeIn (-1f);
+		UIManager.Instance.SetDispNowLoading (false);
+		UIManager.SetEventNotification (true);
 		
 		// インデックスを巻き戻す
 		nNowDispIndexTop = nTempDispIndexTop;
@@ -1492,6 +1496,8 @@ public class OtherMenuPresent : OtherMenuUIBase
 	public bool CB_PRESENTS_RECEIVED_PREV_ERROR(Proto _proto, object _param)
 	{
 		UIManager.Instance.FadeIn (-1f);
+		UIManager.Instance.SetDispNowLoading (false);
+		UIManager.SetEventNotification (true);
 		
 		// インデックスを巻き戻す
 		nNowDispIndexTop = nTempDispIndexTop;
@@ -1541,6 +1547,8 @@ public class OtherMenuPresent : OtherMenuUIBase
 	public bool CB_PRESENTS_RECEIVED_NEXT_ERROR(Proto _proto, object _param)
 	{
 		UIManager.Instance.FadeIn (-1f);
+		UIManager.Instance.SetDispNowLoading (false);
+		UIManager.SetEventNotification (true);
 		
 		// インデックスを巻き戻す
 		nNowDispIndexTop = nTempDispIndexTop;
