@@ -288,6 +288,7 @@ public class OtherMenuSerialCode : OtherMenuUIBase
         {
             // A retry repeats the same request with the same callbacks, so a failure can loop
             // through this dialog until the player declines.
+            eStateSerial = E_STATE_SERIAL.E_SERIAL_OUTPUT;
             UIManager.Instance.FadeOut(-1.0f, 0.5f, true);
             NetUtil.SerialKiwami(new TQProtocolManager.CallBackProtocol(CB_SERIAL_KIWAMI_MENU_SUCCESS), new TQProtocolManager.CallBackProtocol(CB_SERIAL_KIWAMI_MENU_ERROR));
         }
@@ -308,8 +309,8 @@ public class OtherMenuSerialCode : OtherMenuUIBase
         {
             eStateSerial = E_STATE_SERIAL.E_SERIAL_CONNECTED;
 
-            // Input is turned off and the loading display shown until the link reply arrives; only
-            // the success path turns them back.
+            // Input is turned off and the loading display shown until the link reply arrives; both
+            // callbacks turn them back.
             UIManager.SetEventNotification(false);
             UIManager.Instance.SetDispNowLoading(true);
 
@@ -359,6 +360,9 @@ public class OtherMenuSerialCode : OtherMenuUIBase
     {
         //メニューに戻る
         eStateSerial = E_STATE_SERIAL.E_SERIAL_MENU;
+
+        UIManager.SetEventNotification(true);
+        UIManager.Instance.SetDispNowLoading(false);
 
         // The cast is used as is; jsonPack may be null and is passed to the error dialog
         // unchanged.

@@ -115,6 +115,26 @@ public class OtherMenuTest
 		}
 	}
 
+	// A refused link request (SERIAL_LINK: the session is gone): after its notice the loading display is gone and the
+	// menu answers again.
+	[Fact]
+	public void LinkFailureGivesBackTheMenu()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.StartAsPlayer();
+			OpenRow(run, "6");
+			run.WaitFor("button 2");
+			run.Server.State.Sessions.Clear();
+			Tap(run, "2");
+			run.WaitFor("button ClickedOKBtn");
+			Tap(run, "ClickedOKBtn");
+			Assert.DoesNotContain("NowLoadingTenko", run.Do("wait 30") + run.Do("show"));
+			Tap(run, "0");
+			run.WaitFor("button PushCode");
+		}
+	}
+
 	// Invite (INVITE_INFO, INVITE): one's code and the mail link; empty, wrong length and one's own code refused by
 	// the game; the seed player's code accepted once (a present each; the input is gone afterwards).
 	[Fact]
