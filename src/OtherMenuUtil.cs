@@ -356,14 +356,14 @@ public class OtherMenuUtil
 			string strMonth = string.Empty;	// 月
 			string strDay = string.Empty;	// 日
 			
-			// Reads the month from characters 5 and 6 and the day from characters 8 and 9, so the
-			// string needs at least 10 characters. int.Parse throws if those characters are not
+			// Reads the month from characters 5 and 6 and the day from characters 7 and 8, so the
+			// string needs at least 9 characters. int.Parse throws if those characters are not
 			// digits.
 			strMonth += strParam[5];
 			strMonth += strParam[6];
 
+			strDay += strParam[7];
 			strDay += strParam[8];
-			strDay += strParam[9];
 			
 			// A month outside 1 to 12 or a day outside 1 to 31 falls back to today's month or day.
 			if (int.Parse(strMonth) <= 0 || int.Parse(strMonth) > 12)
