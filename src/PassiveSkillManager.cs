@@ -318,7 +318,7 @@ public class PassiveSkillManager : MonoBehaviour
             new PassiveSkillFunc(CheckTimingInit, ComparePassiveSkillNone, ExecAtkUpOnShootableMusuhi, CheckPassiveSkillTrue),
             new PassiveSkillFunc(CheckTimingInit, ComparePassiveSkillNone, ExecIncreateMusuhiAddPoint, CheckPassiveSkillTrue),
             new PassiveSkillFunc(CheckTimingOnBreakParts, ComparePassiveSkillNone, ExecIncreateTamafuriGaugeOnBreakParts, CheckPassiveSkillTrue),
-            new PassiveSkillFunc(CheckTimingInit, CompareParam1GreaterThan, ExecIncreateAttrAttack, CheckPassiveSkillTrue),
+            new PassiveSkillFunc(CheckTimingInit, CompareSameParam1Param2GreaterThan, ExecIncreateAttrAttack, CheckPassiveSkillTrue),
             new PassiveSkillFunc(CheckTimingNone, ComparePassiveSkillNone, ExecPassiveSkillNone, CheckPassiveSkillTrue),
             new PassiveSkillFunc(CheckTimingInit, ComparePassiveSkillNone, ExecMusuhiEnforce, CheckPassiveSkillBounds),
             new PassiveSkillFunc(CheckTimingInit, CompareParam3GreaterThan, ExecInvalidateBurn, CheckPassiveSkillBounds),
@@ -333,13 +333,13 @@ public class PassiveSkillManager : MonoBehaviour
             new PassiveSkillFunc(CheckTimingInit, ComparePassiveSkillNone, ExecAttackUpBounds, CheckPassiveSkillBounds),
             new PassiveSkillFunc(CheckTimingInit, CompareParam3GreaterThan, ExecHitPointkUpBounds, CheckPassiveSkillBounds),
             new PassiveSkillFunc(CheckTimingInit, CompareParam3GreaterThan, ExecIncInitTamafuriPtBounds, CheckPassiveSkillBounds),
-            new PassiveSkillFunc(CheckTimingInit, CompareParam3GreaterThan, ExecAttackUpEra, CheckPassiveSkillTrue),
-            new PassiveSkillFunc(CheckTimingInit, CompareParam3GreaterThan, ExecHitPointUpEra, CheckPassiveSkillTrue),
+            new PassiveSkillFunc(CheckTimingInit, CompareSameParam1Param2GreaterThan, ExecAttackUpEra, CheckPassiveSkillTrue),
+            new PassiveSkillFunc(CheckTimingInit, CompareSameParam1Param2GreaterThan, ExecHitPointUpEra, CheckPassiveSkillTrue),
             new PassiveSkillFunc(CheckTimingInit, CompareParam2GreaterThan, ExecIncInitTamafuriPtSameEra, CheckPassiveSkillEra),
-            new PassiveSkillFunc(CheckTimingInit, CompareParam3GreaterThan, ExecAttackUpSameEra, CheckPassiveSkillTrue),
-            new PassiveSkillFunc(CheckTimingInit, CompareParam3GreaterThan, ExecHitPointUpSameEra, CheckPassiveSkillTrue),
-            new PassiveSkillFunc(CheckTimingInit, CompareParam3GreaterThan, ExecFastMusuhi, CheckPassiveSkillTrue),
-            new PassiveSkillFunc(CheckTimingInit, CompareParam3GreaterThan, ExecAddMaxTamafuriPoint, CheckPassiveSkillTrue)
+            new PassiveSkillFunc(CheckTimingInit, CompareSameParam1Param2GreaterThan, ExecAttackUpSameEra, CheckPassiveSkillTrue),
+            new PassiveSkillFunc(CheckTimingInit, CompareSameParam1Param2GreaterThan, ExecHitPointUpSameEra, CheckPassiveSkillTrue),
+            new PassiveSkillFunc(CheckTimingInit, CompareParam1GreaterThan, ExecFastMusuhi, CheckPassiveSkillTrue),
+            new PassiveSkillFunc(CheckTimingInit, CompareParam1GreaterThan, ExecAddMaxTamafuriPoint, CheckPassiveSkillTrue)
         };
     }
     #endregion
@@ -623,6 +623,10 @@ public class PassiveSkillManager : MonoBehaviour
     private PassiveSkill CompareParam1LessThan(PassiveSkill lhs, PassiveSkill rhs) { return (lhs.param1 < rhs.param1) ? lhs : rhs; }
     private PassiveSkill CompareParam2GreaterThan(PassiveSkill lhs, PassiveSkill rhs) { return (lhs.param2 > rhs.param2) ? lhs : rhs; }
     private PassiveSkill CompareParam2LessThan(PassiveSkill lhs, PassiveSkill rhs) { return (lhs.param2 < rhs.param2) ? lhs : rhs; }
+    /// <summary>
+    /// Skills whose param1 differs are not merged; otherwise the larger param2 wins.
+    /// </summary>
+    private PassiveSkill CompareSameParam1Param2GreaterThan(PassiveSkill lhs, PassiveSkill rhs) { return (lhs.param1 != rhs.param1) ? null : CompareParam2GreaterThan(lhs, rhs); }
     private PassiveSkill CompareParam3GreaterThan(PassiveSkill lhs, PassiveSkill rhs) { return (lhs.param3 > rhs.param3) ? lhs : rhs; }
     private PassiveSkill CompareParam3LessThan(PassiveSkill lhs, PassiveSkill rhs) { return (lhs.param3 < rhs.param3) ? lhs : rhs; }
     private PassiveSkill CompareParam4GreaterThan(PassiveSkill lhs, PassiveSkill rhs) { return (lhs.param4 > rhs.param4) ? lhs : rhs; }
