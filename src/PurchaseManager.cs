@@ -229,7 +229,7 @@ public class PurchaseManager : MonoBehaviour
 		// Rebuilds the SKU list in charge-table order (table id 1 first). Each table id adds at
 		// most the first SKU whose productId matches it.
 		m_cSkuList.Clear();
-		for( int i = 0 ; i < skus.Count ; i++ ){
+		for( int i = 0 ; i < DataManager.GetArrayCharge().NUM ; i++ ){
 			int index = i+1;
 			foreach( var v in skus ){
 				if( DataManager.GetArrayCharge().GetProductIDforAndroid( index ) == v.productId){
@@ -457,7 +457,7 @@ public class PurchaseManager : MonoBehaviour
 	}
 	public int GetProductListIndex(byte charge_id){
 		string strProdcutID = DataManager.GetCharge( charge_id ).ProductIDforAndroid;
-		return GetProductIndex(strProdcutID);
+		return m_cSkuList.FindIndex( v => v.productId == strProdcutID );
 	}
 
 	/// <summary>

@@ -88,6 +88,24 @@ public class ShopTest
 		}
 	}
 
+	// A store that offers only the 30 and 60 packs: the 60 pack's row shows its own price and buys its own product.
+	[Fact]
+	public void PurchaseFromPartialStore()
+	{
+		using (GameRun run = new GameRun())
+		{
+			Player p = run.StartAsPlayer();
+			OpenShop(run);
+			PaidStore.SetNextPurchasePaid(run, "qb.hougyoku.030", "￥600");
+			PaidStore.SetNextPurchasePaid(run, "qb.hougyoku.060", "￥1200");
+			QuestTest.Tap(run, "0");
+			run.WaitFor("￥1200");
+			QuestTest.Tap(run, "3");
+			run.WaitFor("Bought 60 Hougyoku.");
+			Assert.Equal(60u, p.HougyokuPaid);
+		}
+	}
+
 	// Too little Hougyoku for the refill, the box or the friend slots: each asks whether to buy Hougyoku (the code's own
 	// messages); nothing is spent or raised.
 	[Fact]
