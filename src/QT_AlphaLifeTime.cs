@@ -33,7 +33,7 @@ public class QT_AlphaLifeTime : MonoBehaviour {
 			Color color = Color.white;
 			color.a = Mathf.Max(alpha, 0.0F);
 			foreach(Renderer sp in gameObject.GetComponentsInChildren<Renderer>()) {
-				sp.material.SetColor("_Tint Color", color);
+				sp.material.SetColor("_TintColor", color);
 			}
 
 			// Destroys only once alpha goes below zero, one frame after the tint has been clamped
