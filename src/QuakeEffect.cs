@@ -299,9 +299,20 @@ public class QuakeEffect
         }
         yield return new WaitForSeconds(animeTime);
 
-		// Cleared only when the coroutine completes; if the object is disabled mid-shake, isQuake
-		// stays true and StartQuake is ignored from then on.
+		// Cleared when the coroutine completes; if the object is disabled mid-shake, OnDisable
+		// clears it and puts the object back at its default position.
 		this.isQuake = false;
+	}
+
+	private void OnDisable()
+	{
+		if (isQuake)
+		{
+			isQuake = false;
+			TweenPosition tween = GetComponent<TweenPosition>();
+			if (tween != null) tween.enabled = false;
+			this.gameObject.transform.localPosition = defPosition;
+		}
 	}
 
 }
