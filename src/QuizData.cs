@@ -94,6 +94,7 @@ public class QuizData : QuizDataBase
 		}
 		SkillFactor = 1f;
 		_isInstantDeath = false;
+		skillEffect = SkillEffect.INVALID;
 	}
 
 	public class AnsCandidate
