@@ -589,6 +589,9 @@ public class RankChangeAnimation : MonoBehaviour {
 	void FinishDispLvUpPrt() {
 
 		isAnimeLvUpPrt	= false;
+		if( animeState == E_ANIME_STATE.INVALID ){
+			return;
+		}
 		animeState		= E_ANIME_STATE.KAMI_HUBUKI;
 
 	}
@@ -678,13 +681,16 @@ public class RankChangeAnimation : MonoBehaviour {
 	void FinishParamUpAnime()
 	{
 		//最後まで完了したのでリザルト画面は全て閉じた事になる
-		animeState = E_ANIME_STATE.FINISH;
+		bool isStopped = ( animeState == E_ANIME_STATE.INVALID );
+		if( !isStopped ){
+			animeState = E_ANIME_STATE.FINISH;
+		}
 		// Flags and the fan index are reset so the same object can run again after Init and
 		// Create.
 		isAnimeLvUpPrt				= false;
 		isAnimeParamUp				= false;
 		fanSprIdx					= 0;
-		if( null != callbackFunc ){
+		if( !isStopped && null != callbackFunc ){
 			callbackFunc();
 		}
 	}
