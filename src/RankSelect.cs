@@ -168,7 +168,7 @@ public class RankSelect : ReceptionUIBase {
             // 昇級試験のマーカー
             if( TrainingUtil.IsRankUpTest( (TrainingRank)rankList[i], DataManager.GetVPlayer().TrainingPoint ) ) {
     			int episodeMarker_x = main_button_x + 17;
-	    		int episodeMarker_y = main_button_y - 7;
+	    		int episodeMarker_y = main_button_y - 7 + 86 * i;
 		    	int episodeMarker_width = 430;
 			    int episodeMarker_height = 28;
 			    UILayoutSprite episodeMarkerBaseSprite
@@ -182,7 +182,7 @@ public class RankSelect : ReceptionUIBase {
 			    UIManager.RelateParentChild( button, objEpisodeMarkerBase, false );
 
 			    int episodeMarkerLabel_x = main_button_x + 34;
-			    int episodeMarkerLabel_y = main_button_y + 7;
+			    int episodeMarkerLabel_y = main_button_y + 7 + 86 * i;
 			    UILayoutLabel episodeMarkerLabel	= new UILayoutLabel( UILayer.LAYER_MIDDLE, SysMsgManager.GetMsg( E_SYS_MSG.SYUREN_SYOKYUSINSA_TITLE ), 18, episodeMarkerLabel_x, episodeMarkerLabel_y );
 			    episodeMarkerLabel.uiPivot = UIWidget.Pivot.Left;
 			    GameObject objEpisodeMarkerLabel	= UIManager.Instance.CreateLabel( episodeMarkerLabel, null );
@@ -193,7 +193,7 @@ public class RankSelect : ReceptionUIBase {
 			    UIManager.RelateParentChild( button, objEpisodeMarkerLabel, false );
 
 			    int episodeMarkerLabel2_x = main_button_x + 124;
-			    int episodeMarkerLabel2_y = main_button_y + 7;
+			    int episodeMarkerLabel2_y = main_button_y + 7 + 86 * i;
 			    UILayoutLabel episodeMarkerLabel2	= new UILayoutLabel( UILayer.LAYER_MIDDLE, SysMsgManager.GetMsg( E_SYS_MSG.SYUREN_SYOUKYUSINSA ), 18, episodeMarkerLabel2_x, episodeMarkerLabel2_y );
 			    episodeMarkerLabel2.uiPivot = UIWidget.Pivot.Left;
 			    GameObject objEpisodeMarkerLabel2	= UIManager.Instance.CreateLabel( episodeMarkerLabel2, null );
