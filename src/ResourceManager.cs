@@ -369,10 +369,9 @@ public class ResourceManager : MonoBehaviour {
                     S_LOAD_QUEUE tempLoadQueue = LIST_QUEUE_FRONT[pKey];
                     if (IsChached(tempLoadQueue.pstrName, E_TYPE.PREFAB) == false)
                     {
-                        // In the blocking branch the returned IEnumerator is never started or
-                        // iterated, so DownloadProc's body never runs. LoadProc on line 351 is
-                        // called the same way.
-                        DownloadProc(tempLoadQueue);
+                        // In the blocking branch the procs are started as coroutines too. LoadProc
+                        // below is started the same way.
+                        StartCoroutine(DownloadProc(tempLoadQueue));
                     }
                 }
             }
@@ -383,7 +382,7 @@ public class ResourceManager : MonoBehaviour {
                     S_LOAD_QUEUE tempLoadQueue = LIST_QUEUE_FRONT[pKey];
                     if (IsLoaded(tempLoadQueue.pstrName, E_TYPE.PREFAB) == false)
                     {
-                        LoadProc(tempLoadQueue);
+                        StartCoroutine(LoadProc(tempLoadQueue));
                     }
                 }
             }
@@ -598,9 +597,8 @@ public class ResourceManager : MonoBehaviour {
                     asset = AssetBundleManager.GetAssetBundle(fileName, nVer);
                 }
             }
-            // Always loads the bundle as a GameObject, whatever eType is given. Only the
-            // asynchronous LoadProc honours eType.
-            UnityEngine.Object goObj = asset.Load(fileName, typeof(GameObject));
+            // Loads the bundle with the type matching eType, as LoadProc does.
+            UnityEngine.Object goObj = asset.Load(fileName, GetLoadType(eType));
             if (goObj != null)
             {
                 S_CONTENTS contents = new S_CONTENTS(goObj, eType, fileName, nVer, false, m_bStatic);
@@ -789,6 +787,17 @@ public class ResourceManager : MonoBehaviour {
     void SwapList()
     {
         m_iLoadList = (m_iLoadList == 0) ? 1 : 0;
+    }
+
+    private static Type GetLoadType(E_TYPE eType)
+    {
+        switch (eType)
+        {
+            case E_TYPE.TEXTURE: return typeof(Texture2D);
+            case E_TYPE.TEXT: return typeof(TextAsset);
+            case E_TYPE.SOUND: return typeof(UnityEngine.Object);
+            default: return typeof(GameObject);
+        }
     }
 
     //싱글톤 처리
