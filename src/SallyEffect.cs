@@ -57,6 +57,7 @@ public class SallyEffect : MonoBehaviour
         CreateSally00();
         CreateSally01();
 
+        timer = 0.0f;
         isReqAnime = true;
     }
 
