@@ -130,7 +130,8 @@ public class SceneManager : MonoBehaviour
                 {
                     string path = "prefab/script/" + typeof(SceneManager).ToString();
 
-                    var obj = Instantiate(Resources.Load(path)) as GameObject;
+                    var prefab = Resources.Load(path);
+                    var obj = prefab != null ? Instantiate(prefab) as GameObject : null;
                     if (obj != null)
                     {
                         _instance = obj.GetComponent<SceneManager>();
