@@ -184,6 +184,10 @@ public class SceneReception : SceneBase {
                     string msg = SysMsgManager.GetMsg(E_SYS_MSG.MSG_ERROR_BANNER);
                     UIManager.Instance.CreateConfirmDialog(msg, FinishTerritoryBannerErrDlg);
                 }
+                else
+                {
+                    state = E_STATE.FINISH;
+                }
             break;
         }
     }
