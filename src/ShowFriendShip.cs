@@ -270,9 +270,14 @@ public class ShowFriendShip : MenuBase
 		{
 			UIManager.Instance.SetDispNowLoading(true);
 			UIManager.SetEventNotification(false);
-			// A retry shows the loading lock again but ignores the send result. If the send fails
-			// immediately, no callback runs, so the lock is never lifted on this path.
-			NetUtil.FriendRequest(DataManager.GetVBattle().HelpPlayerID, new TQProtocolManager.CallBackProtocol(this.CB_FRIEND_REQUEST_SUCCESS), new TQProtocolManager.CallBackProtocol(this.CB_FRIEND_REQUEST_FAILED));
+			// A retry shows the loading lock again. If the send fails immediately, no callback
+			// runs, so the lock is undone here as in the first attempt.
+			if (!NetUtil.FriendRequest(DataManager.GetVBattle().HelpPlayerID, new TQProtocolManager.CallBackProtocol(this.CB_FRIEND_REQUEST_SUCCESS), new TQProtocolManager.CallBackProtocol(this.CB_FRIEND_REQUEST_FAILED)))
+			{
+				UIManager.Instance.SetDispNowLoading(false);
+				UIManager.SetEventNotification(true);
+				NetErrorDialog.ReturnTitleDialog();
+			}
 		}
 	}
 
