@@ -261,7 +261,7 @@ public class ShowGetTrainingPoint : MonoBehaviour
 		posY = 307;
 		UILayoutCounterLabel needTrainingPtLabel = new UILayoutCounterLabel(
 				UILayer.LAYER_MIDDLE,
-				(int)(needPt - nowPt),
+				needPt > nowPt ? (int)(needPt - nowPt) : 0,
       20,
       true,
       false,
