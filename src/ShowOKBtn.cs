@@ -16,7 +16,7 @@ public class ShowOKBtn : MenuBase
 		GameObject resultHakuBtnObj = null;
 		int okBtnPosX = width / 2;
 		int okBtnPosY = 920;
-		UILayoutButton hakuBtnLayout = new UILayoutButton(UILayer.LAYER_MIDDLE, "com_btn_ys_00", gameObject, "PushOkButton",
+		UILayoutButton hakuBtnLayout = new UILayoutButton(UILayer.LAYER_MIDDLE, "com_btn_ys_00", gameObject, "PushOKButton",
 		                                                  okBtnPosX, okBtnPosY, 156, 64, E_SE.CMN_CHOICE, string.Empty);
 		
 		hakuBtnLayout.uiAtlas = AtlasManager.Instance.GetCommonAtlas();
