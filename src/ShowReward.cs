@@ -630,7 +630,7 @@ public class ShowReward : MenuBase
 		// Advances past the serial code that was just shown, then either builds the next reward or
 		// ends the sequence.
 		this.index++;
-		if(this.rewardNum != this.index)
+		if(this.index < this.rewardNum)
 		{
 			Create(this.jobType, this.rewardNum);
 		}
@@ -1109,7 +1109,8 @@ public class ShowReward : MenuBase
 	
 	/// <summary>
 	/// Destroys this popup's roots. Then, unless the reward is a login bonus, it builds the next
-	/// reward or, when the index equals the count, calls the finish callback.
+	/// reward while the index is below the count (a first-clear bonus shows once), or else calls
+	/// the finish callback.
 	/// </summary>
 	public override void DeactiveMenu()
 	{
@@ -1120,7 +1121,7 @@ public class ShowReward : MenuBase
 		// A login bonus never chains, so the callback runs after its single popup.
 		if(this.jobType != ShowReward.E_JOB_TYPE.LOGIN)
 		{
-			if(this.rewardNum != this.index)
+			if(this.jobType != ShowReward.E_JOB_TYPE.FIRST_CLEAR && this.index < this.rewardNum)
 			{
 				Create(this.jobType, this.rewardNum);
 			}
