@@ -117,7 +117,11 @@ public class SkillExpTooltipManager : MonoBehaviour
 			return;
 		}
 
-		// With no press, the tooltip is cleared every frame.
+		// With no press, the tooltip and icon are cleared every frame.
 		UITooltip.ShowText(null);
+		if(this.IconSprite != null)
+		{
+			this.IconSprite.alpha = 0;
+		}
 	}
 }
