@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// サウンド管理クラス
@@ -316,7 +317,8 @@ public class SoundManager : MonoBehaviour {
 					// Builds a Resources path from the type name, giving
 					// "prefab/script/SoundManager".
 					string name = "prefab/script/" + typeof(SoundManager).ToString();
-					GameObject gameobject = Instantiate(Resources.Load(name)) as GameObject;
+					Object prefab = Resources.Load(name);
+					GameObject gameobject = prefab != null ? Instantiate(prefab) as GameObject : null;
 
 					if (gameobject != null)
 					{	// インスタンスの取得を試みる
@@ -752,12 +754,23 @@ public class SoundManager : MonoBehaviour {
 		{
 			audioSourceVoice = gameObject.AddComponent<AudioSource>();
 		}
-		while (!clip.isReadyToPlay);
+		StartCoroutine(PlayMitamaVoiceWhenReady(clip));
+
+		return true;
+	}
+
+	/// <summary>
+	/// クリップの準備ができ次第ボイスを再生
+	/// </summary>
+	private IEnumerator PlayMitamaVoiceWhenReady(AudioClip clip)
+	{
+		while (!clip.isReadyToPlay)
+		{
+			yield return null;
+		}
 		audioSourceVoice.loop = false;
 		audioSourceVoice.clip = clip;
 		audioSourceVoice.Play();
-
-		return true;
 	}
 
 	/// <summary>
