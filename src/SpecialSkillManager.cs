@@ -1078,7 +1078,7 @@ public class SpecialSkillManager : MonoBehaviour
 	private void ExecFullPowerAttack(UnitPlayer player, int skillID)
 	{
 		// キャラ必要ゲージ／特殊技ゲージ
-		int num = btlCtrl.SpecialSkillPoint + player.needSkillPoint;
+		int num = btlCtrl.SpecialSkillPoint / player.needSkillPoint;
 		int power = skillData.GetEffectParam(skillID, 0) * num;
 
 		// 攻撃処理.
