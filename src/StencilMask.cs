@@ -59,6 +59,30 @@ public class StencilMask
 
 	public void Destroy()
 	{
+		if (this.m_objCollision != null)
+		{
+			for (int i = 0; i < this.m_objCollision.Length; i++)
+			{
+				if (this.m_objCollision[i] != null)
+				{
+					UnityEngine.Object.Destroy(this.m_objCollision[i]);
+				}
+			}
+			this.m_objCollision = null;
+		}
+		if (this.m_objMask != null)
+		{
+			UnityEngine.Object.Destroy(this.m_objMask);
+		}
+		if (this.m_objStencil != null)
+		{
+			UISprite sprite = this.m_objStencil.GetComponent<UISprite>();
+			if (sprite != null && sprite.atlas != null)
+			{
+				UnityEngine.Object.Destroy(sprite.atlas.gameObject);
+			}
+			UnityEngine.Object.Destroy(this.m_objStencil);
+		}
 		this.m_objMask = null;
 		this.m_objStencil = null;
 	}
