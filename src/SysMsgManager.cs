@@ -184,7 +184,8 @@ public class SysMsgManager : MonoBehaviour {
 
                 if (m_instance == null) {
                     string filepath = "prefab/script/" + typeof(SysMsgManager).ToString();
-                    GameObject prefab = Instantiate(Resources.Load(filepath)) as GameObject;
+                    Object res = Resources.Load(filepath);
+                    GameObject prefab = (res != null) ? Instantiate(res) as GameObject : null;
                     if (prefab != null) {
                         m_instance = prefab.GetComponent<SysMsgManager>();
                     }
@@ -311,6 +312,7 @@ public class SysMsgManager : MonoBehaviour {
                 yield return _request;
             }
             TextAsset _text = _request.asset as TextAsset;
+            m_msgData = new FSysMsgArrayData();
             m_msgData.SetData(_text);
 
             // Passing false unloads only the bundle, keeping the loaded text asset usable.
