@@ -162,7 +162,8 @@ public class TQNetManager : MonoBehaviour
                 if (_instance == null)
                 {
                     string Exp = "prefab/script/" + (typeof(TQNetManager)).ToString();
-                    GameObject GObj = GameObject.Instantiate(Resources.Load(Exp)) as GameObject;
+                    UnityEngine.Object Prefab = Resources.Load(Exp);
+                    GameObject GObj = Prefab != null ? GameObject.Instantiate(Prefab) as GameObject : null;
                     if (GObj != null)
                     {
                         _instance = GObj.GetComponent<TQNetManager>();
