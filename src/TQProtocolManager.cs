@@ -42,7 +42,8 @@ public class TQProtocolManager : MonoBehaviour
 				_instance = FindObjectOfType( typeof(TQProtocolManager) ) as TQProtocolManager;
 				if ( _instance == null ) {
 					string wPath = "prefab/script/" + typeof(TQProtocolManager).ToString();
-					GameObject wObject = Instantiate( Resources.Load( wPath ) ) as GameObject;
+					UnityEngine.Object wPrefab = Resources.Load( wPath );
+					GameObject wObject = ( wPrefab != null ) ? Instantiate( wPrefab ) as GameObject : null;
 					if( wObject != null ){
 						_instance = wObject.GetComponent<TQProtocolManager>();
 					}
@@ -242,23 +243,25 @@ public class TQProtocolManager : MonoBehaviour
 		// The state returns to idle before the handlers run, so a handler can send the next
 		// request without being rejected as still sending.
 		ChangeState( State.STATE_START );
+		CallBackProtocol wCallback = m_callback[wProto];
+		CallBackProtocol wError = m_callback_error[wProto];
+		// ハンドラテーブルから破棄
+		m_callback.Remove( wProto );
+		m_callback_error.Remove( wProto );
+		Debug.Log( "Remove callback ... done. " + wProto.ToString() );
 	  	if( pack != null && pack.m_result == 0 ){
-		  		// Handlers must be registered before Send. A missing entry throws here, and for a
-		  		// null pack or a non-zero result the error handler is indexed instead.
-		  		m_callback[wProto]( wProto, pack );
+		  		// Handlers must be registered before Send. A missing entry throws at the lookup above,
+		  		// and for a null pack or a non-zero result the error handler is called instead.
+		  		wCallback( wProto, pack );
 	  	} else {
  			if( pack == null ){
 				Debug.Log( "pack is null" );
 			} else {
 					Debug.Log( "Protocol Error => Proto[" + wProto + "] Result[" + (ProtoResult)pack.m_result + "]" );
 			}
-			m_callback_error[wProto]( wProto, pack );
+			wError( wProto, pack );
 	  	}
 		
-		// ハンドラテーブルから破棄
-		m_callback.Remove( wProto );
-		m_callback_error.Remove( wProto );
-		Debug.Log( "Remove callback ... done. " + wProto.ToString() );
 		yield return null;
 	}
 }
