@@ -124,7 +124,7 @@ public class TenkoManager : MonoBehaviour {
 
             // 戦闘シーン用のライトの角度を設定する
             GameObject directionalLight = GameObject.Find("Directional light");
-            directionalLight.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            directionalLight.transform.localRotation = Quaternion.identity;
             Light tenkoLight = directionalLight.GetComponent<Light>();
             if (tenkoLight != null)
             {
