@@ -177,7 +177,12 @@ public class TerritorySelect : JobSelectUIBase {
             bool isActive = objTerritoryPanel.activeSelf;
             
             Destroy(objTerritoryPanel);            
-            // Initialize creates new clouds without removing the old ones, and it adds a new item
+            if (cloudObj != null) {
+                for (int i = 0; i < cloudObj.Count; i++) {
+                    Destroy(cloudObj[i]);
+                }
+            }
+            // The old clouds are removed before Initialize creates new ones, and it adds a new item
             // handler each time.
             Initialize();
 
@@ -579,9 +584,9 @@ public class TerritorySelect : JobSelectUIBase {
     private void FinishSpecialJobRelease() {
         if(specialJobBtn == null) {
             Debug.LogError("specialJobBtn = null!!");
+        } else {
+            specialJobBtn.SetActive(true);
         }
-
-        specialJobBtn.SetActive(true);
 
         jobMgr.IsSpecialTerrTut = false;
 
