@@ -65,10 +65,9 @@ public class UIAnimeManager : MonoBehaviour {
 			// x and y move.
 			Vector3						scrToPos = new Vector3(posscr.toValue.x, posscr.toValue.y, scrInitPos.z);
 			if(obj.transform.parent != null) {
-				Vector3					parentPos = obj.transform.parent.position;
-				// Subtracting the parent's world position turns the target into parent-relative
-				// coordinates. z is restored afterwards so the subtraction cannot shift depth.
-				scrToPos -= parentPos;
+				// Transforming by the parent's inverse turns the target into parent-relative
+				// coordinates. z is restored afterwards so the transform cannot shift depth.
+				scrToPos = obj.transform.parent.InverseTransformPoint(scrToPos);
 				scrToPos.z = scrInitPos.z;
 			}
 			TweenPosition.Begin(obj, param.duration, scrToPos);
@@ -117,9 +116,10 @@ public class UIAnimeManager : MonoBehaviour {
 				if(_instance == null)
 				{
 					string		prefabPath = "prefab/script/" + typeof(UIAnimeManager).ToString();
-					// Resources.Load returns null when nothing is found. Instantiate(null) throws,
-					// so this path needs the prefab to exist.
-					GameObject	go = Instantiate(Resources.Load(prefabPath)) as GameObject;
+					// Resources.Load returns null when nothing is found, in which case nothing is
+					// instantiated and a new object is created below.
+					Object		prefab = Resources.Load(prefabPath);
+					GameObject	go = prefab != null ? Instantiate(prefab) as GameObject : null;
 					if(go != null) {
 						_instance	= go.GetComponent<UIAnimeManager>();
 					}
