@@ -492,7 +492,7 @@ public class UICountExpNumber : UICountNumber
 			return 0;
 		}
 
-		while(nowExpValue < upExp)
+		while(nowExpValue <= upExp)
 		{
 			lvUpCount++;
 			upExp -= nowExpValue;
