@@ -67,7 +67,7 @@ public class UIDrumList : MonoBehaviour {
 			
 			// WindowNameは、リストにもあるので、リストのみ削除する
 			GameObject windowNameObj = gameObject.transform.Find("ListView").gameObject;
-			foreach (Transform child in windowNameObj.GetComponentsInChildren<Transform>())
+			foreach (Transform child in windowNameObj.GetComponentsInChildren<Transform>(true))
 			{
 				if (child == windowNameObj.transform)
 				{
@@ -176,12 +176,12 @@ public class UIDrumList : MonoBehaviour {
 			gridObj.name = "Grid" + j;
 			
 			// The clip region shows three cells along the list axis, centred on the cell origin.
-			baseSubListPanel.baseClipRegion = new Vector4(gridSize/2.0f, -gridSize/2.0f, gridSize*1, gridSize*3);
+			baseSubListPanel.baseClipRegion = new Vector4(gridSize/2.0f, -gridSize/2.0f, (isHorizontal) ? gridSize*3 : gridSize*1, (isHorizontal) ? gridSize*1 : gridSize*3);
 			// 4つ分の深さが必要だけど、ドラッグでリスト制御しているから、これだけで良い。
 			baseSubListPanel.depth = (int)uiSprite.depth+1;
 			
 			UIManager.RelateParentChild(mainList, subList, false);		// depthを変えるとポジションがずれる。
-			Bounds limitArea	= new Bounds(new Vector3(gridSize/2.0f, -gridSize/2.0f, 0.0f), new Vector3(gridSize, gridSize*3, 1));
+			Bounds limitArea	= new Bounds(new Vector3(gridSize/2.0f, -gridSize/2.0f, 0.0f), (isHorizontal) ? new Vector3(gridSize*3, gridSize, 1) : new Vector3(gridSize, gridSize*3, 1));
 			uiLoopList.Init(baseUIGrid, listDirection, baseSubListPanel, limitArea);
 			
 			// 真ん中に配置
