@@ -120,6 +120,10 @@ public class UIJobSelectList : UIDragListItemBase
 		if( isJobSelect )
 		{
 			SetDisableJob();
+			if (!isFocus)
+			{
+				col.enabled = false;
+			}
 		}
 		
 		base.OnFocus(isFocus);
