@@ -460,6 +460,7 @@ public class UILoginBonus : MonoBehaviour {
 				showReward.SetLoginBonusData( dayCount, specialBonusItemId );
 				showReward.Create(ShowReward.E_JOB_TYPE.LOGIN, 0);
 				showReward.SetFinishRewardAnimationCallbackFunc( FinishShowAnniversary );
+				sprInteract.isEnableBtn = false;
 		} else {
 				// When a fadeout was asked for, closing is spread over frames: ProcessFadeout
 				// tears down the screen at outFrameCounter 6 and finishes at 12. Otherwise the
