@@ -280,9 +280,10 @@ public class UILoopList : MonoBehaviour
     {
         if (isDraggable)
         {
-            // Only delta.y picks the direction, even for X lists. Zero counts as the minus
+            // The delta along the list's scroll axis picks the direction. Zero counts as the minus
             // direction.
-            if (delta.y > 0)
+            float axisDelta = listDirection == UIDirection.HORIZONTAL ? delta.x : delta.y;
+            if (axisDelta > 0)
             {
                 ScrollPlus();
             }
