@@ -76,6 +76,7 @@ public class UISliderValue : MonoBehaviour {
 		this.nowValue = Mathf.Clamp(value, this.minValue, this.maxValue);
 		this.aimValue = this.nowValue;
 		this.diffValue = 0;
+		this.uiSlider.value = (float)this.nowValue / this.maxValue;
 	}
 	
 	void Update () 
@@ -103,6 +104,9 @@ public class UISliderValue : MonoBehaviour {
 		// Overshoot snaps to the target.
 		if((step > 0 && this.nowValue > this.aimValue) || (step < 0 && this.nowValue < this.aimValue)) {
 			this.nowValue = this.aimValue;
+		}
+		if(this.nowValue == this.aimValue) {
+			this.uiSlider.value = (float)this.nowValue / this.maxValue;
 		}
 	}
 }
