@@ -396,6 +396,7 @@ public class VBattleData : VarBase
 
 			// データリセット
 			m_get_mitama.Clear();
+			m_reward_point_num = 0;
 			m_reward_point.Clear();
 		}
 	}
@@ -508,6 +509,7 @@ public class VBattleData : VarBase
 			}
 
 			// データリセット
+			m_reward_point_num = 0;
 			m_reward_point.Clear();
 
 			// 開放リスト設定
@@ -577,6 +579,7 @@ public class VBattleData : VarBase
 
 			// データリセット
 			m_get_mitama.Clear();
+			m_reward_point_num = 0;
 			m_reward_point.Clear();
 		}
 	}
@@ -638,6 +641,7 @@ public class VBattleData : VarBase
 
 			// データリセット
 			m_get_mitama.Clear();
+			m_reward_point_num = 0;
 			m_reward_point.Clear();
 		}
 	}
