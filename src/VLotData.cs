@@ -76,7 +76,7 @@ public class VLotData : VarBase
 		public ushort GetMitamaID(int _id){ if(IsValidData(_id)) return m_arData[_id].GetMitamaID(); return 0; }				// 御霊ID
 		public bool GetMitamaGetF(int _id){ if(IsValidData(_id)) return m_arData[_id].GetMitamaGetF(); return false; }			// 取得フラグ
 		/// <summary>
-		/// Bounded by m_ticket_num, not by the array length.
+		/// Bounded by m_ticket_num and by the array length.
 		/// </summary>
 		public ushort GetTicketID(int _index){ if(IsValidTicket(_index)) return m_ticket_id[_index]; return 0; }				// カリビチケットID
 
@@ -311,13 +311,12 @@ public class VLotData : VarBase
 		}
 
 		/// <summary>
-		/// Limited by m_ticket_num. An index at or past the array length still throws if the count
-		/// exceeds four.
+		/// Limited by m_ticket_num and by the array length, even if the count exceeds four.
 		/// </summary>
 		bool IsValidTicket(int _index)
 		{
 			// A negative index or one at or past the count returns false.
-			if (_index < 0 || m_ticket_num <= _index) { return false; }
+			if (_index < 0 || m_ticket_num <= _index || LOT_TICKET_NUM <= _index) { return false; }
 			return true;
 		}
 
