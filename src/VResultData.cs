@@ -552,7 +552,7 @@ public class VRankingHistory
 	{
 		// 固定データがNULLの場合.
 		if( m_fix == null ){
-			return true;}
+			return false;}
 		return true;
 	}
 }
