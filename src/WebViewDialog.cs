@@ -248,8 +248,8 @@ public class WebViewDialog : OtherMenuUIBase
 		{
 			return;
 		}
-		// Once the retry dialog is up, bRetry is never set, so this check runs again on every
-		// update while the state stays NORMAL.
+		// Once the retry dialog is up, bRetry is set, so this check does not open it again on
+		// later updates while the state stays NORMAL.
 		if (bRetry == false)
 		{
 			if (WebViewManager.Instance.IsGetErrorPageFlag() == true)
@@ -261,6 +261,7 @@ public class WebViewDialog : OtherMenuUIBase
 				//ネットワークエラーが起こったので「再試行」「キャンセル」ダイアログを出し、prevMenuに戻る選択肢を与える
 				string strErrorMes = NetErrorString.GetString(NetErrorStringDefs.ERROR_WWW);
 				UIManager.Instance.CreateConfirmDialog(strErrorMes, CallBackConfirmDialog);
+				bRetry = true;
 			}
 		}
 
