@@ -719,7 +719,7 @@ public class WebViewManager : MonoBehaviour
 			) {
 			// Word entries do not take a folder name; they go to the dictionary index at word page
 			// 0.
-			return getURLString (E_URL_TYPE.e_TYPE_DIC, 1, 0);
+			return getURLString (E_URL_TYPE.e_TYPE_DIC, (uint)E_DIC_TYPE.e_DIC_TYPE_WORD, 0);
 		}
 
 		switch (eType) {
