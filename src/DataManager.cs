@@ -32,7 +32,8 @@ public class DataManager : MonoBehaviour {
 				_instance = FindObjectOfType(typeof(DataManager)) as DataManager;
 				if(_instance == null){
 					string strPath = "prefab/script/" + typeof(DataManager).ToString();
-					GameObject obj = Instantiate(Resources.Load(strPath)) as GameObject;
+					UnityEngine.Object prefab = Resources.Load(strPath);
+					GameObject obj = (prefab != null) ? Instantiate(prefab) as GameObject : null;
 					if(obj != null){
 						_instance = obj.GetComponent<DataManager>();
 					}

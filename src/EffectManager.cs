@@ -420,7 +420,8 @@ public class EffectManager : MonoBehaviour
 				_instance = (EffectManager)FindObjectOfType( typeof(EffectManager) );
 				if( _instance == null ) {
 					var instanceName = "prefab/script/" + typeof(EffectManager).ToString();
-					var instance = Instantiate ( Resources.Load(instanceName) ) as GameObject ;
+					Object prefab = Resources.Load(instanceName);
+					var instance = (prefab != null) ? Instantiate(prefab) as GameObject : null;
 					if( instance != null ) {
 						_instance = instance.GetComponent<EffectManager>();
 					}

@@ -42,7 +42,8 @@ public class NoahHandler : MonoBehaviour, NoahUnity.NoahHandlerInterface {
                     // Resources.Load returns null when there is no prefab, and Instantiate with
                     // null throws, so the fallback below is reached only if the prefab has no
                     // NoahHandler.
-                    GameObject obj = Instantiate(Resources.Load(strPath)) as GameObject;
+                    Object prefab = Resources.Load(strPath);
+                    GameObject obj = (prefab != null) ? Instantiate(prefab) as GameObject : null;
 					if(obj != null)
 					{
 						_instance = obj.GetComponent<NoahHandler>();

@@ -73,7 +73,8 @@ public class PurchaseManager : MonoBehaviour
                     //- PurchaseManager をプレハブからインスタンス化
                     //------------------------------------------------------------
                     string strPrefabPath = "prefab/script/" + typeof(PurchaseManager).ToString();
-                    GameObject prefab = Instantiate( Resources.Load(strPrefabPath ) ) as GameObject;
+                    UnityEngine.Object loaded = Resources.Load(strPrefabPath);
+                    GameObject prefab = (loaded != null) ? Instantiate(loaded) as GameObject : null;
                     if( prefab!=null )
                     {
                         m_Instance = prefab.GetComponent< PurchaseManager >();

@@ -57,7 +57,8 @@ public class TutorialManager : MonoBehaviour
 				if (TutorialManager.m_Instance == null)
 				{
 					string path = "prefab/script/" + typeof(TutorialManager).ToString();
-					GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(path)) as GameObject;
+					UnityEngine.Object prefab = Resources.Load(path);
+					GameObject gameObject = (prefab != null) ? UnityEngine.Object.Instantiate(prefab) as GameObject : null;
 					if (gameObject != null)
 					{
 						TutorialManager.m_Instance = gameObject.GetComponent<TutorialManager>();

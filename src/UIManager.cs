@@ -60,7 +60,8 @@ public class UIManager : MonoBehaviour
 				if( _instance == null )
 				{
 					string path = "prefab/script/" + typeof( UIManager ).ToString();
-					GameObject obj = Instantiate( Resources.Load( path ) ) as GameObject;
+					Object prefab = Resources.Load(path);
+					GameObject obj = (prefab != null) ? Instantiate(prefab) as GameObject : null;
 					if( obj != null )
 					{
 						_instance = obj.GetComponent<UIManager>();
