@@ -378,6 +378,7 @@ public class YesNoDialog : MenuBase {
 		base.DeactiveMenu();	
 		
 		GameObject.Destroy(menuRoot);
+		GameObject.Destroy(bgMsk);
 		// Clearing the callback here is what lets OnCreate succeed again after the close animation
 		// has finished.
 		callbackFunc = null;
