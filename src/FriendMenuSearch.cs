@@ -451,7 +451,11 @@ public class FriendMenuSearch : OtherMenuUIBase
 		UIManager.Instance.FadeOut( -1.0f );
 
 		// 申請
-		NetUtil.FriendRequest( DataIDString , CB_FRIEND_REQUEST_SUCCESS, CB_FRIEND_REQUEST_ERROR );
+		if( !NetUtil.FriendRequest( DataIDString , CB_FRIEND_REQUEST_SUCCESS, CB_FRIEND_REQUEST_ERROR ) )
+		{
+			// No callback comes when the request is not sent, so the screen is faded back in here.
+			UIManager.Instance.FadeIn( -1.0f );
+		}
 	}
 
 	// プロトコル：フレンド申請：成功
@@ -511,7 +515,11 @@ public class FriendMenuSearch : OtherMenuUIBase
 			UIManager.Instance.FadeOut( -1.0f );
 
 			// 申請
-			NetUtil.FriendRequest( DataIDString , CB_FRIEND_REQUEST_SUCCESS, CB_FRIEND_REQUEST_ERROR );
+			if( !NetUtil.FriendRequest( DataIDString , CB_FRIEND_REQUEST_SUCCESS, CB_FRIEND_REQUEST_ERROR ) )
+			{
+				// No callback comes when the request is not sent, so the screen is faded back in here.
+				UIManager.Instance.FadeIn( -1.0f );
+			}
 		}
 	}
 	//-----------------------
