@@ -165,7 +165,7 @@ public class BattleResultUIManager : MonoBehaviour {
 
 		// UI用ライトの設定
 		GameObject	directional_light = GameObject.Find( "Directional light" );
-		directional_light.transform.localRotation = new Quaternion(0,0,0,0);
+		directional_light.transform.localRotation = Quaternion.identity;
 		Light light_comp = directional_light.GetComponent<Light>();
 		if( light_comp != null )
 		{

@@ -146,7 +146,7 @@ public class SceneTenkoManager : MonoBehaviour {
     /// </summary>
     private void SetTenkoLight() {
         GameObject directionalLight = GameObject.Find("Directional light");
-        directionalLight.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        directionalLight.transform.localRotation = Quaternion.identity;
         Light tenkoLight = directionalLight.GetComponent<Light>();
         if (tenkoLight != null) {
             tenkoLight.color = UIManager.GetColorFromRGB(124, 124, 124);

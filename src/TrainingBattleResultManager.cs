@@ -452,7 +452,7 @@ public class TrainingBattleResultManager : MonoBehaviour {
 		
 		//ローダーの照明明るさ調整
 		GameObject lightDirectional = GameObject.Find("Directional light");
-		lightDirectional.transform.localRotation = new Quaternion(0,0,0,0);
+		lightDirectional.transform.localRotation = Quaternion.identity;
 		Light directionalLight = lightDirectional.GetComponent<Light>();
 		if(directionalLight != null)
 		{
