@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// One login bonus row with its reward and its valid period.
@@ -41,8 +42,8 @@ public class FLoginBonusData : FixBase {
 			m_present_count = ParseUInt32(_param, 6);
 			// Times must match "yyyy-MM-dd HH:mm:ss" exactly or ParseExact throws, which stops the
 			// whole row. A null provider means the current culture is used.
-			m_start_time = System.DateTime.ParseExact(_param[7], "yyyy-MM-dd HH:mm:ss", null);
-			m_end_time = System.DateTime.ParseExact(_param[8], "yyyy-MM-dd HH:mm:ss", null);
+			m_start_time = System.DateTime.ParseExact(_param[7], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+			m_end_time = System.DateTime.ParseExact(_param[8], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 			m_active_f = ParseBool(_param, 9);
 		} // if
 	}

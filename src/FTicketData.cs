@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Globalization;
 
 // ============================================================
 // チケットコードデータクラス
@@ -27,7 +28,7 @@ public class FTicketData : FixBase
 			m_lot_id = ParseByte( work, 3 );
 			// The end time must be exactly "yyyy-MM-dd HH:mm:ss", or FormatException stops the
 			// row.
-			m_end_time = DateTime.ParseExact( work[4], "yyyy-MM-dd HH:mm:ss", null );
+			m_end_time = DateTime.ParseExact( work[4], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture );
 			m_coupon_f = this.ParseBool(work, 5);
 		}
 	}

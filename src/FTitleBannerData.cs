@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Globalization;
 
 // ============================================================
 // タイトルバナー情報コードデータクラス
@@ -24,8 +25,8 @@ public class FTitleBannerData : FixBase
 			m_url_android	= work[2];
 			// Both start and end use the exact "yyyy-MM-dd HH:mm:ss" format; nothing checks that
 			// start comes before end.
-			m_start_time	= DateTime.ParseExact( work[3], "yyyy-MM-dd HH:mm:ss", null );
-			m_end_time		= DateTime.ParseExact( work[4], "yyyy-MM-dd HH:mm:ss", null );
+			m_start_time	= DateTime.ParseExact( work[3], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture );
+			m_end_time		= DateTime.ParseExact( work[4], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture );
 			// The active flag is the sixth column, after the two times.
 			m_active_f		= ParseBool(work, 5);
 		}

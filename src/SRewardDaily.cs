@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class SRewardDaily
 {
@@ -11,7 +12,7 @@ public class SRewardDaily
     {
         m_competition_id = _id;
         // Throws FormatException when the text does not match this exact pattern.
-        m_days = DateTime.ParseExact( _days, "yyyy-MM-dd HH:mm:ss", null );
+        m_days = DateTime.ParseExact( _days, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture );
         m_order = _order;
     }
 }

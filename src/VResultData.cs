@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 //=============================================================================
 //!	プレゼントテーブルクラス
@@ -524,7 +525,7 @@ public class VRankingHistory
 		m_order						= _param.m_order[_id];
 		// The date must match this exact pattern, or ParseExact throws and the row is never built.
 		// A null provider means the current culture's format rules are used.
-		m_date						= DateTime.ParseExact( _param.m_date[_id], "yyyy-MM-dd HH:mm:ss", null );
+		m_date						= DateTime.ParseExact( _param.m_date[_id], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture );
 		m_total_f					= _param.m_total_f[_id] > 0 ? true : false;
 		// The competition's fixed data is taken once, at construction, from the competition ID
 		// just read.
