@@ -1204,11 +1204,11 @@ CLOSE_HOUGYOKU_PURCHASE,//閉店のお知らせ（購入阻止）
 SHOP_PURCHASE_LIMITED,//宝玉ショップでアカウントの購入が制限されています
 
 CMD_LABEL_SONOTA_SERIAL,//配布旧御霊
+SERIAL_RENDO_LABEL, //配布旧御霊
 /// <summary>
 /// The keys from here on were appended at the end, the only change that leaves every existing
 /// number unchanged.
 /// </summary>
-SERIAL_RENDO_LABEL, //配布旧御霊
 CMD_NONE,   //てんこのひとこと未選択
 MITAMA_KYOUKA_BONUS_DIV_AND_ATTR_1, //御霊強化合成同時代同属性御霊投入ボーナス（表示1）
 MITAMA_KYOUKA_BONUS_DIV_AND_ATTR_2, //御霊強化合成同時代同属性御霊投入ボーナス（表示2）
