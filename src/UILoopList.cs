@@ -2,11 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Issue 98で作成したUILoopListクラス に代わって、
-/// Issue 645で作成した、新しくLoop型のリストインターフェースです。
+/// 旧UILoopListクラスに代わる、新しいLoop型のリストインターフェースです。
 /// 【制約】
 /// ・ 与えられたLoop要素数よりも、表示領域の利用サイズが小さいこと
-///   Issue 124対応
 /// ・素材は1枚絵で半透明素材を使用
 /// </summary>
 public class UILoopList : MonoBehaviour
