@@ -305,7 +305,6 @@ public class MitamaDictionary : MitamaUIBase
 		// Turns the top-left rect into a centre point. For the first reward row (47, 222, 464, 94)
 		// the centre is (279, 269).
 		RECTS16				rectData	= new RECTS16( ( short )( rect.x + rect.w / 2 ) , ( short )( rect.y + rect.h / 2 ) , rect.w , rect.h );
-		GameObject			rectNull	= null;
 		GameObject			buttonObj   = null;
 		
 		// アイテムのベースボタン生成
@@ -463,7 +462,7 @@ public class MitamaDictionary : MitamaUIBase
 			int				y		= ( int )( rect.y + POS.MITAMA_REWARD_TYPE_LABEL_OFSY );
 			UILayoutLabel	param	= new UILayoutLabel( lyr , str , fs , x , y );
 			param.uiPivot	= UIWidget.Pivot.Left;
-			GameObject		obj		= instance.CreateLabel( param , rectNull );
+			GameObject		obj		= instance.CreateLabel( param , null );
 			UILabel			label	= obj.GetComponent<UILabel>();
 			label.color		= instance.defaultBlack;
 			UIManager.RelateParentChild( buttonObj , obj );
@@ -477,7 +476,7 @@ public class MitamaDictionary : MitamaUIBase
 			string			str		= SysMsgManager.GetMsg( E_SYS_MSG.MITAMA_TOUROKU_NUM );
 			UILayoutLabel	param	= new UILayoutLabel( lyr , str , fs , x , y , UILabelEffect.OUTLINE , Color.black );
 			param.uiPivot	= UIWidget.Pivot.Left;
-			GameObject		obj		= instance.CreateLabel( param , rectNull );
+			GameObject		obj		= instance.CreateLabel( param , null );
 			UILabel			label	= obj.GetComponent<UILabel>();
 			label.color		= UIManager.GetColorFromRGB( 230 , 224 , 188 );
 			UIManager.RelateParentChild( buttonObj , obj );
@@ -492,7 +491,7 @@ public class MitamaDictionary : MitamaUIBase
 			UILayoutLabel	param	= new UILayoutLabel( lyr , str , fs , x , y , UILabelEffect.OUTLINE , Color.black );
 			// Pivot Right, so the count's right edge sits at x + 274 whatever its digit count.
 			param.uiPivot	= UIWidget.Pivot.Right;
-			GameObject		obj		= instance.CreateLabel( param , rectNull );
+			GameObject		obj		= instance.CreateLabel( param , null );
 			UILabel			label	= obj.GetComponent<UILabel>();
 			label.color		= UIManager.GetColorFromRGB( 255 , 255 , 255 );
 			UIManager.RelateParentChild( buttonObj , obj );
