@@ -32,9 +32,8 @@ public class TrainingBattleStage : BattleStage
 		UIManager uIManager = UIManager.Instance;
 		// Sprites are drawn 15% larger than the screen width and centred, so the edges stay off
 		// screen. With ImageWidth 640: size 736, posX = posY = (640 - 736) / 2 = -48.
-		float num = 1.15f;
-		int imageWidthHeight = (int)((float)uIManager.ImageWidth * num);
-		int posHeight = imageWidthHeight;
+		float sizeRate = 1.15f;
+		int imageWidthHeight = (int)(uIManager.ImageWidth * sizeRate);
 		int posX = (uIManager.ImageWidth - imageWidthHeight) / 2;
 		// The same negative offset is used for Y because the base layers are square, ImageWidth
 		// scaled on both axes.
@@ -44,7 +43,7 @@ public class TrainingBattleStage : BattleStage
 		int effectID = arrayBattleBg.GetEffectID(questData.StageID);
 		UnitAtlas stageAtlas = AtlasManager.Instance.GetStageAtlas(territoryID, kind);
 		string spriteName = this.stgHeaderName + "far" + string.Format("_{0:0000}", territoryID) + "_00";
-		UILayoutSprite spriteLayout = new UILayoutSprite(layer, spriteName, posX, posY, imageWidthHeight, posHeight, false)
+		UILayoutSprite spriteLayout = new UILayoutSprite(layer, spriteName, posX, posY, imageWidthHeight, imageWidthHeight, false)
 		{
 			uiPivot = UIWidget.Pivot.TopLeft,
 			uiAtlas = stageAtlas.uiAtlas
@@ -55,7 +54,7 @@ public class TrainingBattleStage : BattleStage
 		gameObject.transform.parent = this.stageRoot.transform;
 		this.bgSprites.Add(gameObject.GetComponent<UISprite>());
 		string spriteName2 = this.stgHeaderName + "far" + string.Format("_{0:0000}", territoryID) + "_01";
-		UILayoutSprite spriteLayout2 = new UILayoutSprite(layer, spriteName2, posX, posY, imageWidthHeight, posHeight, false)
+		UILayoutSprite spriteLayout2 = new UILayoutSprite(layer, spriteName2, posX, posY, imageWidthHeight, imageWidthHeight, false)
 		{
 			uiPivot = UIWidget.Pivot.TopLeft,
 			uiAtlas = stageAtlas.uiAtlas
@@ -67,11 +66,8 @@ public class TrainingBattleStage : BattleStage
 		this.farAlphaAnimeSprite = gameObject2.GetComponent<UISprite>();
 		// The effect layers keep a 638:510 width-to-height ratio against the square base. With
 		// ImageWidth 510: (int)(638 * 1.15) = 733 wide, 586 high, x = (510 - 733) / 2 = -111.
-		int num3 = (int)(638f * (float)uIManager.ImageWidth / 510f * num);
-		int posWidth = num3;
-		int posHeight2 = imageWidthHeight;
-		int x = (uIManager.ImageWidth - num3) / 2;
-		int y = posY;
+		int effectWidth = (int)(638f * uIManager.ImageWidth / 510f * sizeRate);
+		int x = (uIManager.ImageWidth - effectWidth) / 2;
 		// Both arrays are sized 3 to match the loop below and the fixed indices 0 to 2 in Update;
 		// effSpriteNum is not what sizes them.
 		this.effAlphaAnimeSprite = new UISprite[3];
@@ -81,13 +77,13 @@ public class TrainingBattleStage : BattleStage
 		int[] array = new int[]
 		{
 			x,
-			(int)((float)x + 10f * num),
+			(int)(x + 10f * sizeRate),
 			x
 		};
 		for (int i = 0; i < 3; i++)
 		{
 			string spriteName3 = this.stgHeaderName + "eff" + string.Format("_{0:0000}", territoryID) + string.Format("_{0:00}", i);
-			UILayoutSprite spriteLayout3 = new UILayoutSprite(layer, spriteName3, array[i], y, posWidth, posHeight2, false)
+			UILayoutSprite spriteLayout3 = new UILayoutSprite(layer, spriteName3, array[i], posY, effectWidth, imageWidthHeight, false)
 			{
 				uiPivot = UIWidget.Pivot.TopLeft,
 				uiAtlas = AtlasManager.Instance.GetAdditiveAtlas(stageAtlas.uiAtlas)
