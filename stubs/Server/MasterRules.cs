@@ -109,7 +109,7 @@ namespace StandInServer
 			foreach (Mitama m in materials) {
 				int rarity = Rarity(m.Id);
 				int type = BaseExpType(m.Id);
-				int baseExp = type == 0 ? Param("MITAMA_KEIKENHI_NORMAL_N", rarity) : type == 1 ? Param("MITAMA_KEIKENHI_ARARE_N", rarity) : 0;
+				int baseExp = type == (int)BaseExperienceType.BET_START ? Param("MITAMA_KEIKENHI_NORMAL_N", rarity) : type == (int)BaseExperienceType.BET_SPECIAL ? Param("MITAMA_KEIKENHI_ARARE_N", rarity) : 0;
 				int value = baseExp * (m.Level + 1);
 				if (Attribute(m.Id) == Attribute(baseMitama.Id)) value = (int)((float)value * Param("MITAMA_ZOKUSEI_BONUS") / 100f + 0.5);
 				exp += (uint)value;
@@ -123,8 +123,8 @@ namespace StandInServer
 			int next = EvolutionTo(id);
 			int rarity = Rarity(next);
 			int type = BaseExpType(id);
-			int constant = type == 0 ? Param("MITAMA_HAKU_RAR01_NORMAL", rarity) : type == 1 ? Param("MITAMA_HAKU_SP1_RAR01_NORMAL", rarity) : 0;
-			int bonus = type == 0 ? Param("MITAMA_HAKU_COST01_RAR01_NORMAL", rarity) : type == 1 ? Param("MITAMA_HAKU_COST01_SP1_RAR01_NORMAL", rarity) : 0;
+			int constant = type == (int)BaseExperienceType.BET_START ? Param("MITAMA_HAKU_RAR01_NORMAL", rarity) : type == (int)BaseExperienceType.BET_SPECIAL ? Param("MITAMA_HAKU_SP1_RAR01_NORMAL", rarity) : 0;
+			int bonus = type == (int)BaseExperienceType.BET_START ? Param("MITAMA_HAKU_COST01_RAR01_NORMAL", rarity) : type == (int)BaseExperienceType.BET_SPECIAL ? Param("MITAMA_HAKU_COST01_SP1_RAR01_NORMAL", rarity) : 0;
 			return constant + Cost(next) * bonus;
 		}
 
@@ -132,9 +132,9 @@ namespace StandInServer
 		public int AwakeRate(int baseId, int materialId)
 		{
 			int chara = CharaId(materialId);
-			for (int i = 0; i < 8; i++) {
+			for (int i = 0; i < FMitamaData.AWAKE_CHARA_NUM; i++) {
 				long c = MitamaTable[baseId, 52 + i];
-				if (c != 0 && c != 65535 && c == chara) return (int)MitamaTable[baseId, 60 + i];
+				if (c != 0 && c != LimitDefs.INVALID_CHARA_ID && c == chara) return (int)MitamaTable[baseId, 60 + i];
 			}
 			return 0;
 		}
@@ -180,21 +180,21 @@ namespace StandInServer
 
 		public bool JobActive(int jobType, int jobId)
 		{
-			return Jobs(jobType)[jobId, jobType == 5 ? 19 : 124] != 0;
+			return Jobs(jobType)[jobId, jobType == (int)JobType.JT_BRANCH ? 19 : 124] != 0;
 		}
 
 		/// <summary>The jobs an area lists, in order (normal areas: columns 10, 11..18; the others: 8, 9..16).</summary>
 		public List<int> AreaJobs(int jobType, int areaId)
 		{
 			Table t = Areas(jobType);
-			int countCol = jobType == 1 ? 10 : 8;
+			int countCol = jobType == (int)JobType.JT_NORMAL ? 10 : 8;
 			int n = (int)t[areaId, countCol];
 			return Enumerable.Range(0, Math.Min(n, 8)).Select(i => (int)t[areaId, countCol + 1 + i]).Where(j => j != 0).ToList();
 		}
 
 		public bool AreaActive(int jobType, int areaId)
 		{
-			return Areas(jobType)[areaId, jobType == 1 ? 23 : 17] != 0;
+			return Areas(jobType)[areaId, jobType == (int)JobType.JT_NORMAL ? 23 : 17] != 0;
 		}
 
 		public int AreaTerritory(int areaId) { return (int)T("T_AREA")[areaId, 9]; }

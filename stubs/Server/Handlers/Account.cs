@@ -37,7 +37,7 @@ namespace StandInServer
 		{
 			if (string.IsNullOrEmpty(q.m_uuid) || State.Accounts.ContainsKey(q.m_uuid)) return Fail(ProtoResult.PRORES_INVALID_DATA);
 			int bytes = NameBytes(q.m_name);
-			if (bytes <= 0 || bytes > 20) return Fail(ProtoResult.PRORES_INVALID_DATA);
+			if (bytes <= 0 || bytes > LimitDefs.PLAYER_NAME_MAX) return Fail(ProtoResult.PRORES_INVALID_DATA);
 			if (HasNgWord(q.m_name)) return Fail(ProtoResult.PRORES_INCLUDE_NG_WORD);
 			DateTime birth;
 			try {

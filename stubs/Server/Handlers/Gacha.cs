@@ -69,7 +69,7 @@ namespace StandInServer
 		JSONPack FreeLot(Context c, S_SEND_FREE_LOT_DATA q)
 		{
 			Player p = c.Player;
-			if (q.m_times == 0 || q.m_times > 10 || q.m_command_uid != p.CommandUid) return Fail(ProtoResult.PRORES_INVALID_DATA);
+			if (q.m_times == 0 || q.m_times > LimitDefs.LOT_FREE_MAX || q.m_command_uid != p.CommandUid) return Fail(ProtoResult.PRORES_INVALID_DATA);
 			uint cost = (uint)(Master.Param("GTY_MURYOU_ONETIME") * q.m_times);
 			if (p.Friendship < cost) return Fail(ProtoResult.PRORES_FRIENDSHIP_SHORT);
 			TakeCommand(p, q.m_command_uid);

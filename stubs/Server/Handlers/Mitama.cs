@@ -108,8 +108,8 @@ namespace StandInServer
 			b.Experience = Math.Min(b.Experience + exp, Master.MitamaExpCap(b.Id));
 			b.Level = Master.MitamaLevelFor(b.Id, b.Experience);
 			foreach (Mitama m in ms) {
-				b.StaminaPlus = (byte)Math.Min(99, b.StaminaPlus + m.StaminaPlus);
-				b.AttackPlus = (byte)Math.Min(99, b.AttackPlus + m.AttackPlus);
+				b.StaminaPlus = (byte)Math.Min(LimitDefs.MITAMA_PLUS_MAX, b.StaminaPlus + m.StaminaPlus);
+				b.AttackPlus = (byte)Math.Min(LimitDefs.MITAMA_PLUS_MAX, b.AttackPlus + m.AttackPlus);
 				b.CostMinus = (byte)Math.Min(Math.Max(0, Master.Cost(b.Id) - 1), b.CostMinus + m.CostMinus);
 				int rate = Master.AwakeRate(b.Id, m.Id);
 				if (rate > 0 && Roll(1, 100) <= rate && b.AwakeCount < 8) b.AwakeCount++;
