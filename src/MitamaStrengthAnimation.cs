@@ -472,7 +472,6 @@ public class MitamaStrengthAnimation : MitamaAnimationBase
     /// <returns></returns>
     IEnumerator PlayStrengthAnimationCardEffect()
     {
-        int effHandle = -1;
         int loopEffHandle = -1;
 
         int effPosX = 270;
