@@ -113,6 +113,8 @@ public class ConfirmDialog : MenuBase
 		// animeRoot.
 		SetDefaultTransform() ;
 		
+		CreateMask( lyr ) ;
+		
 		// 背景
 		CreateConfirmWindow( lyr );
 	}
@@ -266,10 +268,6 @@ public class ConfirmDialog : MenuBase
 		
 		callbackFunc = func ;
 		
-		// The mask is created before DecidePutInformation assigns menuRoot, so on a first open it
-		// is parented to whatever menuRoot holds at that moment.
-		CreateMask( lyr ) ;
-		
 		DecidePutInformation( label, lyr, false);
 		
 		const int x	= 66 ;
@@ -294,8 +292,6 @@ public class ConfirmDialog : MenuBase
 		}
 		
 		callbackFunc = func ;
-		
-		CreateMask( lyr ) ;
 		
 		DecidePutInformation( label, lyr, true);
 		
