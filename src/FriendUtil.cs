@@ -165,7 +165,7 @@ public class FriendUtil {
 			int mitama_id = friend[i].GetFriendMitamaID();
 			GameObject obj3 = null;
 			string pictureName = MitamaUtil.GetMitama_S_FileName(mitama_id);
-			if(type == E_TYPE.FRIEND_SELECT){
+			if(type == E_TYPE.FRIEND_SELECT || type == E_TYPE.FRIEND_LIST){
 				UILayoutButton rec_layout3 = new UILayoutButton(layer, pictureName, target, callbackFunc2,  (rects_point.x + 58), (rects_point.y + 54), 94, 94, E_SE.CMN_CHOICE, String.Empty);
 				rec_layout3.uiAtlas = AtlasManager.Instance.GetMitama_S_StillAtlas(pictureName);
 				obj3 = UIManager.Instance.CreateButton( rec_layout3, null, UISprite.Type.Simple);
@@ -173,7 +173,7 @@ public class FriendUtil {
 				obj3.transform.parent = base_0.transform;
 			}
 			
-			if( type == E_TYPE.JOB_RESULT ){
+			if( type == E_TYPE.JOB_RESULT || type == E_TYPE.FRIEND_PLATE ){
 				UILayoutActiveSprite rec_layout3 = new UILayoutActiveSprite(layer, pictureName, (rects_point.x + 58), (rects_point.y + 54), 94, 94);
 				rec_layout3.uiAtlas = AtlasManager.Instance.GetMitama_S_StillAtlas(pictureName);
 				obj3 = UIManager.Instance.CreateActiveSprite(rec_layout3, null, UISprite.Type.Simple);
@@ -203,7 +203,7 @@ public class FriendUtil {
 				break;
 			}
 			GameObject circle = UIManager.Instance.CreateSprite(ui_layout3, null, UISprite.Type.Simple);
-		    // The ring is parented to obj3, which is set only for FRIEND_SELECT and JOB_RESULT.
+		    // The ring is parented to obj3, the icon made above for each plate type.
 		    circle.transform.parent = obj3.transform;
 			
 			int lvx = rects_point.x + 14 +32;
