@@ -208,8 +208,7 @@ public class FriendUtil {
 			
 			int lvx = rects_point.x + 14 +32;
 			int lvy = rects_point.y + 94;
-			// Unlike the other plate builders, this level is shown without +1.
-			string lvStr = SysMsgManager.GetMsg(E_SYS_MSG.MITAMA_SORT_LV) + friend[i].GetFriendMitamaLevel().ToString();
+			string lvStr = SysMsgManager.GetMsg(E_SYS_MSG.MITAMA_SORT_LV) + (friend[i].GetFriendMitamaLevel() + 1);
 			UILayoutLabel ui_lvLabel = new UILayoutLabel(layer, lvStr, 16, lvx, lvy, UILabelEffect.OUTLINE, Color.black);
 			GameObject obj_lvLabel = UIManager.Instance.CreateLabel(ui_lvLabel, null);
 			UILabel lvLabel = obj_lvLabel.GetComponent<UILabel>();
