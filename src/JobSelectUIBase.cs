@@ -290,12 +290,10 @@ public class JobSelectUIBase : MenuBase
 		strCol.color = UIManager.Instance.defaultWhite;
 
 		// 親子付け
+		UIManager.RelateParentChild(btn, strObj);
 		if (parentObj != null)
 		{
-			// The label is parented to the button only when parentObj is given; with null both
-			// objects are returned unparented and the caller gets only the button.
 			UIManager.RelateParentChild(parentObj, btn);
-			UIManager.RelateParentChild(btn, strObj);
 		}
 
 		return btn;
