@@ -119,7 +119,7 @@ public class MenuBase : MonoBehaviour {
 		UIManager.RelateParentChild( animeRoot, goWindow, false );
 
 		//タイトル
-		UILayoutLabel	uilTitleLayout			= new UILayoutLabel( lyr, title, defaultFontSize, putPosX, putPosY - menuHeight + spaceHeight );
+		UILayoutLabel	uilTitleLayout			= new UILayoutLabel( lyr, title, defaultFontSize, putPosX, putPosY - menuHeight / 2 + spaceHeight );
 		uilTitleLayout.uiPivot					= UIWidget.Pivot.Center;
 
 		GameObject		goTitle					= uiMGR.CreateLabel( uilTitleLayout );
@@ -128,7 +128,7 @@ public class MenuBase : MonoBehaviour {
 		UIManager.RelateParentChild( animeRoot, goTitle, false );
 		
 		//ボタンの描画
-		UILayoutButton	uilButtonLayout			= new UILayoutButton( lyr, "com_btn_00_01", gameObject, "PushButton", putPosX, putPosY + menuHeight - spaceHeight, btnWidth, btnHeight, E_SE.COMMON_END );
+		UILayoutButton	uilButtonLayout			= new UILayoutButton( lyr, "com_btn_00_01", gameObject, "PushButton", putPosX, putPosY + menuHeight / 2 - spaceHeight, btnWidth, btnHeight, E_SE.COMMON_END );
 		uilButtonLayout.uiPivot					= UIWidget.Pivot.Center;
 		uilButtonLayout.uiAtlas					= uiMGR.UICommonAtlas;
 		
