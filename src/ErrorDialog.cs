@@ -95,6 +95,8 @@ public class ErrorDialog : MenuBase
 		
 		SetDefaultTransform() ;
 		
+		CreateMask( lyr ) ;
+		
 		// 背景
 		CreateConfirmWindow( lyr );
 	}
@@ -231,10 +233,6 @@ public class ErrorDialog : MenuBase
 		// ErrorDialog always uses this layer; callers cannot choose it.
 		UILayer lyr = UILayer.MAX_LAYER_TYPE;
 		
-		// As in the confirm dialog, the mask is created before menuRoot is set in
-		// DecidePutInformation.
-		CreateMask( lyr ) ;
-		
 		DecidePutInformation( label, lyr, false);
 		
 		const int x	= 66 ;
@@ -259,8 +257,6 @@ public class ErrorDialog : MenuBase
 		
 		pushConfirmButtonCallback = func ;
 		UILayer lyr = UILayer.MAX_LAYER_TYPE;
-		
-		CreateMask( lyr ) ;
 		
 		DecidePutInformation( label, lyr, true);
 		

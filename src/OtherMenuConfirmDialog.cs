@@ -71,6 +71,7 @@ public class OtherMenuConfirmDialog : OtherMenuUIBase
 		
 		this.SetDefaultTransform();
 		
+		CreateMask( lyr );
 		CreateConfirmWindow( lyr );
 	}
 	private void ClickedOtherMenuConfirmBtn()
@@ -204,9 +205,6 @@ public class OtherMenuConfirmDialog : OtherMenuUIBase
 		int x;
 		int y;
 		
-		// The mask is created before DecidePutInformation, while menuRoot is still null or from an
-		// earlier dialog, so it is not attached to the new root.
-		CreateMask( lyr );
 		this.DecidePutInformation(label, string.Empty, lyr );
 		
 		// ダイアログ文説生成
@@ -232,7 +230,6 @@ public class OtherMenuConfirmDialog : OtherMenuUIBase
 		int x;
 		int y;
 		
-		CreateMask( lyr );
 		this.DecidePutInformation(label, title, lyr );
 		
 		// ダイアログ文説生成
