@@ -432,13 +432,11 @@ public class EffectManager : MonoBehaviour
 					
 					var obj = GameObject.Find("Managers");	// ManagersオブジェクトはMainSceneInitializerがシーンロードするとInit
 					
-					// Runs before the null check below, so a newly created "Managers" object is
-					// not marked DontDestroyOnLoad.
-					DontDestroyOnLoad(obj);
-					
 					if(obj == null){
 						obj = new GameObject("Managers");
 					}
+					
+					DontDestroyOnLoad(obj);
 					
 					_instance.transform.parent = obj.transform;
 				}
