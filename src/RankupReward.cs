@@ -112,9 +112,10 @@ public class RankupReward : ReceptionUIBase
 		for (int j = 2; j < num9; j++)
 		{
 			FTrainingRankData trainingRank = DataManager.GetTrainingRank(j);
-			// The view entry is looked up by the master data ID. Both the rarity mark and the
-			// clear mark depend on its rankup flag.
-			int i2 = DataManager.GetVTrainingRank().FindByID(trainingRank.ID);
+			// The view entry is looked up by the rank key j, the master data ID, so a rank missing
+			// from the master data is skipped below. Both the rarity mark and the clear mark depend
+			// on its rankup flag.
+			int i2 = DataManager.GetVTrainingRank().FindByID(j);
 			VTrainingRank vTrainingRank = DataManager.GetVTrainingRank(i2);
 			if (trainingRank != null)
 			{
