@@ -388,11 +388,11 @@ public class UICountTrainingPt : MonoBehaviour
 		}
 		else if (this.getPoint >= 0)
 		{
-			this.changeType = E_CHANGE_TYPE.DOWN;
+			this.changeType = E_CHANGE_TYPE.UP;
 		}
 		else
 		{
-			this.changeType = E_CHANGE_TYPE.UP;
+			this.changeType = E_CHANGE_TYPE.DOWN;
 		}
 	}
 
