@@ -486,11 +486,10 @@ public class PrologueManager : MonoBehaviour
 		int prevMapImg = (int)pageState - 1;
 		
 		pageState++;
-		// Passing PAGE_5 moves the state to AFTER_PAGE without starting a page, and the next
-		// OnUpdate without a tap sets isFinishIntroduction.
+		if(prevMapImg >= 0){ page[prevMapImg].FinishPageAnime(); }
+		// Passing PAGE_5 finishes page 5 and moves the state to AFTER_PAGE without starting a
+		// page, and the next OnUpdate without a tap sets isFinishIntroduction.
 		if(pageState <= PageState.PAGE_5){
-			if(prevMapImg >= 0){ page[prevMapImg].FinishPageAnime(); }
-			
 			page[prevMapImg + 1].StartPageAnime();
 			
 			StartBGFadeIn();
