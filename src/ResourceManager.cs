@@ -433,9 +433,9 @@ public class ResourceManager : MonoBehaviour {
 
     public bool SyncLoad(bool bBlock = false)
     {
-        // With bBlock true this spins on the calling thread without yielding. Coroutines only
-        // advance between frames, so a non-blocking batch started with StartCoroutine cannot make
-        // progress while this loop runs.
+        // Coroutines only advance between frames, so a batch still running cannot finish while
+        // the caller waits here: with bBlock true too it returns false, and the caller asks again
+        // on a later frame.
         while (true)
         {
             if (!IsBusy())
@@ -452,7 +452,7 @@ public class ResourceManager : MonoBehaviour {
 
             }
 
-            if (!bBlock) return false;
+            return false;
 
         }
     }
