@@ -550,6 +550,10 @@ public class MitamaDictionaryRewardWindow : MenuBase
                 format = SysMsgManager.GetMsg(E_SYS_MSG.NINMU_HATUCLEAR_KOSUU_HAKU);
 
                 break;
+            case PresentType.PT_ITEM: // << お守りを報酬で使う時
+                format = SysMsgManager.GetMsg(E_SYS_MSG.MITAMA_ZUKAN_HOUSYU_ITEM);
+
+                break;
             case PresentType.PT_HOUGYOKU: // << 宝玉を報酬で使う時
                 format = SysMsgManager.GetMsg(E_SYS_MSG.NINMU_HATUCLEAR_KOSUU_HOUGYOKU);
 
@@ -577,6 +581,10 @@ public class MitamaDictionaryRewardWindow : MenuBase
         {
             case PresentType.PT_HAKU: // << 白金を報酬で使う時
                 format = "com_stl_gift_00";
+
+                break;
+            case PresentType.PT_ITEM: // << お守りを報酬で使う時
+                format = "com_stl_gift_01";
 
                 break;
             case PresentType.PT_HOUGYOKU: // << 宝玉を報酬で使う時
@@ -713,9 +721,8 @@ public class MitamaDictionaryRewardWindow : MenuBase
             case PresentType.PT_ITEM: // << お守り
             case PresentType.PT_HOUGYOKU: // << ほーぎょく
             case PresentType.PT_POINT: // << 有効まなな
-                // PT_ITEM shares the item layout, but GetItemRewardSpriteName and
-                // GetItemRewardLabelFormat have no case for it. They log an error and fall back to
-                // the PT_HAKU sprite and text.
+                // These share the item layout. GetItemRewardSpriteName and
+                // GetItemRewardLabelFormat pick the picture and text for each type.
                 animeRoot = itemRoot;
 
                 rewardType = DictionaryRewardType.ITEM;

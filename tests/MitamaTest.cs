@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using StandInServer;
@@ -276,6 +277,23 @@ public class MitamaTest
 			Assert.Contains("label RewarditemItemName \"1000 Haku\"", screen);
 			Assert.Equal(new ushort[] { 0 }, p.CollectionBonuses.ToArray());
 			Assert.Equal((byte)PresentType.PT_HAKU, p.Presents.Single().Type);
+		}
+	}
+
+	// A collection bonus of an amulet (PT_ITEM: two of item 1) shows the item's picture and count in the reward window.
+	[Fact]
+	public void DictionaryShowsAnItemReward()
+	{
+		using (GameRun run = new GameRun())
+		{
+			string bonus = Path.Combine(run.DeviceDir, "T_COLLECTIONS_BONUS.txt");
+			File.WriteAllText(bonus, "id\tcollections_count\tpresent_type\tpresent_param\tpresent_count\n0\t5\t3\t1\t2\n");
+			run.Server.Master.Files["T_COLLECTIONS_BONUS"] = bonus;
+			Player p = Enter(run, q => { foreach (int id in new[] { 1, 2, 7, 13 }) Give(run, q, id); });
+			string screen = Tap(run, "MitamaCmd_4", 100);
+			Assert.Contains("label RewarditemItemName \"Item: 2\"", screen);
+			Assert.Contains("sprite RewarditemItemCard com_stl_gift_01", screen);
+			Assert.Equal((byte)PresentType.PT_ITEM, p.Presents.Single().Type);
 		}
 	}
 
