@@ -119,9 +119,9 @@ public class MitamaAnimationBase : AnimationCameraBase
 	{
 		Rarity rarity = DataManager.GetArrayMitama().GetRarity(_baseMitamaID);
 		string empty = string.Empty;
-		// Rarity 2 matches no branch and ends on "card_back_" with no suffix; rarity 6 takes
-		// card_back_03, so card_back_04 is only for ranks above 6.
-		if (rarity <= Rarity.RARITY_1) {
+		// Rarity 1 and 2 share card_back_00; rarity 6 takes card_back_03, so card_back_04 is only
+		// for ranks above 6.
+		if (rarity <= Rarity.RARITY_2) {
 			empty = "card_back_00";
 		}
 		else if (rarity == Rarity.RARITY_3) {
@@ -143,7 +143,7 @@ public class MitamaAnimationBase : AnimationCameraBase
 	{
 		Rarity rarity = DataManager.GetArrayMitama().GetRarity(mitamaID);
 		string empty = string.Empty;
-		if (rarity <= Rarity.RARITY_1) {
+		if (rarity <= Rarity.RARITY_2) {
 			empty = "card_back_00";
 		}
 		else if (rarity == Rarity.RARITY_3) {
