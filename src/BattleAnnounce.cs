@@ -650,7 +650,7 @@ public class BattleAnnounce : MonoBehaviour {
 	public void StartBattleNumAnnounce( int btlNo ) {
 		btlNumber = btlNo;
 		btlNumAnnounceRoot.SetActive (true);
-		btlNoSprite.spriteName = string.Format ("btl_prt_route_num_{0:00}", btlNo);
+		btlNoSprite.spriteName = string.Format ("btl_prt_route_num_{0:00}", btlNo + 1);
 
 		for (int i = 0; i < btlRoute.Length; ++i) {
 			btlRoute [i].color = Color.white;

@@ -157,6 +157,19 @@ public class BattleTest
 		}
 	}
 
+	// The first battle (the route's index 0) is announced as battle 1 of the job's 3.
+	[Fact]
+	public void TheFirstBattleIsAnnouncedAsOne()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.StartAsPlayer();
+			Sortie(run, "Tenko");
+			string screen = run.WaitFor("btl_prt_route_num_");
+			Assert.Equal("01", Regex.Match(screen, "btl_prt_route_num_(\\d+)").Groups[1].Value);
+		}
+	}
+
 	// Job 1 from the area screen with the given helper and the first deck, past the start event.
 	static void Sortie(GameRun run, string helper)
 	{
