@@ -944,7 +944,7 @@ public class UnitEnemy : UnitBase {
 			if (attr == attribute) {
 				effID = EffectID.EFF_ATK_HIT_ZAN_M;
 			} else if( IsAdvanceAttr( attr, attribute ) ) {
-				effID = EffectID.EFF_CMN_EFF_END;
+				effID = EffectID.EFF_ATK_HIT_ZAN_U;
 			} else {
 				effID = EffectID.EFF_ATK_HIT_ZAN_D;
 			}
